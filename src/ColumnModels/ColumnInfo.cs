@@ -1,0 +1,205 @@
+namespace ColumnModels
+{
+    using Localization2;
+    using System;
+    using System.Data;
+    using System.Data.Common;
+    using System.Data.SQLite;
+
+    internal class ColumnInfo
+    {
+        private bool isPersisted;
+        private int columnId;
+        private int columnOrder;
+        private string columnName;
+        private int columnType;
+        private SQLiteDataReader reader;
+
+        public bool GetIsPersisted()
+        {
+            return this.isPersisted;
+        }
+
+        public void SetIsPersisted(bool e)
+        {
+            this.isPersisted = e;
+        }
+
+        public int ColumnID
+        {
+            get
+            {
+                return this.columnId;
+            }
+            set
+            {
+                this.columnId = value;
+            }
+        }
+
+        public int ColumnOrder
+        {
+            get
+            {
+                return this.columnOrder;
+            }
+            set
+            {
+                this.columnOrder = value;
+            }
+        }
+
+        public string ColumnName
+        {
+            get
+            {
+                return this.columnName;
+            }
+            set
+            {
+                this.columnName = value;
+            }
+        }
+
+        public int ColumnType
+        {
+            get
+            {
+                return this.columnType;
+            }
+            set
+            {
+                this.columnType = value;
+            }
+        }
+
+        public void OpenReaderById(int e)
+        {
+            string o = StringTable.Get(81194) + e.ToString() + StringTable.Get(12380);
+            SQLiteCommand s = new SQLiteCommand(Lorlelor.App.Connection);
+            s.CommandText = o;
+            this.reader = s.ExecuteReader();
+        }
+
+        public void OpenReaderByKey(int e)
+        {
+            string o = StringTable.Get(81280) + e.ToString();
+            SQLiteCommand s = new SQLiteCommand(Lorlelor.App.Connection);
+            s.CommandText = o;
+            this.reader = s.ExecuteReader();
+        }
+
+        public bool Save()
+        {
+            string e = "";
+            // When the flag is true, the row is appended and Update runs InsertCommand; when
+            // false, the existing row is loaded by columnId and edited, so Update runs
+            // UpdateCommand.
+            if (this.isPersisted)
+            {
+                e = StringTable.Get(81362);
+            }
+            else
+            {
+                e = StringTable.Get(81280) + this.columnId.ToString();
+            }
+            // The select only supplies the table schema and the row to edit. The id is an int, so
+            // concatenating it yields only digits and possibly a minus sign.
+            SQLiteDataAdapter z = new SQLiteDataAdapter(new SQLiteCommand(Lorlelor.App.Connection) { CommandText = e });
+            // Insert and update bind the same four source columns that the assignments below fill.
+            // The name parameter is sized 50.
+            z.InsertCommand = new SQLiteCommand((StringTable.Get(81412)), Lorlelor.App.Connection);
+            z.InsertCommand.Parameters.Add(StringTable.Get(10834), System.Data.DbType.Int32, 4, StringTable.Get(10856));
+            z.InsertCommand.Parameters.Add(StringTable.Get(10876), System.Data.DbType.Int32, 4, StringTable.Get(10904));
+            z.InsertCommand.Parameters.Add(StringTable.Get(81672), System.Data.DbType.String, 50, StringTable.Get(81698));
+            z.InsertCommand.Parameters.Add(StringTable.Get(10930), System.Data.DbType.Int32, 4, StringTable.Get(10956));
+            z.UpdateCommand = new SQLiteCommand((StringTable.Get(81722)), Lorlelor.App.Connection);
+            z.UpdateCommand.Parameters.Add(StringTable.Get(10834), System.Data.DbType.Int32, 4, StringTable.Get(10856));
+            z.UpdateCommand.Parameters.Add(StringTable.Get(10876), System.Data.DbType.Int32, 4, StringTable.Get(10904));
+            z.UpdateCommand.Parameters.Add(StringTable.Get(81672), System.Data.DbType.String, 50, StringTable.Get(81698));
+            z.UpdateCommand.Parameters.Add(StringTable.Get(10930), System.Data.DbType.Int32, 4, StringTable.Get(10956));
+            DataSet o = new DataSet((StringTable.Get(81962)));
+            z.Fill(o);
+            DataTable s = o.Tables[0];
+            DataRow x;
+            if (this.isPersisted)
+            {
+                x = s.NewRow();
+                s.Rows.Add(x);
+            }
+            else
+            {
+                // This requires a row for columnId. If none exists, Rows[0] throws instead of
+                // creating the row.
+                x = s.Rows[0];
+            }
+            x[StringTable.Get(10856)] = this.columnId;
+            x[StringTable.Get(10904)] = this.columnOrder;
+            x[StringTable.Get(81698)] = this.columnName;
+            x[StringTable.Get(10956)] = this.columnType;
+            // Always returns true. Failures surface only as exceptions from Fill or Update.
+            z.Update(o);
+            return true;
+        }
+
+        /// <summary>
+        /// Requires a prior OpenReaderById or OpenReaderByKey call, or the null reader throws here.
+        /// Returns false once rows run out and leaves the fields holding the last row read.
+        /// </summary>
+        public bool ReadNext()
+        {
+            int e = 0;
+            if (this.reader.Read())
+            {
+                // Columns are looked up by name, so their order in the query does not matter. A
+                // NULL value throws in GetInt32 or GetString.
+                e = this.reader.GetOrdinal(StringTable.Get(10856));
+                this.columnId = this.reader.GetInt32(e);
+                e = this.reader.GetOrdinal(StringTable.Get(81698));
+                this.columnName = this.reader.GetString(e);
+                e = this.reader.GetOrdinal(StringTable.Get(10956));
+                this.columnType = this.reader.GetInt32(e);
+                e = this.reader.GetOrdinal(StringTable.Get(10904));
+                this.ColumnOrder = this.reader.GetInt32(e);
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Throws if no reader was ever opened. Calling it again after closing is a no-op.
+        /// </summary>
+        public void CloseReader()
+        {
+            if (!this.reader.IsClosed)
+            {
+                this.reader.Close();
+            }
+        }
+
+        public int QueryScalar(int e)
+        {
+            DbCommand o = new SQLiteCommand(Lorlelor.App.Connection);
+            o.CommandText = (StringTable.Get(81982)) + e.ToString();
+            // No row makes ExecuteScalar return null, which converts to 0. A NULL column value
+            // (DBNull) makes Convert.ToInt32 throw InvalidCastException.
+            return Convert.ToInt32(o.ExecuteScalar());
+        }
+
+        public int ExecuteUpdate()
+        {
+            string e = StringTable.Get(82100);
+            DbCommand o = new SQLiteCommand(Lorlelor.App.Connection);
+            o.CommandText = e;
+            // Returns the number of rows affected.
+            return o.ExecuteNonQuery();
+        }
+
+        public ColumnInfo()
+        {
+            // Starts the name as empty rather than null, so an unset name is written as an empty
+            // string.
+            this.columnName = String.Empty;
+        }
+    }
+}

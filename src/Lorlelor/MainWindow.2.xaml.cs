@@ -1,0 +1,625 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.Common;
+using System.Data.SQLite;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Management;
+using System.Runtime.CompilerServices;
+using System.Security.Cryptography;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Input;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+using DevExpress.Data;
+using DevExpress.Xpf.Bars;
+using DevExpress.Xpf.Core;
+using DevExpress.Xpf.Editors.Themes;
+using DevExpress.Xpf.Grid;
+using DevExpress.Xpf.Grid.Printing;
+using DevExpress.Xpf.LayoutControl;
+using DevExpress.Xpf.NavBar;
+using DevExpress.Xpf.Printing;
+using DevExpress.Xpf.Utils;
+using CustomerData;
+using Draws;
+using DisplayModels;
+using RollModels;
+using WinnerScenes;
+
+namespace Lorlelor
+{
+public partial class MainWindow : Window
+{
+[MethodImpl(MethodImplOptions.NoInlining)]
+private void ApplyTheme(string e)
+{
+Mouse.OverrideCursor = Cursors.Wait;
+App.Theme = e;
+ApplicationThemeHelper.ApplicationThemeName = e;
+if (e == "LightGray")
+{
+bToolsThemesBlack.IsChecked = true;
+}
+else if (e == "Office2019White")
+{
+bToolsThemesBlue.IsChecked = true;
+}
+else if (e == "Office2019Black")
+{
+bToolsThemesSilver.IsChecked = true;
+}
+Properties.Settings.Default.AppTheme = e;
+Properties.Settings.Default.Save();
+Mouse.OverrideCursor = null;
+}
+[MethodImpl(MethodImplOptions.NoInlining)]
+private void OnExitClick(object e, ItemClickEventArgs o)
+{
+bool flag = App.Connection != null && App.Connection.State == ConnectionState.Open;
+if (flag)
+{
+using (SQLiteCommand sqLiteCommand = App.Connection.CreateCommand())
+{
+try
+{
+sqLiteCommand.CommandText = "DELETE FROM TableImport";
+sqLiteCommand.ExecuteNonQuery();
+}
+catch
+{
+}
+}
+}
+Close();
+}
+[MethodImpl(MethodImplOptions.NoInlining)]
+private void OnDownloadClick(object e, ItemClickEventArgs o)
+{
+Process.Start("http://www.vendor-downloads.example/lorlelor#download");
+}
+[MethodImpl(MethodImplOptions.NoInlining)]
+private void OnNewProjectClick(object e, ItemClickEventArgs o)
+{
+ConfirmSaveChanges();
+bool? flag = new NewProject{ Owner = this }.ShowDialog();
+bool flag2 = true;
+bool flag3 = flag.GetValueOrDefault() == flag2 && flag != null;
+if (flag3)
+{
+DoOpenProject(App.ProjectFile);
+dockLayoutManager.Visibility = Visibility.Visible;
+}
+}
+[MethodImpl(MethodImplOptions.NoInlining)]
+private void OnThemeLightGrayClick(object e, ItemClickEventArgs o)
+{
+ApplyTheme("LightGray");
+}
+[MethodImpl(MethodImplOptions.NoInlining)]
+private void OnThemeWhiteClick(object e, ItemClickEventArgs o)
+{
+ApplyTheme("Office2019White");
+}
+[MethodImpl(MethodImplOptions.NoInlining)]
+private void OnThemeBlackClick(object e, ItemClickEventArgs o)
+{
+ApplyTheme("Office2019Black");
+}
+[MethodImpl(MethodImplOptions.NoInlining)]
+private void DeleteIconCache()
+{
+string text = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+bool flag = text.Substring(text.Length - 1) != "\\";
+if (flag)
+{
+text += "\\";
+}
+text += "IconCache.bin";
+FileInfo fileInfo = new FileInfo(text);
+bool exists = fileInfo.Exists;
+if (exists)
+{
+try
+{
+fileInfo.Delete();
+}
+catch
+{
+}
+}
+fileInfo = null;
+}
+[MethodImpl(MethodImplOptions.NoInlining)]
+private void OnWindowClosed(object e, EventArgs o)
+{
+Properties.Settings.Default.RulesVisible = App.RulesVisible;
+Properties.Settings.Default.Save();
+bool flag = ShowTimer != null;
+if (flag)
+{
+ShowTimer.Stop();
+}
+bool flag2 = App.Connection != null;
+if (flag2)
+{
+try
+{
+App.Connection.Close();
+}
+catch
+{
+}
+}
+}
+[MethodImpl(MethodImplOptions.NoInlining)]
+private void OnWindowLoaded(object e, RoutedEventArgs o)
+{
+bool flag = App.License() != LicenseType.Hire;
+if (flag)
+{
+bHelpActivate.IsVisible = false;
+}
+navBar.ActiveGroup = navGroupOther;
+DrawHorizontalRuler();
+DrawVerticalRuler();
+bool flag2 = App.License() == LicenseType.HASP && new LicenseGuard.DongleLicense().ReadConfigByte(23) - 83 != 0;
+if (flag2)
+{
+MessageBox.Show("This application need HASP key to be used", App.Title, MessageBoxButton.OK, MessageBoxImage.Hand);
+Close();
+}
+else
+{
+bool flag3 = App.License() == LicenseType.Hire;
+if (flag3)
+{
+int num = License.Status.GetSerialLimit();
+int num2 = License.Status.GetSerialValue();
+bool isVisible = bHelpActivate.IsVisible;
+if (isVisible)
+{
+bLorlelorNew.IsVisible = false;
+bLorlelorOpen.IsVisible = false;
+bLorlelorSave.IsVisible = false;
+bLorlelorStart.IsVisible = false;
+bLorlelorSamples.IsVisible = false;
+bLorlelorResultDelete.IsVisible = false;
+bLorlelorPassword.IsVisible = false;
+bsToolsExportData.IsVisible = false;
+bsToolsImportData.IsVisible = false;
+bsTools.IsVisible = false;
+bsCustomer.IsVisible = false;
+bsDataBlock.IsVisible = false;
+bsHouse.IsVisible = false;
+bsPrintTemplate.IsVisible = false;
+bsRule.IsVisible = false;
+bsScene.IsVisible = false;
+bool flag4 = num2 <= num && num2 != 0;
+if (flag4)
+{
+ActivateLicense(null, null);
+}
+}
+bool flag5 = num2 > num || num2 == 0;
+if (flag5)
+{
+MessageBox.Show("ส่งเมล์ข้อมูลเพื่อลงทะเบียน แล้วรอรับ Serial No. ไม่เกิน 1 ชั่วโมง", App.Title, MessageBoxButton.OK, MessageBoxImage.Asterisk);
+bHelpActivate.IsVisible = false;
+bLorlelorNew.IsVisible = false;
+bLorlelorOpen.IsVisible = false;
+bLorlelorSave.IsVisible = false;
+bLorlelorStart.IsVisible = false;
+bLorlelorSamples.IsVisible = false;
+bLorlelorResultDelete.IsVisible = false;
+bLorlelorPassword.IsVisible = false;
+bsToolsExportData.IsVisible = false;
+bsToolsImportData.IsVisible = false;
+bsTools.IsVisible = false;
+bsCustomer.IsVisible = false;
+bsDataBlock.IsVisible = false;
+bsHouse.IsVisible = false;
+bsPrintTemplate.IsVisible = false;
+bsRule.IsVisible = false;
+bsScene.IsVisible = false;
+}
+}
+App.PrintDirect = (Properties.Settings.Default.PrintDirect == "Yes");
+App.RulesVisible = Properties.Settings.Default.RulesVisible;
+UpdateRulesVisibility();
+bool flag6 = App.ProjectFile.Length > 4 && bLorlelorOpen.IsVisible;
+if (flag6)
+{
+DoOpenProject(App.ProjectFile);
+}
+else
+{
+bool flag7 = Properties.Settings.Default.ShowSamples == "Yes" && bLorlelorSamples.IsVisible;
+if (flag7)
+{
+new frmSamples{ Owner = this }.Show();
+}
+}
+}
+}
+[MethodImpl(MethodImplOptions.NoInlining)]
+private void OnShowTimerTick(object e, EventArgs o)
+{
+bool flag = previewBitmap == null;
+if (flag)
+{
+ShowTimer.Stop();
+}
+else
+{
+DrawingImage drawingImage = null;
+DrawingVisual drawingVisual = null;
+bool flag2 = previewBitmap.PixelHeight >= previewRotation;
+if (flag2)
+{
+bool flag3 = ShowTick < previewRotation && !IsShowRunning;
+if (flag3)
+{
+ShowTick++;
+}
+bool flag4 = IsShowRunning;
+if (flag4)
+{
+ShowStep++;
+}
+bool flag5 = ShowTick > previewBitmap.PixelHeight - ShowStep;
+if (flag5)
+{
+ShowTick = previewBitmap.PixelHeight - ShowStep;
+bool flag6 = ShowTick == 0;
+if (flag6)
+{
+drawingImage = new DrawingImage(previewVisual.Drawing);
+imgPreview.Source = drawingImage;
+ShowTick = 0;
+ShowStep = 0;
+IsShowRunning = false;
+return;
+}
+}
+bool flag7 = ShowTick == 0;
+if (flag7)
+{
+ShowTick = 1;
+}
+CroppedBitmap croppedBitmap = new CroppedBitmap(previewBitmap, new Int32Rect(0, ShowStep, previewBitmap.PixelWidth, ShowTick));
+drawingVisual = new DrawingVisual();
+using (DrawingContext drawingContext = drawingVisual.RenderOpen())
+{
+bool flag8 = !IsShowRunning;
+if (flag8)
+{
+drawingContext.DrawImage(croppedBitmap, new Rect((double)previewHeight, (double)(previewWidth + previewRotation - ShowTick), croppedBitmap.Width, (double)ShowTick));
+}
+else
+{
+drawingContext.DrawImage(croppedBitmap, new Rect((double)previewHeight, (double)previewWidth, croppedBitmap.Width, (double)ShowTick));
+}
+}
+bool flag9 = ShowTick == previewRotation;
+if (flag9)
+{
+IsShowRunning = true;
+}
+}
+else
+{
+int num = ShowTick;
+bool flag10 = ShowTick < previewRotation && !IsShowRunning;
+if (flag10)
+{
+ShowTick++;
+}
+bool flag11 = IsShowRunning;
+if (flag11)
+{
+ShowStep++;
+}
+bool flag12 = ShowTick > previewBitmap.PixelHeight - ShowStep;
+if (flag12)
+{
+ShowTick = previewBitmap.PixelHeight - ShowStep;
+bool flag13 = ShowTick == 0;
+if (flag13)
+{
+drawingImage = new DrawingImage(previewVisual.Drawing);
+imgPreview.Source = drawingImage;
+ShowTick = 0;
+ShowStep = 0;
+ShowCounter = 0;
+IsShowRunning = false;
+return;
+}
+}
+bool flag14 = num == ShowTick;
+if (flag14)
+{
+ShowCounter++;
+}
+CroppedBitmap croppedBitmap2 = new CroppedBitmap(previewBitmap, new Int32Rect(0, ShowStep, previewBitmap.PixelWidth, ShowTick));
+drawingVisual = new DrawingVisual();
+using (DrawingContext drawingContext2 = drawingVisual.RenderOpen())
+{
+bool flag15 = !IsShowRunning;
+if (flag15)
+{
+drawingContext2.DrawImage(croppedBitmap2, new Rect((double)previewHeight, (double)(previewWidth + previewRotation - ShowTick - ShowCounter), croppedBitmap2.Width, (double)ShowTick));
+}
+else
+{
+drawingContext2.DrawImage(croppedBitmap2, new Rect((double)previewHeight, (double)previewWidth, croppedBitmap2.Width, (double)ShowTick));
+}
+}
+bool flag16 = ShowCounter + ShowTick == previewRotation;
+if (flag16)
+{
+IsShowRunning = true;
+}
+}
+DrawingGroup drawingGroup = new DrawingGroup();
+drawingGroup.Children.Add(previewVisual.Drawing);
+bool flag17 = drawingVisual.Drawing != null;
+if (flag17)
+{
+drawingVisual.Drawing.Freeze();
+drawingGroup.Children.Add(drawingVisual.Drawing);
+}
+else
+{
+return;
+}
+drawingImage = new DrawingImage(drawingGroup);
+imgPreview.Source = drawingImage;
+}
+}
+[MethodImpl(MethodImplOptions.NoInlining)]
+private void OnAboutClick(object e, ItemClickEventArgs o)
+{
+new AboutWindow{ Owner = this }.ShowDialog();
+}
+[MethodImpl(MethodImplOptions.NoInlining)]
+private void OnNewCustomerGroupClick(object e, ItemClickEventArgs o)
+{
+int num = 0;
+CustomerGroup customerGroup = new CustomerGroup();
+num = customerGroup.CountGroups();
+customerGroup.CloseReader();
+num++;
+customerGroup.SetIsNew(true);
+customerGroup.CustomerGroupID = num;
+customerGroup.KeyColumn = 0;
+customerGroup.CustomerGroupName = "ใหม่";
+customerGroup.Save();
+NavBarItem navBarItem = new NavBarItem();
+navBarItem.Content = "ใหม่";
+navBarItem.Tag = num;
+navBarItem.ImageSource = new BitmapImage(new Uri("pack://application:,,,/Resources/Customers1.png", UriKind.Absolute));
+navGroupCustomer.Items.Add(navBarItem);
+}
+[MethodImpl(MethodImplOptions.NoInlining)]
+private void OnOpenProjectClick(object e, ItemClickEventArgs o)
+{
+ConfirmSaveChanges();
+string projectFileName = "";
+Microsoft.Win32.OpenFileDialog openFileDialog = new Microsoft.Win32.OpenFileDialog();
+openFileDialog.Title = "โปรดเลือกชื่อไฟล์ โครงการ ที่ต้องการเปิด";
+openFileDialog.DefaultExt = ".thal";
+openFileDialog.Filter = "โครงการ ธัยหัว (.thal)|*.thal";
+bool? flag = openFileDialog.ShowDialog();
+bool flag2 = false;
+bool flag3 = flag.GetValueOrDefault() == flag2 & flag != null;
+if (!flag3)
+{
+projectFileName = openFileDialog.FileName;
+DoOpenProject(projectFileName);
+}
+}
+[MethodImpl(MethodImplOptions.NoInlining)]
+public void DoOpenProject(string strFile)
+{
+bool flag = (File.GetAttributes(strFile) & FileAttributes.ReadOnly) == FileAttributes.ReadOnly;
+if (flag)
+{
+MessageBox.Show("Project File is Read Only + " + strFile + ". Must be Read+Write", App.Title, MessageBoxButton.OK, MessageBoxImage.Exclamation);
+}
+else
+{
+ResetWorkspace();
+try
+{
+bool flag2 = App.Connection.State == ConnectionState.Open;
+if (flag2)
+{
+App.Connection.Close();
+}
+}
+catch
+{
+}
+try
+{
+App.Connection = new SQLiteConnection("Data Source=" + strFile);
+App.Connection.Open();
+bScaleSlider.EditValue = "100";
+App.DoAlterTables();
+bool flag3 = !this.CheckPassword();
+if (flag3)
+{
+MessageBox.Show("รหัสผ่านไม่ถูกต้อง", App.Title, MessageBoxButton.OK, MessageBoxImage.Exclamation);
+App.ProjectFile = "";
+try
+{
+App.Connection.Close();
+}
+catch
+{
+}
+}
+else
+{
+Mouse.OverrideCursor = Cursors.Wait;
+this.LoadSettings();
+LoadSceneGroup();
+LoadCustomerGroup();
+LoadHouseGroup();
+LoadDataBlockGroup();
+LoadRuleGroup();
+LoadPrintTemplateGroup();
+LoadShowGroup();
+LoadWinnerGroup();
+App.ProjectFile = strFile;
+Title = App.Title + " : ไฟล์โครงการ " + strFile;
+soundPlayer.Stop();
+navBar.ActiveGroup = navGroupScene;
+dockLayoutManager.Visibility = Visibility.Visible;
+}
+}
+catch (Exception ex)
+{
+MessageBox.Show("ไม่พบตาราง ที่ต้องการใช้งาน " + ex.Message, App.Title, MessageBoxButton.OK, MessageBoxImage.Exclamation);
+}
+finally
+{
+Mouse.OverrideCursor = null;
+}
+}
+}
+[MethodImpl(MethodImplOptions.NoInlining)]
+private bool CheckPassword()
+{
+bool result = true;
+SettingsRecord settingsRecord = new SettingsRecord();
+settingsRecord.OpenReader();
+settingsRecord.ReadNextRow();
+App.Password = settingsRecord.Password;
+settingsRecord.CloseReader();
+bool flag = App.Password.Length > 0;
+if (flag)
+{
+bool? flag2 = new frmPassword{ Owner = this }.ShowDialog();
+bool flag3 = true;
+bool flag4 = flag2.GetValueOrDefault() == flag3 && flag2 != null;
+if (flag4)
+{
+bool flag5 = App.PasswordEntered != App.Password;
+if (flag5)
+{
+result = false;
+}
+}
+else
+{
+result = false;
+}
+}
+return result;
+}
+[MethodImpl(MethodImplOptions.NoInlining)]
+private void LoadSettings()
+{
+SettingsRecord settingsRecord = new SettingsRecord();
+settingsRecord.OpenReader();
+settingsRecord.ReadNextRow();
+cvPreview.Width = (double)settingsRecord.BackWidth;
+cvPreview.Height = (double)settingsRecord.BackHeight;
+App.UseHouseData = settingsRecord.UseHouseData;
+App.RemoveDuplicateCustomer = settingsRecord.RemoveDuplicateCustomer;
+App.RemoveDuplicateHouse = settingsRecord.RemoveDuplicateHouse;
+bool flag = settingsRecord.CustomerKeyColumnIndex < 0;
+if (flag)
+{
+App.KeyColumnFieldNameCustomer = "Name";
+}
+else
+{
+App.KeyColumnFieldNameCustomer = "Column" + settingsRecord.CustomerKeyColumnIndex.ToString();
+}
+bool flag2 = settingsRecord.HouseKeyColumnIndex < 0;
+if (flag2)
+{
+App.KeyColumnFieldNameHouse = "KeyColumn";
+}
+else
+{
+App.KeyColumnFieldNameHouse = "Column" + settingsRecord.HouseKeyColumnIndex.ToString();
+}
+rollSpeed = settingsRecord.RollSpeed;
+bool flag3 = !App.UseHouseData;
+if (flag3)
+{
+navGroupHouse.IsVisible = false;
+navBar.Groups.Remove(navGroupHouse);
+bsHouse.IsVisible = false;
+}
+else
+{
+bool flag4 = !navBar.Groups.Contains(navGroupHouse);
+if (flag4)
+{
+navBar.Groups.Add(navGroupHouse);
+}
+navGroupHouse.IsVisible = true;
+bsHouse.IsVisible = true;
+}
+settingsRecord.CloseReader();
+}
+[MethodImpl(MethodImplOptions.NoInlining)]
+private void LoadSceneGroup()
+{
+navGroupScene.Items.Clear();
+DrawScene drawScene = new DrawScene();
+drawScene.OpenReader();
+while (drawScene.LoadScene())
+{
+NavBarItem navBarItem = new NavBarItem();
+navBarItem.Content = drawScene.SceneName;
+navBarItem.Tag = drawScene.SceneID;
+navBarItem.ImageSource = new BitmapImage(new Uri("pack://application:,,,/Resources/Scene.png", UriKind.Absolute));
+navGroupScene.Items.Add(navBarItem);
+}
+drawScene.CloseReader();
+}
+[MethodImpl(MethodImplOptions.NoInlining)]
+private void LoadShowGroup()
+{
+navGroupShow.Items.Clear();
+SceneRecord sceneRecord = new SceneRecord();
+sceneRecord.QueryAllScenes();
+while (sceneRecord.LoadFromReader())
+{
+NavBarItem navBarItem = new NavBarItem();
+navBarItem.Content = sceneRecord.SceneName;
+navBarItem.Tag = sceneRecord.ShowSceneID;
+navBarItem.ImageSource = new BitmapImage(new Uri("pack://application:,,,/Resources/Register.png", UriKind.Absolute));
+navGroupShow.Items.Add(navBarItem);
+}
+sceneRecord.CloseReader();
+}
+[MethodImpl(MethodImplOptions.NoInlining)]
+private void LoadWinnerGroup()
+{
+navGroupWinner.Items.Clear();
+WinnerScene winnerScene = new WinnerScene();
+winnerScene.OpenReader();
+while (winnerScene.LoadFromReader())
+{
+NavBarItem navBarItem = new NavBarItem();
+navBarItem.Content = winnerScene.SceneName + "  (" + winnerScene.SceneOrder.ToString() + ")";
+navBarItem.Tag = winnerScene.SceneOrder;
+navBarItem.ImageSource = new BitmapImage(new Uri("pack://application:,,,/Resources/Registered.png", UriKind.Absolute));
+navGroupWinner.Items.Add(navBarItem);
+}
+winnerScene.CloseReader();
+winnerScene = null;
+}
+}
+}

@@ -1,0 +1,33 @@
+using System.Runtime.CompilerServices;
+
+namespace Lorlelor
+{
+	/// <summary>
+	/// Holds the current record number for manual input; the setter stores any int, including
+	/// negatives, without checks or notification.
+	/// </summary>
+	public class RecordCursor
+	{
+		/// <summary>
+		/// 记录号
+		/// </summary>
+		private int recordIndex;
+		/// <summary>
+		/// 记录号
+		/// </summary>
+		public int RecordIndex
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return recordIndex;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				recordIndex = value;
+			}
+		}
+
+	}
+}
