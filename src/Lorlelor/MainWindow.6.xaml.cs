@@ -13,9 +13,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Threading;
-using Lorlelor.WndLED;
-using Lorlelor.WndSample;
-using Lorlelor.WndShow;
 
 namespace Lorlelor
 {
@@ -49,6 +46,16 @@ namespace Lorlelor
             {
                 ShowOperationError();
             }
+        }
+
+        /// <summary>
+        /// 提示操作错误
+        /// </summary>
+        private void ShowOperationError()
+        {
+            System.Windows.MessageBox.Show("操作时发生错误.", App.Title,
+                             System.Windows.MessageBoxButton.OK,
+                             System.Windows.MessageBoxImage.Exclamation);
         }
 
         #endregion
@@ -188,7 +195,7 @@ namespace Lorlelor
                 var frm = new frmLoadingIndicator { Owner = this };
                 frm.Show();
                 ShowSceneId = (int)navGroupShow.SelectedItem.Tag;
-                P_Show_Click(ShowSceneId);
+                ShowScene(ShowSceneId);
                 frm.Close();
             }
 
@@ -485,7 +492,7 @@ namespace Lorlelor
                 }
 
                 //是否是租赁版
-                if (App.ActivationLicense.Substring(28, 1) != StringTable.GetString(62580) || App.LicenseHardwareID != License.Status.GetHardwareId(true, true, false, false) || intExpireDate == 0)
+                if (App.ActivationLicense.Substring(28, 1) != StringTable.GetString(62580) || App.LicenseHardwareID != License.Status.GetHardwareID(true, true, false, false) || intExpireDate == 0)
                 {
                     return;
                 }
@@ -524,7 +531,7 @@ namespace Lorlelor
             // 如果是规则界面则保存规则
             if (currentWindow == ActiveWindow.Rule)
             {
-                MyUpdateRule();
+                SaveRuleGroup();
             }
 
             // 如果是报表模板界面则保存报表模板
@@ -536,7 +543,7 @@ namespace Lorlelor
             // 如果是显示方式界面则保存显示方式
             if (currentWindow == ActiveWindow.Show)
             {
-                MyUpdateShow();
+                SaveShowScene();
             }
 
             // 如果是音乐界面则保存音乐
@@ -783,7 +790,7 @@ namespace Lorlelor
                 // exception.
                 ShowTimer.Interval = new TimeSpan(0, 0, 0, 0, 100 - objShowWindow.ShowSpeed);
                 // 连续预览
-                ShowTimer.Tick += new EventHandler(PreviewTimer_Tick);
+                ShowTimer.Tick += new EventHandler(OnShowTimerTick);
 
 
                 using (System.Windows.Media.DrawingContext dc1 = drawingVisual.RenderOpen())

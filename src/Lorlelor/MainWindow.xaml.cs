@@ -36,6 +36,10 @@ namespace Lorlelor {
     /// </summary>
     public partial class MainWindow : Window {
         public static int intFocusedRowText, intFocusedLorlelorColumn;
+        // Winnovative licence key; the replacement Excel library does not check it.
+        public static string strLicenseKey = "";
+        // Title of the print preview window.
+        public static string licenseeCompany = "Lorlelor";
 
         public MainWindow() {
             // Culture and the DevExpress localizers are set before InitializeComponent, so the
@@ -62,10 +66,10 @@ namespace Lorlelor {
             // still opens with a usable theme.
             string t = Properties.Settings.Default.AppTheme;
             try {
-                ThemesChange(t);
+                ApplyTheme(t);
             }
             catch {
-                ThemesChange("Black");
+                ApplyTheme("Black");
             }
 
             // Only the Hire licence type goes through the trial and activation checks. Any other
@@ -98,7 +102,7 @@ namespace Lorlelor {
                         bHelpActivate.IsVisible = true;
                     } else if (App.ActivationLicense.Substring(27, 1) != "D") {
                         bHelpActivate.IsVisible = true;
-                    } else if (App.LicenseHardwareID != License.Status.LicenseHardwareID(true, true, false, false)) {
+                    } else if (App.LicenseHardwareID != License.Status.GetHardwareID(true, true, false, false)) {
                         bHelpActivate.IsVisible = true;
                     } else if (intTargetUserCount < intCurrentUserCount) {
                         bHelpActivate.IsVisible = true;
@@ -115,8 +119,8 @@ namespace Lorlelor {
         }
 
         private ActiveWindow currentWindow;
-        public static System.ComponentModel.BindingList<LorlelorColumnData> LorlelorColumnList;
-        public static System.ComponentModel.BindingList<BlockData> BlockList;
+        public static System.ComponentModel.BindingList<DataBlockColumnData> LorlelorColumnList;
+        public static System.ComponentModel.BindingList<SceneBlockData> BlockList;
         public SoundPlayer soundPlayer = new SoundPlayer();
         #region 定义命令
         public static RoutedCommand CustomerGroupAddCmd = new RoutedCommand();

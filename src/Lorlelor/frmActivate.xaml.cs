@@ -120,7 +120,7 @@ namespace Lorlelor
             }
             f = null;
             // Encrypt the mack
-            string mail = License.Status.MachineId(true, true, false, false);
+            string mail = License.Status.GetHardwareID(true, true, false, false);
             mail = App.EncryptString(mail);
             string dt = string.Format("{0:yyyyMMddHHmmss}", DateTime.Now);
             dt = App.EncryptString(dt);
