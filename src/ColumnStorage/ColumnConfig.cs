@@ -1,4 +1,3 @@
-using Aladdin.HASP;
 using System;
 using System.Data;
 using System.Data.SQLite;

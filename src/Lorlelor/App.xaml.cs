@@ -49,6 +49,19 @@ namespace Lorlelor
 
         public static bool PrintDirect = false;
 
+        public static string clmPre = "ColumnValue";
+
+        public static string clmcustomerID = "CustomerID";
+
+        // Prefixes of the per-round result and header tables (prefix + scene order). The trailing
+        // 0 makes rounds 1 to 9 match the two-digit WinnerNN and WinnerShowNN names that the
+        // engine status check and the result delete in MainWindow use.
+        public static string Table_Scene = "Winner0";
+
+        public static string Table_Winner = "WinnerShow0";
+
+        public static string KeyColumnFieldNameAbs = "ID";
+
         #endregion
 
         #region Events
@@ -379,7 +392,7 @@ namespace Lorlelor
             {
                 result = "Column" + (objColumnConfig.ColumnOrder - 1).ToString();
             }
-            objColumnConfig.DoCloseRecords();
+            objColumnConfig.CloseReader();
             objColumnConfig = null;
 
             return result;

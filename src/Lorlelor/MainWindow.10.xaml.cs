@@ -128,7 +128,7 @@ namespace Lorlelor
                 // Children are read under the source scene id and written under NewSceneID. Their
                 // own TextID values are kept, so the same text id appears in both scenes and the
                 // scene id tells them apart.
-                SourceText.InitializeBySceneID(intCurrentSceneID);
+                SourceText.LoadTexts(intCurrentSceneID, true);
                 while (SourceText.ReadNext())
                 {
                     TextStorage.SceneText NewText = new TextStorage.SceneText();
@@ -180,11 +180,11 @@ namespace Lorlelor
 
 
                 //DataBlock
-                DataBlockStorage.DataBlockReader SourceBlock = new DataBlockStorage.DataBlockReader();
-                SourceBlock.InitializeBySceneID(intCurrentSceneID);
+                DataBlockStore.DataBlockReader SourceBlock = new DataBlockStore.DataBlockReader();
+                SourceBlock.OpenBySceneId(intCurrentSceneID);
                 while (SourceBlock.ReadNext())
                 {
-                    DataBlockStorage.DataBlockReader NewBlock = new DataBlockStorage.DataBlockReader();
+                    DataBlockStore.DataBlockReader NewBlock = new DataBlockStore.DataBlockReader();
                     NewBlock.SetIsNew(true);
                     // Only the position and block id are copied. The block's content stays shared
                     // through DataBlockID.
@@ -203,7 +203,7 @@ namespace Lorlelor
 
                 int ShowSceneID = 0;
 
-                SourceShowScene.InitializeBySceneID(intCurrentSceneID);
+                SourceShowScene.QueryScenesByGameId(intCurrentSceneID);
                 if (SourceShowScene.LoadFromReader())
                 {
                     // The source show scene id is kept because show texts and show shapes are
@@ -240,7 +240,7 @@ namespace Lorlelor
 
                 // The show scene is reread by the new scene id to get the show scene id assigned
                 // on save. The copied show texts and shapes are linked to that id.
-                NewShowScene.InitializeBySceneID(NewSceneID);
+                NewShowScene.QueryScenesByGameId(NewSceneID);
                 if (NewShowScene.LoadFromReader())
                 {
                     //复制 ShowText
@@ -251,8 +251,8 @@ namespace Lorlelor
                     ShowTextStorage.ShowTextElement SourceShowText = new ShowTextStorage.ShowTextElement();
                     // Reads by the source show scene id captured earlier. When the source had no
                     // show scene, that id is still 0.
-                    SourceShowText.InitializeBySceneID(ShowSceneID);
-                    while (SourceShowText.MoveNext())
+                    SourceShowText.DoRead(ShowSceneID);
+                    while (SourceShowText.Reading())
                     {
                         ShowTextStorage.ShowTextElement NewShowText = new ShowTextStorage.ShowTextElement();
                         NewShowText.SetIsNew(true);
@@ -274,13 +274,13 @@ namespace Lorlelor
                         NewShowText.Top = SourceShowText.Top;
                         NewShowText.Save();
                     }
-                    SourceShowText.CloseReader();
+                    SourceShowText.DoClose();
 
 
                     //复制 ShowShape
 
                     ShowShapeStorage.SceneShapeStore SourceShowShape = new ShowShapeStorage.SceneShapeStore();
-                    SourceShowShape.Initialize(ShowSceneID);
+                    SourceShowShape.DoRead(ShowSceneID, true);
                     while (SourceShowShape.MoveNext())
                     {
                         ShowShapeStorage.SceneShapeStore NewShowShape = new ShowShapeStorage.SceneShapeStore();
@@ -299,7 +299,7 @@ namespace Lorlelor
                         NewShowShape.Top = SourceShowShape.Top;
                         NewShowShape.Save();
                     }
-                    SourceShowShape.CloseReader();
+                    SourceShowShape.DoClose();
 
 
                     //复制Round
@@ -383,7 +383,7 @@ namespace Lorlelor
 
                 // The show scene form is refreshed after all child rows exist, so it reflects the
                 // complete copy.
-                ShowSceneForm();
+                LoadShowGroup();
 
             }
             NewScene.CloseReader();
@@ -439,7 +439,7 @@ namespace Lorlelor
                         MessageBox.Show("成功获得自本机的有效授权, 请重新启动程序.", App.Title, MessageBoxButton.OK, MessageBoxImage.Information);
                         // On success the program exits, because the licence only takes effect
                         // after a restart.
-                        ExitClick(null, null);
+                        OnExitClick(null, null);
                     }
                     else
                     {
@@ -623,7 +623,7 @@ namespace Lorlelor
         {
             int intNewRuleGroupID = 0;
 
-            RuleGroupStorage.RuleGroupReader RuleGroup = new RuleGroupStorage.RuleGroupReader();
+            RuleConfig.RuleGroupReader RuleGroup = new RuleConfig.RuleGroupReader();
             // The new rule group id is the current maximum plus one. The same object is reused for
             // the insert after its reader is closed.
             intNewRuleGroupID = RuleGroup.QueryMaxId();
@@ -652,7 +652,7 @@ namespace Lorlelor
         {
             if (MessageBox.Show("确认要删除当前选中的已有规定吗?", App.Title, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
             {
-                RuleGroupStorage.RuleGroupReader RuleGroup = new RuleGroupStorage.RuleGroupReader();
+                RuleConfig.RuleGroupReader RuleGroup = new RuleConfig.RuleGroupReader();
                 // Assumes a rule item is selected. The cast fails otherwise.
                 int RuleGroupID = (int)((FrameworkContentElement)navGroupRule.SelectedItem).Tag;
 

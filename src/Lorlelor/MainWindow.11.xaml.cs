@@ -37,7 +37,7 @@ namespace Lorlelor
 			ReportLayout objTemplateD = new ReportLayout();
 			ReportLayout objTemplate = null;
 			objTemplateD.OpenReaderById(intTemplateID);
-			if (objTemplateD.Read())
+			if (objTemplateD.ReadNext())
 			{
 				// The new id is one more than the scalar returned by the reader, e.g. a scalar of
 				// 7 gives id 8.

@@ -183,22 +183,7 @@ int num2 = License.Status.GetSerialValue();
 bool isVisible = bHelpActivate.IsVisible;
 if (isVisible)
 {
-bLorlelorNew.IsVisible = false;
-bLorlelorOpen.IsVisible = false;
-bLorlelorSave.IsVisible = false;
-bLorlelorStart.IsVisible = false;
-bLorlelorSamples.IsVisible = false;
-bLorlelorResultDelete.IsVisible = false;
-bLorlelorPassword.IsVisible = false;
-bsToolsExportData.IsVisible = false;
-bsToolsImportData.IsVisible = false;
-bsTools.IsVisible = false;
-bsCustomer.IsVisible = false;
-bsDataBlock.IsVisible = false;
-bsHouse.IsVisible = false;
-bsPrintTemplate.IsVisible = false;
-bsRule.IsVisible = false;
-bsScene.IsVisible = false;
+BanAllButHelp();
 bool flag4 = num2 <= num && num2 != 0;
 if (flag4)
 {
@@ -210,22 +195,7 @@ if (flag5)
 {
 MessageBox.Show("ส่งเมล์ข้อมูลเพื่อลงทะเบียน แล้วรอรับ Serial No. ไม่เกิน 1 ชั่วโมง", App.Title, MessageBoxButton.OK, MessageBoxImage.Asterisk);
 bHelpActivate.IsVisible = false;
-bLorlelorNew.IsVisible = false;
-bLorlelorOpen.IsVisible = false;
-bLorlelorSave.IsVisible = false;
-bLorlelorStart.IsVisible = false;
-bLorlelorSamples.IsVisible = false;
-bLorlelorResultDelete.IsVisible = false;
-bLorlelorPassword.IsVisible = false;
-bsToolsExportData.IsVisible = false;
-bsToolsImportData.IsVisible = false;
-bsTools.IsVisible = false;
-bsCustomer.IsVisible = false;
-bsDataBlock.IsVisible = false;
-bsHouse.IsVisible = false;
-bsPrintTemplate.IsVisible = false;
-bsRule.IsVisible = false;
-bsScene.IsVisible = false;
+BanAllButHelp();
 }
 }
 App.PrintDirect = (Properties.Settings.Default.PrintDirect == "Yes");
@@ -238,13 +208,33 @@ DoOpenProject(App.ProjectFile);
 }
 else
 {
-bool flag7 = Properties.Settings.Default.ShowSamples == "Yes" && bLorlelorSamples.IsVisible;
+bool flag7 = Properties.Settings.Default.ShowSamples && bLorlelorSamples.IsVisible;
 if (flag7)
 {
 new frmSamples{ Owner = this }.Show();
 }
 }
 }
+}
+[MethodImpl(MethodImplOptions.NoInlining)]
+private void BanAllButHelp()
+{
+bLorlelorNew.IsVisible = false;
+bLorlelorOpen.IsVisible = false;
+bLorlelorSave.IsVisible = false;
+bLorlelorStart.IsVisible = false;
+bLorlelorSamples.IsVisible = false;
+bLorlelorResultDelete.IsVisible = false;
+bLorlelorPassword.IsVisible = false;
+bsToolsExportData.IsVisible = false;
+bsToolsImportData.IsVisible = false;
+bsTools.IsVisible = false;
+bsCustomer.IsVisible = false;
+bsDataBlock.IsVisible = false;
+bsHouse.IsVisible = false;
+bsPrintTemplate.IsVisible = false;
+bsRule.IsVisible = false;
+bsScene.IsVisible = false;
 }
 [MethodImpl(MethodImplOptions.NoInlining)]
 private void OnShowTimerTick(object e, EventArgs o)

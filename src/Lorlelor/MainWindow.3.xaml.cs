@@ -34,7 +34,7 @@ namespace Lorlelor
         {
             ((System.Collections.ObjectModel.Collection<object>)navGroupCustomer.Items).Clear();
             CustomerData.CustomerGroup mclsParameterCustomerGroup = new CustomerData.CustomerGroup();
-            mclsParameterCustomerGroup.OpenReader();
+            mclsParameterCustomerGroup.OpenAllReader();
             while (mclsParameterCustomerGroup.ReadNext())
             {
                 DevExpress.Xpf.NavBar.NavBarItem navItem = new DevExpress.Xpf.NavBar.NavBarItem();
@@ -75,8 +75,8 @@ namespace Lorlelor
         private void LoadRuleGroup()
         {
             ((System.Collections.ObjectModel.Collection<object>)navGroupRule.Items).Clear();
-            lXH4db56KZS6CjBIQb.RuleGroupReader mclsParameterRuleGroup = new lXH4db56KZS6CjBIQb.RuleGroupReader();
-            mclsParameterRuleGroup.LoadAll();
+            RuleConfig.RuleGroupReader mclsParameterRuleGroup = new RuleConfig.RuleGroupReader();
+            mclsParameterRuleGroup.OpenAllReader();
             while (mclsParameterRuleGroup.ReadNext())
             {
                 DevExpress.Xpf.NavBar.NavBarItem navItem = new DevExpress.Xpf.NavBar.NavBarItem();
@@ -171,7 +171,7 @@ namespace Lorlelor
             navItem.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(Localization2.StringTable.GetString(82782), System.UriKind.Relative));
             ((System.Collections.ObjectModel.Collection<object>)navGroupScene.Items).Add(navItem);
 
-            getSceneCount();
+            LoadShowGroup();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -262,7 +262,7 @@ namespace Lorlelor
 
                 // Finds the display record tied to the deleted scene. Relinking runs only when
                 // such a record exists, so a scene without one skips straight to renumbering.
-                mclsParameterTextDelete.OpenBySceneId(deleteSceneID);
+                mclsParameterTextDelete.QueryScenesByGameId(deleteSceneID);
                 if (mclsParameterTextDelete.LoadFromReader())
                 {
                     int deleteTextID = mclsParameterTextDelete.ShowSceneID;
@@ -272,7 +272,7 @@ namespace Lorlelor
 
                 #region 重拍滚动内数字
 
-                // The reader opened by OpenBySceneId is closed before the full table is loaded,
+                // The reader opened by QueryScenesByGameId is closed before the full table is loaded,
                 // whether or not a record was found.
                 mclsParameterTextDelete.CloseReader();
                 // The display records keep their own copy of the order, so the same shift is
@@ -291,7 +291,7 @@ namespace Lorlelor
 
                 mclsParameterTextDelete = null;
 
-                getSceneCount();
+                LoadShowGroup();
             }
         }
 
@@ -352,7 +352,7 @@ namespace Lorlelor
                 mclsParameterSceneTextChangeOrder.SaveSceneTable(mclsParameterSceneChangeOrderTable);
                 mclsParameterSceneTextChangeOrder = null;
 
-                getSceneCount();
+                LoadShowGroup();
 
                 ((ucScene)((DevExpress.Xpf.Docking.LayoutPanel)((DevExpress.Xpf.Docking.DocumentPanel)System.Linq.Enumerable.ElementAt<DevExpress.Xpf.Docking.BaseLayoutItem>(((DevExpress.Xpf.Docking.LayoutGroup)dgMain).Items, 0))).Control).txtSceneOrder.Text = oldIndex.ToString();
             }
@@ -414,7 +414,7 @@ namespace Lorlelor
                 mclsParameterSceneTextChangeOrder.SaveSceneTable(mclsParameterSceneChangeOrderTable);
                 mclsParameterSceneTextChangeOrder = null;
 
-                getSceneCount();
+                LoadShowGroup();
 
                 ((ucScene)((DevExpress.Xpf.Docking.LayoutPanel)((DevExpress.Xpf.Docking.DocumentPanel)System.Linq.Enumerable.ElementAt<DevExpress.Xpf.Docking.BaseLayoutItem>(((DevExpress.Xpf.Docking.LayoutGroup)dgMain).Items, 0))).Control).txtSceneOrder.Text = (oldIndex + 2).ToString();
             }

@@ -217,7 +217,7 @@ namespace Lorlelor {
             }
             // Runs in both branches, so the scene list stays in step with the saved name either
             // way.
-            ReloadSceneList();
+            LoadShowGroup();
         }
 
         /// <summary>
@@ -322,7 +322,7 @@ namespace Lorlelor {
         }
 
         /// <summary>
-        /// Music and sound are saved without ReloadSettings or any nav refresh.
+        /// Music and sound are saved without LoadSettings or any nav refresh.
         /// </summary>
         private void SaveMusic() {
             ucMusic ucTemp = (ucMusic)((DevExpress.Xpf.Docking.LayoutPanel)dgMain.Items.ElementAt(0)).Control;
@@ -335,31 +335,31 @@ namespace Lorlelor {
         }
 
         /// <summary>
-        /// ReloadSettings follows each save of window, roll speed, column and channel settings, so
+        /// LoadSettings follows each save of window, roll speed, column and channel settings, so
         /// the display picks up the stored values.
         /// </summary>
         private void SaveWindow() {
             ucWindow ucTemp = (ucWindow)((DevExpress.Xpf.Docking.LayoutPanel)dgMain.Items.ElementAt(0)).Control;
             ucTemp.DoSaveWindow();
-            ReloadSettings();
+            LoadSettings();
         }
 
         private void SaveRollSpeed() {
             ucRollSpeed ucTemp = (ucRollSpeed)((DevExpress.Xpf.Docking.LayoutPanel)dgMain.Items.ElementAt(0)).Control;
             ucTemp.DoSaveRollSpeed();
-            ReloadSettings();
+            LoadSettings();
         }
 
         private void SaveColumn() {
             ucColumn ucTemp = (ucColumn)((DevExpress.Xpf.Docking.LayoutPanel)dgMain.Items.ElementAt(0)).Control;
             ucTemp.DoSaveColumn();
-            ReloadSettings();
+            LoadSettings();
         }
 
         private void SavePipeline() {
             ucPipeline ucTemp = (ucPipeline)((DevExpress.Xpf.Docking.LayoutPanel)dgMain.Items.ElementAt(0)).Control;
             ucTemp.DoSavePipeline();
-            ReloadSettings();
+            LoadSettings();
         }
     }
 }

@@ -1,6 +1,5 @@
 using ColumnStorage;
 using DataAccess;
-using DataBlockLookup;
 using DataBlockStore;
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Docking;
@@ -99,7 +98,7 @@ namespace Lorlelor
 
             dataBlock.OpenBySceneId(intSceneID);
 
-            if (dataBlock.ReadRecord())
+            if (dataBlock.ReadNext())
             {
                 intDataBlockID = dataBlock.DataBlockID;
             }
@@ -452,7 +451,7 @@ namespace Lorlelor
             dataBlock.DataBlockName = Properties.Resources.myDefaultSelectCategoryName;
             // New blocks start with one data row, a 6-unit row gap and 16-point fonts.
             dataBlock.DataRows = 1;
-            dataBlock.RowInterval = 6.0;
+            dataBlock.RowInterval = 6;
             dataBlock.ColumnHeaderFontName = Properties.Resources.myDefaultFontName;
             dataBlock.ColumnHeaderFontSize = 16;
             dataBlock.ColumnHeaderFontBold = false;
@@ -599,7 +598,7 @@ namespace Lorlelor
             while (dataBlockColumn.ReadNext())
             {
                 dataBlockColumn1 = new ColumnConfig();
-                dataBlockColumn1.IsNew = true;
+                dataBlockColumn1.SetIsNew(true);
 
                 dataBlockColumn1.ColumnDataColor = dataBlockColumn.ColumnDataColor;
                 dataBlockColumn1.ColumnHeader = dataBlockColumn.ColumnHeader;

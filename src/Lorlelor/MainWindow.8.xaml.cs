@@ -175,7 +175,7 @@ namespace Lorlelor
             // new results.
             f.ShowDialog();
 
-            ReLoadScene();
+            LoadWinnerGroup();
             if (this.ShowTimer != null)
                 this.ShowTimer.Start();
             if (this.currentWindow == ActiveWindow.Scene)

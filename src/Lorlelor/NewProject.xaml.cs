@@ -430,7 +430,7 @@ namespace Lorlelor
             for(int idxNum = 0;idxNum < columnNum; idxNum++)
             {
                 ColumnInfo setDefaultCustomerColumn = new ColumnInfo();
-                // The record is marked as persisted before Insert, as that type expects.
+                // The record is marked as persisted before Save, as that type expects.
                 setDefaultCustomerColumn.SetIsPersisted(true);
                 setDefaultCustomerColumn.ColumnID = columnID++;
                 setDefaultCustomerColumn.ColumnOrder = idxNum + 1;
@@ -439,7 +439,7 @@ namespace Lorlelor
                 // The header is cast to object so that ToString works on any header content. A
                 // null header would throw here and abort the remaining defaults.
                 setDefaultCustomerColumn.ColumnName = ((object)gridColumn.Header).ToString();
-                setDefaultCustomerColumn.Insert();
+                setDefaultCustomerColumn.Save();
             }
             // 棟表示フィールドに初期値をセットする
             columnNum = newProjectPage2.gridHouse.Columns.Count;
@@ -456,7 +456,7 @@ namespace Lorlelor
                 setDefaultCustomerColumn.ColumnType = 1;
                 GridColumn gridColumn = newProjectPage2.gridHouse.Columns.ElementAtOrDefault(idxNum);
                 setDefaultCustomerColumn.ColumnName = ((object)gridColumn.Header).ToString();
-                setDefaultCustomerColumn.Insert();
+                setDefaultCustomerColumn.Save();
             }
         }
 

@@ -540,7 +540,7 @@ namespace Lorlelor
 			BlockList.Clear();
 				
 			#region 查询指定场景的数据块
-			DataBlocks.DataBlockReader blocks = new DataBlocks.DataBlockReader();
+			DataBlockStore.DataBlockReader blocks = new DataBlockStore.DataBlockReader();
 			blocks.OpenBySceneId(sceneID);
 			while (blocks.ReadNext())
 			{
@@ -652,7 +652,7 @@ namespace Lorlelor
 			        #endregion
 			
 			        #region 背景文本
-			        SceneTexts.SceneText t = new SceneTexts.SceneText();
+			        TextStorage.SceneText t = new TextStorage.SceneText();
 			        t.LoadTexts(SceneID, true);
 			        while (t.ReadNext())
 			        {
@@ -728,7 +728,7 @@ namespace Lorlelor
 			using (DrawingContext dc = drawSceneVisual.RenderOpen())
 			{
 			    #region 场景文本
-			    SceneTexts.SceneText t = new SceneTexts.SceneText();
+			    TextStorage.SceneText t = new TextStorage.SceneText();
 			    t.LoadTexts(SceneID, true);
 			    while (t.ReadNext())
 			    {
@@ -920,7 +920,7 @@ namespace Lorlelor
 			}
 			
 			DataAccess.CustomerTable I1wA = new DataAccess.CustomerTable();
-			dtDraw = I1wA.QueryCustomers(intCustomerGroupID, true);
+			dtDraw = I1wA.GetCustomerTable(intCustomerGroupID);
         }
 		
         /// <summary>

@@ -99,7 +99,7 @@ namespace Lorlelor
             for (int iCol = 0; iCol < RoundWinnerColumnList.Count; iCol++)
             {
                     SceneColumnRepository tbRoundWinnerColumn = new SceneColumnRepository();
-                    tbRoundWinnerColumn.IniAddNewData(true);
+                    tbRoundWinnerColumn.SetIsNew(true);
                     tbRoundWinnerColumn.SceneID = sceneID;
                     tbRoundWinnerColumn.ColumnOrder = RoundWinnerColumnList[iCol].ColumnOrder;
                     tbRoundWinnerColumn.ColumnLeft = RoundWinnerColumnList[iCol].ColumnLeft;

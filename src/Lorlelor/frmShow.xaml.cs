@@ -101,7 +101,7 @@ namespace Lorlelor
             DisplayModels.SceneRecord sceneObj = new DisplayModels.SceneRecord();
 
             Int32 _SceneID = 0;
-            sceneObj.DoRead(intSceneID);
+            sceneObj.QueryScenesByGameId(intSceneID);
             // If the round record cannot be read, nothing is drawn and _SceneID stays 0. The timer
             // is still created, and the results lookup for ID 0 then returns early.
             if (sceneObj.LoadFromReader())
@@ -162,9 +162,9 @@ namespace Lorlelor
 
                     #region Show Shape
 
-                    Shapes.SceneShapeStore hShapeObj = new Shapes.SceneShapeStore();
+                    ShowShapeStorage.SceneShapeStore hShapeObj = new ShowShapeStorage.SceneShapeStore();
                     hShapeObj.DoRead(_SceneID, true);
-                    while (hShapeObj.Reading())
+                    while (hShapeObj.MoveNext())
                     {
                         System.Windows.Media.SolidColorBrush hShapeColorBrush = new System.Windows.Media.SolidColorBrush((System.Windows.Media.Color)System.Windows.Media.ColorConverter.ConvertFromString(hShapeObj.Color));
 
@@ -192,7 +192,7 @@ namespace Lorlelor
 
                     #region Show Text
 
-                    Texts.ShowTextElement hFormTextObj = new Texts.ShowTextElement();
+                    ShowTextStorage.ShowTextElement hFormTextObj = new ShowTextStorage.ShowTextElement();
                     hFormTextObj.DoRead(_SceneID);
                     while (hFormTextObj.Reading())
                     {
@@ -347,7 +347,7 @@ namespace Lorlelor
             DisplayModels.SceneRecord sceneObj = new DisplayModels.SceneRecord();
 
             Int32 _SceneID = 0;
-            sceneObj.DoRead(intSceneID);
+            sceneObj.QueryScenesByGameId(intSceneID);
             if (sceneObj.LoadFromReader())
             {
                 // Unlike DoShowScene, the scroll counters are left unchanged, so a new call
@@ -395,9 +395,9 @@ namespace Lorlelor
 
                     #region Show Shape
 
-                    Shapes.SceneShapeStore hShapeObj = new Shapes.SceneShapeStore();
+                    ShowShapeStorage.SceneShapeStore hShapeObj = new ShowShapeStorage.SceneShapeStore();
                     hShapeObj.DoRead(_SceneID, true);
-                    while (hShapeObj.Reading())
+                    while (hShapeObj.MoveNext())
                     {
                         System.Windows.Media.SolidColorBrush hShapeColorBrush = new System.Windows.Media.SolidColorBrush((System.Windows.Media.Color)System.Windows.Media.ColorConverter.ConvertFromString(hShapeObj.Color));
 
@@ -420,7 +420,7 @@ namespace Lorlelor
 
                     #region Show Text
 
-                    Texts.ShowTextElement hFormTextObj = new Texts.ShowTextElement();
+                    ShowTextStorage.ShowTextElement hFormTextObj = new ShowTextStorage.ShowTextElement();
                     hFormTextObj.DoRead(_SceneID);
                     while (hFormTextObj.Reading())
                     {
@@ -751,7 +751,7 @@ namespace Lorlelor
 
             DisplayModels.SceneRecord obj = new DisplayModels.SceneRecord();
             Draws.DrawScene rule = new Draws.DrawScene();
-            Results.DataBlockReader resultObj = new Results.DataBlockReader();
+            DataBlockStore.DataBlockReader resultObj = new DataBlockStore.DataBlockReader();
             Double LastTextHeight = 0.0;
             double LastOffset = 0.0;
             List<CustomerColumn> ListCustomerColumn = new List<CustomerColumn>();
@@ -797,19 +797,19 @@ namespace Lorlelor
             rule.CloseReader();
             rule = null;
 
-            resultObj.DoRead2(iSceneID);
-            if (resultObj.ReadSucceeded())
+            resultObj.OpenBySceneId(iSceneID);
+            if (resultObj.ReadNext())
             {
                 iDataBlockID = resultObj.DataBlockID;
 
             }
             else
             {
-                resultObj.DoFree();
+                resultObj.CloseReader();
                 resultObj = null;
                 return;
             }
-            resultObj.DoFree();
+            resultObj.CloseReader();
             resultObj = null;
 
             DataBlockStore.DataBlock2 hCons = new DataBlockStore.DataBlock2();
@@ -1052,7 +1052,7 @@ namespace Lorlelor
 
             DisplayModels.SceneRecord obj = new DisplayModels.SceneRecord();
             Draws.DrawScene rule = new Draws.DrawScene();
-            Results.DataBlockReader resultObj = new Results.DataBlockReader();
+            DataBlockStore.DataBlockReader resultObj = new DataBlockStore.DataBlockReader();
             Double LastTextHeight = 0.0;
             double LastOffset = 0.0;
             List<CustomerColumn> ListCustomerColumn = new List<CustomerColumn>();
@@ -1091,19 +1091,19 @@ namespace Lorlelor
             rule.CloseReader();
             rule = null;
 
-            resultObj.DoRead2(iSceneID);
-            if (resultObj.ReadSucceeded())
+            resultObj.OpenBySceneId(iSceneID);
+            if (resultObj.ReadNext())
             {
                 iDataBlockID = resultObj.DataBlockID;
 
             }
             else
             {
-                resultObj.DoFree();
+                resultObj.CloseReader();
                 resultObj = null;
                 return;
             }
-            resultObj.DoFree();
+            resultObj.CloseReader();
             resultObj = null;
 
             DataBlockStore.DataBlock2 hCons = new DataBlockStore.DataBlock2();

@@ -356,7 +356,7 @@ namespace Lorlelor
             for (int i=0;i<DataBlockColumnList.Count;i++)
             {
                 var d = new ColumnStorage.ColumnConfig();
-                d.SetNewRecord(true);
+                d.SetIsNew(true);
                 d.DataBlockID = dataBlockID;
                 d.ColumnID = DataBlockColumnList[i].ColumnID;
                 d.ColumnOrder = DataBlockColumnList[i].ColumnOrder;

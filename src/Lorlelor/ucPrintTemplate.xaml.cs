@@ -53,7 +53,7 @@ namespace Lorlelor
 
             // When no record matches, every editor keeps its current contents, but the reader is
             // still closed below.
-            if (o.Get_OK())
+            if (o.ReadNext())
             {
                 this.txtPrintTemplateName.Text = o.GetLayoutName();
                 // Index 0 is portrait and index 1 is landscape, matching the item order in the
@@ -100,7 +100,7 @@ namespace Lorlelor
 
         /// <summary>
         /// Reads the stored record first so that any fields this panel does not edit keep their
-        /// stored values when SaveToDatabase writes it back. The result of Get_OK is ignored, so an
+        /// stored values when SaveToDatabase writes it back. The result of ReadNext is ignored, so an
         /// unknown ID still reaches the save call.
         /// </summary>
         public void DoSavePrintTemplate(int winnerPrintTemplateID)
@@ -108,7 +108,7 @@ namespace Lorlelor
             ReportLayout o = new ReportLayout();
 
             o.OpenReaderById(winnerPrintTemplateID);
-            o.Get_OK();
+            o.ReadNext();
 
             o.SetLayoutName(this.txtPrintTemplateName.Text);
             o.LandScape = this.cmbPaperDirection.SelectedIndex == 1 ? true : false;

@@ -9,7 +9,6 @@ namespace Lorlelor {
     using System.Windows.Threading;
     using System.Data;
     using Display.Settings.Storage;
-    using fInyUkXhA9de9F18AG;
     using DataBlockStore;
     using ColumnStorage;
     using Database;
@@ -243,14 +242,14 @@ namespace Lorlelor {
             scene.CloseReader();
             scene = null;
             DataBlockReader blockReader = new DataBlockReader();
-            blockReader.DoLoadSceneData(this.mintSceneID);
-            if (!blockReader.DoLoadData()) {
-                blockReader.Close();
+            blockReader.OpenBySceneId(this.mintSceneID);
+            if (!blockReader.ReadNext()) {
+                blockReader.CloseReader();
                 blockReader = null;
                 return;
             }
             int dataBlockId = blockReader.DataBlockID;
-            blockReader.Close();
+            blockReader.CloseReader();
             blockReader = null;
             // A second reader is created to get the row count after the first one has been closed.
             blockReader = new DataBlockReader();

@@ -12,7 +12,7 @@ using Draws;
 using HouseGroupData;
 using Localization2;
 using PrintSettings;
-using RuleData;
+using RuleConfig;
 using SoundModels;
 
 namespace Lorlelor {
@@ -154,7 +154,7 @@ namespace Lorlelor {
             // The scene name is also written to the separate scene record so both stored copies
             // carry the same name.
             SceneRecord record = new SceneRecord();
-            record.OpenSceneById(sceneID);
+            record.QueryScenesByGameId(sceneID);
             if (record.LoadFromReader()) {
                 record.SceneName = txtSceneName.Text;
                 record.SaveScene();

@@ -12,7 +12,6 @@ using ColumnStorage;
 using DataAccess;
 using DataBlockStore;
 using HouseData;
-using fInyUkXhA9de9F18AG;
 
 namespace Lorlelor
 {
@@ -90,12 +89,12 @@ namespace Lorlelor
 			for (int i = 0; i < BlockList.Count; i++)
 			{
 				DataBlockReader obj = new DataBlockReader();
-				obj.SetDataExist(true);
+				obj.SetIsNew(true);
 				obj.SceneID = sceneID;
 				obj.DataBlockID = BlockList[i].BlockID;
 				obj.Left = BlockList[i].Left;
 				obj.Top = BlockList[i].Top;
-				obj.DoInsert();
+				obj.Save();
 			}
 		}
 
@@ -106,8 +105,8 @@ namespace Lorlelor
 			// any other panel shows.
 			BlockList.Clear();
 			DataBlockReader objSetting = new DataBlockReader();
-			objSetting.DoGetAll(sceneID);
-			while (objSetting.RecordFetch())
+			objSetting.OpenBySceneId(sceneID);
+			while (objSetting.ReadNext())
 			{
 				// Serial is taken from the count before the add, which gives 1, 2, 3 in read
 				// order.
@@ -119,7 +118,7 @@ namespace Lorlelor
 					Top = objSetting.Top,
 				});
 			}
-			objSetting.DoClose();
+			objSetting.CloseReader();
 
 			if (BlockList.Count > 0)
 			{

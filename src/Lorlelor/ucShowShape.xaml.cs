@@ -6,6 +6,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
+using ShowShapeStorage;
 
 namespace Lorlelor
 {
@@ -115,8 +116,8 @@ namespace Lorlelor
             {
 
                 SceneShapeStore item = new SceneShapeStore();
-                // Each row is put into edit mode with true before its fields are set and saved.
-                item.DoEdit(true);
+                // Each row is flagged new before its fields are set and saved, so Save inserts it.
+                item.SetIsNew(true);
 
 
                 item.ShowSceneID = sceneID;
@@ -133,7 +134,7 @@ namespace Lorlelor
                 item.Top = ucShowShape.ShapeList[i].Top;
                 item.Angle = ucShowShape.ShapeList[i].Angle;
 
-                item.DoSave();
+                item.Save();
             }
 
         }
@@ -145,7 +146,7 @@ namespace Lorlelor
             // keeping the previous scene's shapes.
             ucShowShape.ShapeList.Clear();
             SceneShapeStore sceneShape = new SceneShapeStore();
-            sceneShape.DoGetSceneShape(sceneID);
+            sceneShape.DoRead(sceneID, true);
             while (sceneShape.MoveNext())
             {
                 ucShowShape.ShapeList.Add(new ShapeData

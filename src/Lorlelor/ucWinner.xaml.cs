@@ -256,7 +256,7 @@ namespace Lorlelor
             // Without a settings row, the preview uses the library defaults: no page header or
             // footer template and default orientation. The header, footer and page-number fields
             // keep the values from the previous print.
-            if (oSet.MoveNext())
+            if (oSet.ReadNext())
             {
                 // These fields must be filled before CreateDocument, because the template
                 // Initialized handlers read them while the pages are built.

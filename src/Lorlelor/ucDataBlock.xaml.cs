@@ -1,0 +1,222 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using DevExpress.Xpf.Editors;
+using DataBlockStore;
+using CustomerData;
+using HouseGroupData;
+
+namespace Lorlelor
+{
+    /// <summary>
+    /// ucDataBlock.xaml 的交互逻辑
+    /// </summary>
+    public partial class ucDataBlock : UserControl
+    {
+        public static RoutedEvent DataChangedEvent;
+
+        static ucDataBlock()
+        {
+            DataChangedEvent = EventManager.RegisterRoutedEvent("DataChanged",
+                RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(ucDataBlock));
+        }
+
+        public ucDataBlock()
+        {
+            this.InitializeComponent();
+
+            // 序号格式列表的显示文字取自 App.DoParseSerial 对序号1的格式化结果
+            for (int i = 0; i < 20; i++)
+            {
+                cmbSerialFormat.Items.Add(new ComboBoxEditItem() { Content = App.DoParseSerial(1, i) });
+            }
+
+            var customerGroup = new CustomerGroup();
+            customerGroup.OpenAllReader();
+            while (customerGroup.ReadNext())
+            {
+                cmbPreviewCustomerGroup.Items.Add(new ComboBoxEditItem() { Content = customerGroup.CustomerGroupName, Tag = customerGroup.CustomerGroupID });
+            }
+            customerGroup.CloseReader();
+
+            // 不使用楼盘资料时，预览楼盘资料的选择隐藏，列表留空
+            if (App.UseHouseData)
+            {
+                var houseGroup = new HouseGroupRepository();
+                houseGroup.LoadAll();
+                while (houseGroup.ReadNext())
+                {
+                    cmbPreviewHouseGroup.Items.Add(new ComboBoxEditItem() { Content = houseGroup.HouseGroupName, Tag = houseGroup.HouseGroupID });
+                }
+                houseGroup.CloseReader();
+            }
+            else
+            {
+                lblPreviewHouseGroup.Visibility = Visibility.Collapsed;
+                cmbPreviewHouseGroup.Visibility = Visibility.Collapsed;
+            }
+        }
+
+        public event RoutedEventHandler DataChanged
+        {
+            add { this.AddHandler(DataChangedEvent, value); }
+            remove { this.RemoveHandler(DataChangedEvent, value); }
+        }
+
+        private void OnEditValueChanged(object sender, EditValueChangedEventArgs e)
+        {
+            var han = new RoutedEventArgs()
+            {
+                RoutedEvent = DataChangedEvent
+            };
+            this.RaiseEvent(han);
+        }
+
+        /// <summary>
+        /// 没有项目带有该ID时返回 -1，不选中任何项目
+        /// </summary>
+        int GetItemIndex(ComboBoxEdit combo, int id)
+        {
+            for (int i = 0; i < combo.Items.Count; i++)
+            {
+                if ((int)((ComboBoxEditItem)combo.Items[i]).Tag == id)
+                    return i;
+            }
+            return -1;
+        }
+
+        /// <summary>
+        /// 未选中时返回 0，即新建数据块时的默认值
+        /// </summary>
+        int GetSelectedId(ComboBoxEdit combo)
+        {
+            if (combo.SelectedIndex < 0)
+                return 0;
+            return (int)((ComboBoxEditItem)combo.SelectedItem).Tag;
+        }
+
+        public void DoGetDataBlock(int dataBlockID)
+        {
+            var dtable = new DataBlock2();
+            dtable.OpenReaderByBlockId(dataBlockID);
+            if (dtable.ReadRecord())
+            {
+                txtDataBlockName.Text = dtable.DataBlockName;
+                sptDataRows.Value = dtable.DataRows;
+                sptRowInterval.Value = dtable.RowInterval;
+                cmbColumnHeaderFontName.EditValue = dtable.ColumnHeaderFontName;
+                sptColumnHeaderFontSize.Value = (decimal)dtable.ColumnHeaderFontSize;
+                chkColumnHeaderFontBold.IsChecked = dtable.ColumnHeaderFontBold;
+                chkColumnHeaderFontItalic.IsChecked = dtable.ColumnHeaderFontItalic;
+                cmbColumnDataFontName.EditValue = dtable.ColumnDataFontName;
+                sptColumnDataFontSize.Value = (decimal)dtable.ColumnDataFontSize;
+                chkColumnDataFontBold.IsChecked = dtable.ColumnDataFontBold;
+                chkColumnDataFontItalic.IsChecked = dtable.ColumnDataFontItalic;
+                chkShowSerial.IsChecked = dtable.ShowSerial;
+                chkSerialCenterHorizontal.IsChecked = dtable.SerialCenterHorizontal;
+                sptStartSerial.Value = dtable.StartSerial;
+                cmbSerialFormat.SelectedIndex = dtable.SerialFormatIndex;
+                txtSerialHeader.Text = dtable.SerialHeader;
+                pupSerialHeaderColor.Color = (Color)ColorConverter.ConvertFromString(dtable.SerialHeaderColor);
+                pupSerialDataColor.Color = (Color)ColorConverter.ConvertFromString(dtable.SerialDataColor);
+                sptSerialColumnLeft.Value = (decimal)dtable.SerialColumnLeft;
+                pupPreviewBackColor.Color = (Color)ColorConverter.ConvertFromString(dtable.PreviewBackColor);
+                cmbPreviewCustomerGroup.SelectedIndex = GetItemIndex(cmbPreviewCustomerGroup, dtable.PreviewCustomerGroupID);
+                cmbPreviewHouseGroup.SelectedIndex = GetItemIndex(cmbPreviewHouseGroup, dtable.PreviewHouseGroupID);
+            }
+            dtable.CloseReader();
+        }
+
+        /// <summary>
+        /// 数据块记录在添加时已经写入，这里只更新该记录的全部设置
+        /// </summary>
+        public void DoSaveDataBlock(int dataBlockID)
+        {
+            var d = new DataBlock2();
+            d.IsNew = false;
+            d.DataBlockID = dataBlockID;
+            d.DataBlockName = txtDataBlockName.Text;
+            d.DataRows = (int)sptDataRows.Value;
+            d.RowInterval = (int)sptRowInterval.Value;
+            d.ColumnHeaderFontName = cmbColumnHeaderFontName.Text;
+            d.ColumnHeaderFontSize = (double)sptColumnHeaderFontSize.Value;
+            d.ColumnHeaderFontBold = chkColumnHeaderFontBold.IsChecked.Value;
+            d.ColumnHeaderFontItalic = chkColumnHeaderFontItalic.IsChecked.Value;
+            d.ColumnDataFontName = cmbColumnDataFontName.Text;
+            d.ColumnDataFontSize = (double)sptColumnDataFontSize.Value;
+            d.ColumnDataFontBold = chkColumnDataFontBold.IsChecked.Value;
+            d.ColumnDataFontItalic = chkColumnDataFontItalic.IsChecked.Value;
+            d.ShowSerial = chkShowSerial.IsChecked.Value;
+            d.SerialCenterHorizontal = chkSerialCenterHorizontal.IsChecked.Value;
+            d.StartSerial = (int)sptStartSerial.Value;
+            d.SerialFormatIndex = cmbSerialFormat.SelectedIndex;
+            d.SerialHeader = txtSerialHeader.Text;
+            d.SerialHeaderColor = pupSerialHeaderColor.Color.ToString();
+            d.SerialDataColor = pupSerialDataColor.Color.ToString();
+            d.SerialColumnLeft = (double)sptSerialColumnLeft.Value;
+            d.PreviewBackColor = pupPreviewBackColor.Color.ToString();
+            d.PreviewCustomerGroupID = GetSelectedId(cmbPreviewCustomerGroup);
+            d.PreviewHouseGroupID = GetSelectedId(cmbPreviewHouseGroup);
+            d.Save();
+        }
+
+        /// <summary>
+        /// 按编辑中的设置绘制序号列：标题用列标题字体，序号用列数据字体，共 DataRows 行，
+        /// 从起始序号开始。行位置与 ucDataBlockColumn.DoDrawColumn 的数据行相同。
+        /// </summary>
+        public DrawingVisual DoDrawSerial()
+        {
+            DrawingVisual dv = new DrawingVisual();
+            if (!chkShowSerial.IsChecked.Value)
+                return dv;
+
+            double headerHeight = 0, dataHeight = 0;
+            double serialLeft = (double)sptSerialColumnLeft.Value;
+            int rowInterval = (int)sptRowInterval.Value;
+            using (var dc = dv.RenderOpen())
+            {
+                var formattedText = new FormattedText(
+                    txtSerialHeader.Text,
+                    System.Globalization.CultureInfo.GetCultureInfo("en-us"),
+                    FlowDirection.LeftToRight,
+                    new Typeface(cmbColumnHeaderFontName.Text),
+                    (double)sptColumnHeaderFontSize.Value,
+                    new SolidColorBrush(pupSerialHeaderColor.Color));
+                if (chkColumnHeaderFontBold.IsChecked.Value)
+                    formattedText.SetFontWeight(FontWeights.Bold);
+                if (chkColumnHeaderFontItalic.IsChecked.Value)
+                    formattedText.SetFontStyle(FontStyles.Italic);
+
+                dc.DrawText(formattedText, new System.Windows.Point(serialLeft, 0));
+                headerHeight = formattedText.Height;
+                // 序号以标题宽度为框居中
+                double headerWidth = formattedText.Width;
+
+                for (int i = 0; i < (int)sptDataRows.Value; i++)
+                {
+                    formattedText = new FormattedText(
+                        App.DoParseSerial(i + (int)sptStartSerial.Value, cmbSerialFormat.SelectedIndex),
+                        System.Globalization.CultureInfo.GetCultureInfo("en-us"),
+                        FlowDirection.LeftToRight,
+                        new Typeface(cmbColumnDataFontName.Text),
+                        (double)sptColumnDataFontSize.Value,
+                        new SolidColorBrush(pupSerialDataColor.Color));
+                    if (chkColumnDataFontBold.IsChecked.Value)
+                        formattedText.SetFontWeight(FontWeights.Bold);
+                    if (chkColumnDataFontItalic.IsChecked.Value)
+                        formattedText.SetFontStyle(FontStyles.Italic);
+                    double width = 0;
+                    if (chkSerialCenterHorizontal.IsChecked.Value)
+                    {
+                        width = (headerWidth - formattedText.Width) / 2;
+                    }
+                    dataHeight = formattedText.Height;
+                    dc.DrawText(formattedText, new System.Windows.Point(serialLeft + width
+                        , headerHeight + (i + 1) * rowInterval + i * dataHeight));
+                }
+            }
+
+            return dv;
+        }
+    }
+}
