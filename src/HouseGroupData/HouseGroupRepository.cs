@@ -111,6 +111,25 @@ namespace HouseGroupData
             return keyColumn;
         }
         /// <summary>
+        /// 从数据表tb_house_group中把最大的分类ID检索出来
+        /// </summary>
+        /// <returns>最大的HouseGroupID值，没有分类时为0</returns>
+        public int QueryMaxId()
+        {
+            int houseGroupID = 0;
+            int ordinal = 0;
+            string queryString = "SELECT max(HouseGroupID) as maxHouseGroupID FROM tb_house_group ";
+            SQLiteCommand sqLiteCommand = new SQLiteCommand(Lorlelor.App.Connection) { CommandText = queryString };
+            _reader = sqLiteCommand.ExecuteReader();
+            if (_reader.Read())
+            {
+                ordinal = _reader.GetOrdinal("maxHouseGroupID");
+                if (!_reader.IsDBNull(ordinal)) houseGroupID = _reader.GetInt32(ordinal);
+            }
+            _reader.Close();
+            return houseGroupID;
+        }
+        /// <summary>
         /// 插入或者修改数据库中的记录
         /// </summary>
         public bool Save()

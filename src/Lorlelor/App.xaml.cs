@@ -390,7 +390,7 @@ namespace Lorlelor
             objColumnConfig.OpenReaderByKey(columnID);
             if (objColumnConfig.ReadNext())
             {
-                result = "Column" + (objColumnConfig.ColumnOrder - 1).ToString();
+                result = (objColumnConfig.ColumnType == 0 ? clmPre : "C") + (objColumnConfig.ColumnOrder - 1).ToString();
             }
             objColumnConfig.CloseReader();
             objColumnConfig = null;

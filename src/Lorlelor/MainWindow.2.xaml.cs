@@ -527,20 +527,20 @@ App.RemoveDuplicateHouse = settingsRecord.RemoveDuplicateHouse;
 bool flag = settingsRecord.CustomerKeyColumnIndex < 0;
 if (flag)
 {
-App.KeyColumnFieldNameCustomer = "Name";
+App.KeyColumnFieldNameCustomer = App.clmPre + "0";
 }
 else
 {
-App.KeyColumnFieldNameCustomer = "Column" + settingsRecord.CustomerKeyColumnIndex.ToString();
+App.KeyColumnFieldNameCustomer = App.clmPre + settingsRecord.CustomerKeyColumnIndex.ToString();
 }
 bool flag2 = settingsRecord.HouseKeyColumnIndex < 0;
 if (flag2)
 {
-App.KeyColumnFieldNameHouse = "KeyColumn";
+App.KeyColumnFieldNameHouse = "C0";
 }
 else
 {
-App.KeyColumnFieldNameHouse = "Column" + settingsRecord.HouseKeyColumnIndex.ToString();
+App.KeyColumnFieldNameHouse = "C" + settingsRecord.HouseKeyColumnIndex.ToString();
 }
 rollSpeed = settingsRecord.RollSpeed;
 bool flag3 = !App.UseHouseData;

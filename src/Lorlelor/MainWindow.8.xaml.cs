@@ -34,9 +34,9 @@ namespace Lorlelor
         {
             int intGid = 0;
             HouseGroupRepository grp = new HouseGroupRepository();
-            // The new group id is the stored key value plus one, e.g. 7 becomes 8; the reader is
-            // closed before saving.
-            intGid = grp.ReadKeyValue();
+            // The new group id is the highest stored group id plus one, e.g. 7 becomes 8; the
+            // reader is closed before saving.
+            intGid = grp.QueryMaxId();
 
             grp.CloseReader();
             intGid += 1;

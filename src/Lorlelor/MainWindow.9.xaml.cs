@@ -39,9 +39,9 @@ namespace Lorlelor
             string filename = dlg.FileName;
             string ext = System.IO.Path.GetExtension(filename);
             ext = ext.ToLower();
-            // Both Excel extensions take the same path; the format is left to DoExport, which
-            // receives the file name with its extension. Any other extension (for example ".csv")
-            // is ignored silently and nothing is written.
+            // Both Excel extensions take the same path; DoExport gets the format it switches on,
+            // built from the chosen extension. Any other extension (for example ".csv") is
+            // ignored silently and nothing is written.
             switch (ext)
             {
                 case ".xls":
@@ -50,29 +50,29 @@ namespace Lorlelor
                     // InvalidCastException.
                     if (currentWindow == ActiveWindow.Customer)
                     {
-                        ((ucCustomerGroup)((DocumentPanel)dgMain.Items.ElementAt(0)).Control).DoExport(filename, "normal");
+                        ((ucCustomerGroup)((DocumentPanel)dgMain.Items.ElementAt(0)).Control).DoExport(filename, "Excel (*" + ext + ")");
                     }
                     if (currentWindow == ActiveWindow.House)
                     {
-                        ((ucHouseGroup)((DocumentPanel)dgMain.Items.ElementAt(0)).Control).DoExport(filename, "normal");
+                        ((ucHouseGroup)((DocumentPanel)dgMain.Items.ElementAt(0)).Control).DoExport(filename, "Excel (*" + ext + ")");
                     }
                     if (currentWindow == ActiveWindow.Winner)
                     {
-                        ((ucWinner)((DocumentPanel)dgMain.Items.ElementAt(0)).Control).DoExport(filename, "normal");
+                        ((ucWinner)((DocumentPanel)dgMain.Items.ElementAt(0)).Control).DoExport(filename, ext);
                     }
                     break;
                 case ".xlsx":
                     if (currentWindow == ActiveWindow.Customer)
                     {
-                        ((ucCustomerGroup)((DocumentPanel)dgMain.Items.ElementAt(0)).Control).DoExport(filename, "normal");
+                        ((ucCustomerGroup)((DocumentPanel)dgMain.Items.ElementAt(0)).Control).DoExport(filename, "Excel (*" + ext + ")");
                     }
                     if (currentWindow == ActiveWindow.House)
                     {
-                        ((ucHouseGroup)((DocumentPanel)dgMain.Items.ElementAt(0)).Control).DoExport(filename, "normal");
+                        ((ucHouseGroup)((DocumentPanel)dgMain.Items.ElementAt(0)).Control).DoExport(filename, "Excel (*" + ext + ")");
                     }
                     if (currentWindow == ActiveWindow.Winner)
                     {
-                        ((ucWinner)((DocumentPanel)dgMain.Items.ElementAt(0)).Control).DoExport(filename, "normal");
+                        ((ucWinner)((DocumentPanel)dgMain.Items.ElementAt(0)).Control).DoExport(filename, ext);
                     }
                     break;
                 default:

@@ -62,14 +62,14 @@ namespace Lorlelor {
             InitializeComponent();
 
 
-            // If the saved theme name cannot be applied, the window falls back to "Black" so it
+            // If the saved theme name cannot be applied, the window falls back to "LightGray" so it
             // still opens with a usable theme.
             string t = Properties.Settings.Default.AppTheme;
             try {
                 ApplyTheme(t);
             }
             catch {
-                ApplyTheme("Black");
+                ApplyTheme("LightGray");
             }
 
             // Only the Hire licence type goes through the trial and activation checks. Any other

@@ -488,21 +488,22 @@ namespace Lorlelor
         public void DoBatchGenerate(String strNumber, int intFrom,
                                     int intTo, int intWildcardLength)
         {
-            // The first "XXX" is replaced by the running number. If the pattern has no "XXX",
-            // nothing is generated and nothing is raised.
-            int pos = strNumber.IndexOf("XXX");
+            // The first "***" (the batch dialog's wildcard) is replaced by the running number. If
+            // the pattern has no "***", nothing is generated and nothing is raised.
+            int pos = strNumber.IndexOf("***");
 
             if (pos < 0) return;
 
             gridData.ShowLoadingPanel = true;
 
             DataTable dt = new DataTable();
-            // The column name must match a grid table column, or Merge adds it as a new column.
-            dt.Columns.Add("customerNumber", typeof(string));
+            // The column name must match a grid table column, or Merge adds it as a new column:
+            // the numbers go into the first configured column, as an import's first column does.
+            dt.Columns.Add(App.clmPre + "0", typeof(string));
 
             String before = strNumber.Substring(0, pos);
             String after = strNumber.Substring(pos + 3);
-            // The zero-padding width comes from intWildcardLength. Example: pattern "A-XXX-B" with
+            // The zero-padding width comes from intWildcardLength. Example: pattern "A-***-B" with
             // 1 to 3 and width 4 gives A-0001-B, A-0002-B and A-0003-B. Numbers with more digits
             // than the width are not cut.
             String Format = new string('0', intWildcardLength);
@@ -514,7 +515,7 @@ namespace Lorlelor
                 for (int i = intFrom; i <= intTo; i++)
                 {
                     row = dt.NewRow();
-                    row["customerNumber"] = before + i.ToString(Format) + after;
+                    row[App.clmPre + "0"] = before + i.ToString(Format) + after;
                     dt.Rows.Add(row);
                 }
             }
@@ -523,7 +524,7 @@ namespace Lorlelor
                 for (int i = intFrom; i >= intTo; i--)
                 {
                     row = dt.NewRow();
-                    row["customerNumber"] = before + i.ToString(Format) + after;
+                    row[App.clmPre + "0"] = before + i.ToString(Format) + after;
                     dt.Rows.Add(row);
                 }
             }

@@ -420,14 +420,14 @@ namespace Lorlelor
         public void DoBatchGenerate(String strNumber, int intFrom,
                                     int intTo, int intWildcardLength)
         {
-            int pos = strNumber.IndexOf("XXX");
+            int pos = strNumber.IndexOf("***");
 
             if (pos < 0) return;
 
             gridData.ShowLoadingPanel = true;
 
             DataTable dt = new DataTable();
-            dt.Columns.Add("houseNumber", typeof(string));
+            dt.Columns.Add("C0", typeof(string));
 
             String before = strNumber.Substring(0, pos);
             String after = strNumber.Substring(pos + 3);
@@ -438,7 +438,7 @@ namespace Lorlelor
                 for (int i = intFrom; i <= intTo; i++)
                 {
                     row = dt.NewRow();
-                    row["houseNumber"] = before + i.ToString(Format) + after;
+                    row["C0"] = before + i.ToString(Format) + after;
                     dt.Rows.Add(row);
                 }
             }
@@ -447,7 +447,7 @@ namespace Lorlelor
                 for (int i = intFrom; i >= intTo; i--)
                 {
                     row = dt.NewRow();
-                    row["houseNumber"] = before + i.ToString(Format) + after;
+                    row["C0"] = before + i.ToString(Format) + after;
                     dt.Rows.Add(row);
                 }
             }

@@ -94,7 +94,7 @@ namespace Lorlelor
             // deleted or reordered in the grid then leave no stale records behind.
             ShapeStorage.ShapeRecord tsShape = new ShapeStorage.ShapeRecord();
             // まずは削除する
-            tsShape.DeleteById(sceneID);
+            tsShape.DoDeleteBySceneID(sceneID);
 
             for (int i = 0; i < ShapeList.Count; i++)
             {

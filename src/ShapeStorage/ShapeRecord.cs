@@ -340,6 +340,18 @@ namespace ShapeStorage
 
 		}
 		/// <summary>
+		/// 删除场景的全部图形
+		/// </summary>
+		/// <param name="pnSceneID">场景ID</param>
+		/// <returns>删除的行数</returns>
+		public int DoDeleteBySceneID(int pnSceneID)
+		{
+			SQLiteCommand lrCmd = new SQLiteCommand(App.Connection);
+			lrCmd.CommandText = "DELETE FROM shape WHERE parentid=@parentid";
+			lrCmd.Parameters.AddWithValue("@parentid", pnSceneID);
+			return lrCmd.ExecuteNonQuery();
+		}
+		/// <summary>
 		/// 删除图形
 		/// </summary>
 		/// <returns>1:成功 失败:other</returns>
