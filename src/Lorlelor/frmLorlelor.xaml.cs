@@ -1558,33 +1558,33 @@ namespace Lorlelor
 			        dt.TableName = "TableTemp";
 			        for (int j = 0; j < TotalHeaderColumns; j++)
 			        {
-			            dt.Columns.Add("F" + j.ToString(), Type.GetType("System.String"));
+			            dt.Columns.Add(App.clmPre + j.ToString(), Type.GetType("System.String"));
 			        }
 			
 			        for (int i = 0; i < TotalWinners; i++)
 			        {
 			            DataRow row = dt.NewRow();
 			
-			            // Copies saved columns starting at F(FromColumn-1). When fewer remain than
-			            // the target needs, the remaining target columns are filled with empty
-			            // strings. Example: 5 columns, from 4, 3 targets copies F3 and F4 and
-			            // leaves F2 blank.
+			            // Copies saved columns starting at F(FromColumn-1) into the target's
+			            // clmPre columns. When fewer remain than the target needs, the remaining
+			            // target columns are filled with empty strings. Example: 5 columns, from 4,
+			            // 3 targets copies F3 and F4 and leaves clmPre2 blank.
 			            if ((TotalColumns - FromColumn + 1) >= TotalHeaderColumns)
 			            {
 			                for (int j = 0; j < TotalHeaderColumns; j++)
 			                {
-			                    row["F" + j.ToString()] = dtData.Rows[i]["F" + (FromColumn + j - 1).ToString()];
+			                    row[App.clmPre + j.ToString()] = dtData.Rows[i]["F" + (FromColumn + j - 1).ToString()];
 			                }
 			            }
 			            else
 			            {
 			                for (int j = 0; j < (TotalColumns - FromColumn + 1); j++)
 			                {
-			                    row["F" + j.ToString()] = dtData.Rows[i]["F" + (FromColumn + j - 1).ToString()];
+			                    row[App.clmPre + j.ToString()] = dtData.Rows[i]["F" + (FromColumn + j - 1).ToString()];
 			                }
 			                for (int j = (TotalColumns - FromColumn + 1); j < TotalHeaderColumns; j++)
 			                {
-			                    row["F" + j.ToString()] = "";
+			                    row[App.clmPre + j.ToString()] = "";
 			                }
 			            }
 			            dt.Rows.Add(row);
