@@ -1,10 +1,12 @@
 // Compile-and-run stand-in for the DevExpress WPF controls, which can't be had here. It holds only
 // the types and members the program uses, as plain WPF-derived classes with no look of their own.
 // This file: DevExpress.Xpf.Editors (editors, their events, the editor localizer) and the editor
-// sub-namespaces the program only imports.
+// sub-namespaces the program only imports. Each editor shows itself through the WPF control it resembles
+// (default styles in Themes/Generic.xaml), kept in step with EditValue.
 
 using System;
 using System.Collections.ObjectModel;
+using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
@@ -23,6 +25,11 @@ namespace DevExpress.Xpf.Editors
 
     public class ValidationEventArgs : RoutedEventArgs
     {
+        public ValidationEventArgs(object value)
+        {
+            Value = value;
+        }
+
         public object Value { get; }
 
         public bool IsValid { get; set; } = true;
@@ -32,33 +39,54 @@ namespace DevExpress.Xpf.Editors
 
     public class BaseEdit : Control
     {
-        private object editValue;
+        public static readonly DependencyProperty EditValueProperty =
+            DependencyProperty.Register("EditValue", typeof(object), typeof(BaseEdit), new PropertyMetadata(null, OnEditValueChanged));
 
-        // Values set from XAML (before the editor is initialized) raise no event.
+        public static readonly DependencyProperty IsReadOnlyProperty =
+            DependencyProperty.Register("IsReadOnly", typeof(bool), typeof(BaseEdit));
+
         public object EditValue
         {
-            get { return editValue; }
-            set
-            {
-                if (Equals(editValue, value))
-                {
-                    return;
-                }
-                editValue = value;
-                if (IsInitialized)
-                {
-                    EditValueChanged?.Invoke(this, new EditValueChangedEventArgs());
-                }
-            }
+            get { return GetValue(EditValueProperty); }
+            set { SetValue(EditValueProperty, value); }
         }
 
-        public bool IsReadOnly { get; set; }
+        public bool IsReadOnly
+        {
+            get { return (bool)GetValue(IsReadOnlyProperty); }
+            set { SetValue(IsReadOnlyProperty, value); }
+        }
 
         public bool ShowBorder { get; set; } = true;
 
         public event EditValueChangedEventHandler EditValueChanged;
 
         public event ValidationEventHandler Validate;
+
+        // Values set from XAML (before the editor is initialized) raise no event.
+        private static void OnEditValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            BaseEdit edit = (BaseEdit)d;
+            edit.OnEditValueChanged();
+            if (edit.IsInitialized)
+            {
+                edit.EditValueChanged?.Invoke(edit, new EditValueChangedEventArgs());
+            }
+        }
+
+        protected virtual void OnEditValueChanged()
+        {
+        }
+
+        // The entered value is validated when the focus leaves the editor.
+        protected override void OnIsKeyboardFocusWithinChanged(DependencyPropertyChangedEventArgs e)
+        {
+            base.OnIsKeyboardFocusWithinChanged(e);
+            if (!(bool)e.NewValue)
+            {
+                Validate?.Invoke(this, new ValidationEventArgs(EditValue));
+            }
+        }
     }
 
     public class TextEditBase : BaseEdit
@@ -71,11 +99,15 @@ namespace DevExpress.Xpf.Editors
 
         public int MaxLength { get; set; }
 
-        public TextWrapping TextWrapping { get; set; }
+        public TextWrapping TextWrapping { get; set; } = TextWrapping.NoWrap;
     }
 
     public class TextEdit : TextEditBase
     {
+        static TextEdit()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(TextEdit), new FrameworkPropertyMetadata(typeof(TextEdit)));
+        }
     }
 
     public class ButtonEdit : TextEdit
@@ -88,13 +120,34 @@ namespace DevExpress.Xpf.Editors
 
     public class PasswordBoxEdit : TextEditBase
     {
+        static PasswordBoxEdit()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(PasswordBoxEdit), new FrameworkPropertyMetadata(typeof(PasswordBoxEdit)));
+        }
+
+        // PasswordBox.Password is no dependency property, so it is kept in step with the text here.
+        public override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            PasswordBox box = (PasswordBox)GetTemplateChild("PART_Editor");
+            box.Password = Text;
+            box.PasswordChanged += (sender, e) => Text = box.Password;
+            EditValueChanged += (sender, e) =>
+            {
+                if (box.Password != Text)
+                {
+                    box.Password = Text;
+                }
+            };
+        }
     }
 
     public class SpinEdit : ButtonEdit
     {
+        // The text box hands in the typed text; text that is no number counts as 0.
         public decimal Value
         {
-            get { return EditValue == null ? 0m : Convert.ToDecimal(EditValue); }
+            get { return decimal.TryParse(Convert.ToString(EditValue), out decimal value) ? value : 0m; }
             set { EditValue = value; }
         }
 
@@ -107,6 +160,11 @@ namespace DevExpress.Xpf.Editors
 
     public class CheckEdit : BaseEdit
     {
+        static CheckEdit()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(CheckEdit), new FrameworkPropertyMetadata(typeof(CheckEdit)));
+        }
+
         public CheckEdit()
         {
             EditValue = false;
@@ -121,12 +179,25 @@ namespace DevExpress.Xpf.Editors
         public object Content { get; set; }
     }
 
-    public class PopupColorEdit : PopupBaseEdit
+    // The template's text box binds to Color, so Color reports its changes.
+    public class PopupColorEdit : PopupBaseEdit, INotifyPropertyChanged
     {
+        static PopupColorEdit()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(PopupColorEdit), new FrameworkPropertyMetadata(typeof(PopupColorEdit)));
+        }
+
         public Color Color
         {
             get { return EditValue is Color color ? color : default(Color); }
             set { EditValue = value; }
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected override void OnEditValueChanged()
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("Color"));
         }
     }
 
@@ -137,32 +208,45 @@ namespace DevExpress.Xpf.Editors
     [ContentProperty("Items")]
     public class LookUpEditBase : PopupBaseEdit
     {
-        private int selectedIndex = -1;
+        public static readonly DependencyProperty SelectedIndexProperty =
+            DependencyProperty.Register("SelectedIndex", typeof(int), typeof(LookUpEditBase), new PropertyMetadata(-1, OnSelectedIndexChanged));
+
+        static LookUpEditBase()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(LookUpEditBase), new FrameworkPropertyMetadata(typeof(LookUpEditBase)));
+        }
 
         public ListItemCollection Items { get; } = new ListItemCollection();
 
-        // Selecting an item makes it the edit value.
         public int SelectedIndex
         {
-            get { return selectedIndex; }
-            set
+            get { return (int)GetValue(SelectedIndexProperty); }
+            set { SetValue(SelectedIndexProperty, value); }
+        }
+
+        // Selecting an item makes it the edit value.
+        private static void OnSelectedIndexChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            LookUpEditBase edit = (LookUpEditBase)d;
+            edit.EditValue = edit.SelectedItem;
+            if (edit.IsInitialized)
             {
-                if (selectedIndex == value)
-                {
-                    return;
-                }
-                selectedIndex = value;
-                EditValue = SelectedItem;
-                if (IsInitialized)
-                {
-                    SelectedIndexChanged?.Invoke(this, new RoutedEventArgs());
-                }
+                edit.SelectedIndexChanged?.Invoke(edit, new RoutedEventArgs());
+            }
+        }
+
+        // An edit value that is one of the items selects it.
+        protected override void OnEditValueChanged()
+        {
+            if (Items.Contains(EditValue))
+            {
+                SelectedIndex = Items.IndexOf(EditValue);
             }
         }
 
         public object SelectedItem
         {
-            get { return selectedIndex >= 0 && selectedIndex < Items.Count ? Items[selectedIndex] : null; }
+            get { return SelectedIndex >= 0 && SelectedIndex < Items.Count ? Items[SelectedIndex] : null; }
             set { SelectedIndex = Items.IndexOf(value); }
         }
 
@@ -179,7 +263,7 @@ namespace DevExpress.Xpf.Editors
     {
     }
 
-    public class ComboBoxEditItem : ListBoxItem
+    public class ComboBoxEditItem : ComboBoxItem
     {
     }
 
@@ -198,6 +282,10 @@ namespace DevExpress.Xpf.Editors
 
     public class TrackBarEdit : RangeBaseEdit
     {
+        static TrackBarEdit()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(TrackBarEdit), new FrameworkPropertyMetadata(typeof(TrackBarEdit)));
+        }
     }
 
     public enum EditorStringId
