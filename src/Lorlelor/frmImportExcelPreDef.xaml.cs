@@ -1,50 +1,13 @@
-using System.Windows;
-using Microsoft.Win32;
-
 namespace Lorlelor
 {
     /// <summary>
-    /// frmImportExcelPreDef.xaml 的交互逻辑
+    /// 导入预设中奖名单: the same file and options as frmImportExcel, under its own title.
     /// </summary>
-    public partial class frmImportExcelPreDef : Window
+    public class frmImportExcelPreDef : frmImportExcel
     {
         public frmImportExcelPreDef()
         {
-            this.InitializeComponent();
-            DevExpress.Xpf.Core.ThemeManager.SetThemeName(this, App.Theme);
-        }
-
-        private void cmdOpen_Click(object sender, RoutedEventArgs e)
-        {
-            OpenFileDialog openFileDialog = new OpenFileDialog();
-            openFileDialog.Title = "打开 Excel 文件";
-            openFileDialog.Filter = "Excel 文件 (*.xls;*.xlsx)|*.xls;*.xlsx";
-            bool? result = openFileDialog.ShowDialog();
-            if (result == false)
-            {
-                return;
-            }
-            this.txtFile.Text = openFileDialog.FileName;
-        }
-
-        private void cmdCancel_Click(object sender, RoutedEventArgs e)
-        {
-            base.DialogResult = new bool?(false);
-            base.Close();
-        }
-
-        /// <summary>
-        /// Hands the chosen options back through public fields on the owner, as frmImportCSV
-        /// does, so the owner must be a MainWindow.
-        /// </summary>
-        private void cmdOK_Click(object sender, RoutedEventArgs e)
-        {
-            MainWindow mainWindow = (MainWindow)base.Owner;
-            mainWindow.mstrDataFile = this.txtFile.Text;
-            mainWindow.mblnFirstRowIsName = this.chkFirstRowIsName.IsChecked.Value;
-            mainWindow.mblnPreserveOldData = this.chkPreserveOldData.IsChecked.Value;
-            base.DialogResult = new bool?(true);
-            base.Close();
+            this.Title = "导入预设中奖名单";
         }
     }
 }
