@@ -125,20 +125,23 @@ namespace DevExpress.Xpf.Editors
             DefaultStyleKeyProperty.OverrideMetadata(typeof(PasswordBoxEdit), new FrameworkPropertyMetadata(typeof(PasswordBoxEdit)));
         }
 
+        private PasswordBox box;
+
         // PasswordBox.Password is no dependency property, so it is kept in step with the text here.
         public override void OnApplyTemplate()
         {
             base.OnApplyTemplate();
-            PasswordBox box = (PasswordBox)GetTemplateChild("PART_Editor");
+            box = (PasswordBox)GetTemplateChild("PART_Editor");
             box.Password = Text;
             box.PasswordChanged += (sender, e) => Text = box.Password;
-            EditValueChanged += (sender, e) =>
+        }
+
+        protected override void OnEditValueChanged()
+        {
+            if (box != null && box.Password != Text)
             {
-                if (box.Password != Text)
-                {
-                    box.Password = Text;
-                }
-            };
+                box.Password = Text;
+            }
         }
     }
 
