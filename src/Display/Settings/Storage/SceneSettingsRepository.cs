@@ -283,9 +283,9 @@ namespace Display.Settings.Storage
             // The flag decides insert versus update. "WHERE 1 = 2" matches no row, so Fill still
             // yields the table's columns with an empty row set to which the new row is added.
             if (mIsNew)
-                command = "SELECT SceneID,EnableRoundWinner,ShowMode,ShowLeft,ShowTop,ShowWidth,ShowHeight,BlockCount,BlockSpacing,ShowColumnHeader,ColumnHeaderColor,ColumnHeaderFontName,ColumnHeaderFontSize,ColumnHeaderFontBold,ColumnHeaderFontItalic,ColumnDataColor,ColumnDataFontName,ColumnDataFontSize,ColumnDataFontBold,ColumnDataFontItalic,ShowRoundTitle,RoundTitle,RoundTitleColor,RoundTitleFontName,RoundTitleFontSize,RoundTitleFontBold,RoundTitleFontItalic FROM 题目界面布局表 WHERE 1 = 2";
+                command = "SELECT SceneID,EnableRoundWinner,ShowMode,ShowLeft,ShowTop,ShowWidth,ShowHeight,AnimationSpeed,BlockCount,BlockSpacing,FromColumn,ToColumn,RowSpacing,ShowColumnHeader,ColumnHeaderColor,ColumnHeaderFontName,ColumnHeaderFontSize,ColumnHeaderFontBold,ColumnHeaderFontItalic,ColumnDataColor,ColumnDataFontName,ColumnDataFontSize,ColumnDataFontBold,ColumnDataFontItalic,ShowRoundTitle,RoundTitle,RoundTitleColor,RoundTitleFontName,RoundTitleFontSize,RoundTitleFontBold,RoundTitleFontItalic,BorderColor,BorderWidth,BorderPadding,BorderCornerRadius FROM 题目界面布局表 WHERE 1 = 2";
             else
-                command = "SELECT SceneID,EnableRoundWinner,ShowMode,ShowLeft,ShowTop,ShowWidth,ShowHeight,BlockCount,BlockSpacing,ShowColumnHeader,ColumnHeaderColor,ColumnHeaderFontName,ColumnHeaderFontSize,ColumnHeaderFontBold,ColumnHeaderFontItalic,ColumnDataColor,ColumnDataFontName,ColumnDataFontSize,ColumnDataFontBold,ColumnDataFontItalic,ShowRoundTitle,RoundTitle,RoundTitleColor,RoundTitleFontName,RoundTitleFontSize,RoundTitleFontBold,RoundTitleFontItalic FROM 题目界面布局表 WHERE SceneID = " + mSceneID.ToString();
+                command = "SELECT SceneID,EnableRoundWinner,ShowMode,ShowLeft,ShowTop,ShowWidth,ShowHeight,AnimationSpeed,BlockCount,BlockSpacing,FromColumn,ToColumn,RowSpacing,ShowColumnHeader,ColumnHeaderColor,ColumnHeaderFontName,ColumnHeaderFontSize,ColumnHeaderFontBold,ColumnHeaderFontItalic,ColumnDataColor,ColumnDataFontName,ColumnDataFontSize,ColumnDataFontBold,ColumnDataFontItalic,ShowRoundTitle,RoundTitle,RoundTitleColor,RoundTitleFontName,RoundTitleFontSize,RoundTitleFontBold,RoundTitleFontItalic,BorderColor,BorderWidth,BorderPadding,BorderCornerRadius FROM 题目界面布局表 WHERE SceneID = " + mSceneID.ToString();
             // The adapter and all commands share App.Connection. This class neither opens nor
             // closes it, so the owner of that connection controls its lifetime.
             SQLiteDataAdapter adapter = new SQLiteDataAdapter(new SQLiteCommand(App.Connection) { CommandText = command });
@@ -324,7 +324,11 @@ namespace Display.Settings.Storage
             adapter.InsertCommand.Parameters.Add("@RoundTitleFontSize", DbType.Double, 8, "RoundTitleFontSize");
             adapter.InsertCommand.Parameters.Add("@RoundTitleFontBold", DbType.Int32, 4, "RoundTitleFontBold");
             adapter.InsertCommand.Parameters.Add("@RoundTitleFontItalic", DbType.Int32, 4, "RoundTitleFontItalic");
-            adapter.UpdateCommand = new SQLiteCommand("UPDATE 题目界面布局表 SET SceneID = @SceneID,EnableRoundWinner = @EnableRoundWinner,ShowMode = @ShowMode,ShowLeft = @ShowLeft,ShowTop = @ShowTop,ShowWidth = @ShowWidth,ShowHeight = @ShowHeight,AnimationSpeed = @AnimationSpeed,BlockCount = @BlockCount,BlockSpacing = @BlockSpacing,FromColumn = @FromColumn,ToColumn = @ToColumn,RowSpacing = @RowSpacing,ShowColumnHeader = @ShowColumnHeader,ColumnHeaderColor = @ColumnHeaderColor,ColumnHeaderFontName = @ColumnHeaderFontName,ColumnHeaderFontSize = @ColumnHeaderFontSize,ColumnHeaderFontBold = @ColumnHeaderFontBold,ColumnHeaderFontItalic = @ColumnHeaderFontItalic,ColumnDataColor = @ColumnDataColor,ColumnDataFontName = @ColumnDataFontName,ColumnDataFontSize = @ColumnDataFontSize,ColumnDataFontBold = @ColumnDataFontBold,ColumnDataFontItalic = @ColumnDataFontItalic,ShowRoundTitle = @ShowRoundTitle,RoundTitle = @RoundTitle,RoundTitleColor = @RoundTitleColor,RoundTitleFontName = @RoundTitleFontName,RoundTitleFontSize = @RoundTitleFontSize,RoundTitleFontBold = @RoundTitleFontBold,RoundTitleFontItalic = @RoundTitleFontItalic,BorderColor = @BorderColor,BorderWidth = @BorderWidth,BorderPadding = @BorderPadding,BorderCornerRadius = @BorderCornerRadius", App.Connection);
+            adapter.InsertCommand.Parameters.Add("@BorderColor", DbType.String, 16, "BorderColor");
+            adapter.InsertCommand.Parameters.Add("@BorderWidth", DbType.Double, 8, "BorderWidth");
+            adapter.InsertCommand.Parameters.Add("@BorderPadding", DbType.Double, 8, "BorderPadding");
+            adapter.InsertCommand.Parameters.Add("@BorderCornerRadius", DbType.Double, 8, "BorderCornerRadius");
+            adapter.UpdateCommand = new SQLiteCommand("UPDATE 题目界面布局表 SET SceneID = @SceneID,EnableRoundWinner = @EnableRoundWinner,ShowMode = @ShowMode,ShowLeft = @ShowLeft,ShowTop = @ShowTop,ShowWidth = @ShowWidth,ShowHeight = @ShowHeight,AnimationSpeed = @AnimationSpeed,BlockCount = @BlockCount,BlockSpacing = @BlockSpacing,FromColumn = @FromColumn,ToColumn = @ToColumn,RowSpacing = @RowSpacing,ShowColumnHeader = @ShowColumnHeader,ColumnHeaderColor = @ColumnHeaderColor,ColumnHeaderFontName = @ColumnHeaderFontName,ColumnHeaderFontSize = @ColumnHeaderFontSize,ColumnHeaderFontBold = @ColumnHeaderFontBold,ColumnHeaderFontItalic = @ColumnHeaderFontItalic,ColumnDataColor = @ColumnDataColor,ColumnDataFontName = @ColumnDataFontName,ColumnDataFontSize = @ColumnDataFontSize,ColumnDataFontBold = @ColumnDataFontBold,ColumnDataFontItalic = @ColumnDataFontItalic,ShowRoundTitle = @ShowRoundTitle,RoundTitle = @RoundTitle,RoundTitleColor = @RoundTitleColor,RoundTitleFontName = @RoundTitleFontName,RoundTitleFontSize = @RoundTitleFontSize,RoundTitleFontBold = @RoundTitleFontBold,RoundTitleFontItalic = @RoundTitleFontItalic,BorderColor = @BorderColor,BorderWidth = @BorderWidth,BorderPadding = @BorderPadding,BorderCornerRadius = @BorderCornerRadius WHERE SceneID = @SceneID", App.Connection);
             adapter.UpdateCommand.Parameters.Add("@SceneID", DbType.Int32, 4, "SceneID");
             adapter.UpdateCommand.Parameters.Add("@EnableRoundWinner", DbType.Int32, 4, "EnableRoundWinner");
             adapter.UpdateCommand.Parameters.Add("@ShowMode", DbType.Int32, 4, "ShowMode");
@@ -356,6 +360,10 @@ namespace Display.Settings.Storage
             adapter.UpdateCommand.Parameters.Add("@RoundTitleFontSize", DbType.Double, 8, "RoundTitleFontSize");
             adapter.UpdateCommand.Parameters.Add("@RoundTitleFontBold", DbType.Int32, 4, "RoundTitleFontBold");
             adapter.UpdateCommand.Parameters.Add("@RoundTitleFontItalic", DbType.Int32, 4, "RoundTitleFontItalic");
+            adapter.UpdateCommand.Parameters.Add("@BorderColor", DbType.String, 16, "BorderColor");
+            adapter.UpdateCommand.Parameters.Add("@BorderWidth", DbType.Double, 8, "BorderWidth");
+            adapter.UpdateCommand.Parameters.Add("@BorderPadding", DbType.Double, 8, "BorderPadding");
+            adapter.UpdateCommand.Parameters.Add("@BorderCornerRadius", DbType.Double, 8, "BorderCornerRadius");
             // Fill creates a single table in this empty DataSet, so Tables[0] is always the result
             // of the select above.
             DataSet ds = new DataSet("题目界面布局表");
@@ -430,7 +438,7 @@ namespace Display.Settings.Storage
         public void QueryById(int SceneID)
         {
             string command;
-            command = "SELECT SceneID,EnableRoundWinner,ShowMode,ShowLeft,ShowTop,ShowWidth,ShowHeight,BlockCount,BlockSpacing,ShowColumnHeader,ColumnHeaderColor,ColumnHeaderFontName,ColumnHeaderFontSize,ColumnHeaderFontBold,ColumnHeaderFontItalic,ColumnDataColor,ColumnDataFontName,ColumnDataFontSize,ColumnDataFontBold,ColumnDataFontItalic,ShowRoundTitle,RoundTitle,RoundTitleColor,RoundTitleFontName,RoundTitleFontSize,RoundTitleFontBold,RoundTitleFontItalic FROM 题目界面布局表 WHERE SceneID = " + SceneID.ToString();
+            command = "SELECT SceneID,EnableRoundWinner,ShowMode,ShowLeft,ShowTop,ShowWidth,ShowHeight,AnimationSpeed,BlockCount,BlockSpacing,FromColumn,ToColumn,RowSpacing,ShowColumnHeader,ColumnHeaderColor,ColumnHeaderFontName,ColumnHeaderFontSize,ColumnHeaderFontBold,ColumnHeaderFontItalic,ColumnDataColor,ColumnDataFontName,ColumnDataFontSize,ColumnDataFontBold,ColumnDataFontItalic,ShowRoundTitle,RoundTitle,RoundTitleColor,RoundTitleFontName,RoundTitleFontSize,RoundTitleFontBold,RoundTitleFontItalic FROM 题目界面布局表 WHERE SceneID = " + SceneID.ToString();
             SQLiteCommand sqlCommand = new SQLiteCommand(App.Connection);
             sqlCommand.CommandText = command;
             // ExecuteReader needs App.Connection to be open already.
