@@ -108,7 +108,7 @@ namespace DisplayModels {
             PngBitmapEncoder encoder = new PngBitmapEncoder();
             encoder.Frames.Add(BitmapFrame.Create(image));
             encoder.Save(stream);
-            return stream.GetBuffer();
+            return stream.ToArray();
         }
 
         /// <summary>
@@ -181,11 +181,14 @@ namespace DisplayModels {
                 ordinal = reader.GetOrdinal("BackPictureFile");
                 backPictureFile = reader.GetString(ordinal);
                 ordinal = reader.GetOrdinal("BackPictureData");
-                // A NULL picture column leaves BackPicture as it was, so a reused record keeps the
+                // A NULL picture column clears BackPicture, so a reused record does not keep the
                 // picture from an earlier row.
                 if (reader.GetValue(ordinal) != DBNull.Value) {
                     byte[] data = (byte[])reader.GetValue(ordinal);
                     backPicture = BytesToImage(data);
+                }
+                else {
+                    backPicture = null;
                 }
                 return true;
             }
@@ -227,6 +230,7 @@ namespace DisplayModels {
             pictureParameter.Value = pictureData;
 
             adapter.InsertCommand = new SQLiteCommand("INSERT INTO Scene(SceneID,GameID,[Order],[Name],[BackColor],BackMusicID,BackMusicLoop,ShowAreaTop,ShowAreaLeft,ShowAreaHeight,ShowAreaWidth,BackPictureFile,NoWinner,ShowSpeed,BackPictureData) VALUES(@SceneID,@GameID,@Order,@Name,@BackColor,@BackMusicID,@BackMusicLoop,@ShowAreaTop,@ShowAreaLeft,@ShowAreaHeight,@ShowAreaWidth,@BackPictureFile,@NoWinner,@ShowSpeed,@BackPictureData)", App.Connection);
+            adapter.InsertCommand.Parameters.Add("@SceneID", DbType.Int32, 4, "SceneID");
             adapter.InsertCommand.Parameters.Add("@GameID", DbType.Int32, 4, "GameID");
             adapter.InsertCommand.Parameters.Add("@Order", DbType.Int32, 4, "Order");
             adapter.InsertCommand.Parameters.Add("@Name", DbType.String, 255, "Name");
@@ -241,10 +245,11 @@ namespace DisplayModels {
             adapter.InsertCommand.Parameters.Add("@NoWinner", DbType.Int32, 4, "NoWinner");
             adapter.InsertCommand.Parameters.Add("@ShowSpeed", DbType.Int32, 4, "ShowSpeed");
             adapter.InsertCommand.Parameters.Add(pictureParameter);
-            adapter.UpdateCommand = new SQLiteCommand("UPDATE Scene SET SceneID = @SceneID,GameID =@GameID,[Order] = @Order,[Name] = @Name,[BackColor] = @BackColor,BackMusicID=@BackMusicID,BackMusicLoop=@BackMusicLoop,ShowAreaTop=@ShowAreaTop,ShowAreaLeft=@ShowAreaLeft,ShowAreaHeight=@ShowAreaHeight,ShowAreaWidth=@ShowAreaWidth,BackPictureFile=@BackPictureFile,NoWinner=@NoWinner,NoWinner=@ShowSpeed,BackPictureData=@BackPictureData WHERE SceneID = @Original_SceneID", App.Connection);
+            adapter.UpdateCommand = new SQLiteCommand("UPDATE Scene SET SceneID = @SceneID,GameID =@GameID,[Order] = @Order,[Name] = @Name,[BackColor] = @BackColor,BackMusicID=@BackMusicID,BackMusicLoop=@BackMusicLoop,ShowAreaTop=@ShowAreaTop,ShowAreaLeft=@ShowAreaLeft,ShowAreaHeight=@ShowAreaHeight,ShowAreaWidth=@ShowAreaWidth,BackPictureFile=@BackPictureFile,NoWinner=@NoWinner,ShowSpeed=@ShowSpeed,BackPictureData=@BackPictureData WHERE SceneID = @Original_SceneID", App.Connection);
             // The WHERE clause is keyed by the row's SceneID column value, which selects the
             // record to overwrite.
             adapter.UpdateCommand.Parameters.Add("@Original_SceneID", DbType.Int32, 4, "SceneID");
+            adapter.UpdateCommand.Parameters.Add("@SceneID", DbType.Int32, 4, "SceneID");
             adapter.UpdateCommand.Parameters.Add("@GameID", DbType.Int32, 4, "GameID");
             adapter.UpdateCommand.Parameters.Add("@Order", DbType.Int32, 4, "Order");
             adapter.UpdateCommand.Parameters.Add("@Name", DbType.String, 255, "Name");
@@ -421,6 +426,7 @@ namespace DisplayModels {
             SQLiteDataAdapter adapter = new SQLiteDataAdapter(command);
 
             adapter.InsertCommand = new SQLiteCommand("INSERT INTO Scene(SceneID,GameID,[Order],[Name],[BackColor],BackMusicID,BackMusicLoop,ShowAreaTop,ShowAreaLeft,ShowAreaHeight,ShowAreaWidth,BackPictureFile,NoWinner,ShowSpeed,BackPictureData) VALUES(@SceneID,@GameID,@Order,@Name,@BackColor,@BackMusicID,@BackMusicLoop,@ShowAreaTop,@ShowAreaLeft,@ShowAreaHeight,@ShowAreaWidth,@BackPictureFile,@NoWinner,@ShowSpeed,@BackPictureData)", App.Connection);
+            adapter.InsertCommand.Parameters.Add("@SceneID", DbType.Int32, 4, "SceneID");
             adapter.InsertCommand.Parameters.Add("@GameID", DbType.Int32, 4, "GameID");
             adapter.InsertCommand.Parameters.Add("@Order", DbType.Int32, 4, "Order");
             adapter.InsertCommand.Parameters.Add("@Name", DbType.String, 255, "Name");
@@ -434,8 +440,10 @@ namespace DisplayModels {
             adapter.InsertCommand.Parameters.Add("@ShowAreaWidth", DbType.Int32, 4, "ShowAreaWidth");
             adapter.InsertCommand.Parameters.Add("@NoWinner", DbType.Int32, 4, "NoWinner");
             adapter.InsertCommand.Parameters.Add("@ShowSpeed", DbType.Int32, 4, "ShowSpeed");
-            adapter.UpdateCommand = new SQLiteCommand("UPDATE Scene SET SceneID = @SceneID,GameID =@GameID,[Order] = @Order,[Name] = @Name,[BackColor] = @BackColor,BackMusicID=@BackMusicID,BackMusicLoop=@BackMusicLoop,ShowAreaTop=@ShowAreaTop,ShowAreaLeft=@ShowAreaLeft,ShowAreaHeight=@ShowAreaHeight,ShowAreaWidth=@ShowAreaWidth,BackPictureFile=@BackPictureFile,NoWinner=@NoWinner,NoWinner=@ShowSpeed WHERE SceneID = @Original_SceneID", App.Connection);
+            adapter.InsertCommand.Parameters.Add("@BackPictureData", DbType.Binary, 0, "BackPictureData");
+            adapter.UpdateCommand = new SQLiteCommand("UPDATE Scene SET SceneID = @SceneID,GameID =@GameID,[Order] = @Order,[Name] = @Name,[BackColor] = @BackColor,BackMusicID=@BackMusicID,BackMusicLoop=@BackMusicLoop,ShowAreaTop=@ShowAreaTop,ShowAreaLeft=@ShowAreaLeft,ShowAreaHeight=@ShowAreaHeight,ShowAreaWidth=@ShowAreaWidth,BackPictureFile=@BackPictureFile,NoWinner=@NoWinner,ShowSpeed=@ShowSpeed WHERE SceneID = @Original_SceneID", App.Connection);
             adapter.UpdateCommand.Parameters.Add("@Original_SceneID", DbType.Int32, 4, "SceneID");
+            adapter.UpdateCommand.Parameters.Add("@SceneID", DbType.Int32, 4, "SceneID");
             adapter.UpdateCommand.Parameters.Add("@GameID", DbType.Int32, 4, "GameID");
             adapter.UpdateCommand.Parameters.Add("@Order", DbType.Int32, 4, "Order");
             adapter.UpdateCommand.Parameters.Add("@Name", DbType.String, 255, "Name");
@@ -456,10 +464,11 @@ namespace DisplayModels {
             table.TableName = "Scene";
 
             // All inserts, updates and deletes from this table are committed together by this
-            // transaction.
-            System.Data.SQLite.SQLiteTransaction transaction = App.Connection.BeginTransaction();
-            adapter.Update(table);
-            transaction.Commit();
+            // transaction. If Update throws, disposing it uncommitted rolls it back.
+            using (System.Data.SQLite.SQLiteTransaction transaction = App.Connection.BeginTransaction()) {
+                adapter.Update(table);
+                transaction.Commit();
+            }
         }
 
         /// <summary>
