@@ -338,8 +338,8 @@ namespace Draws
             PngBitmapEncoder encoder = new PngBitmapEncoder();
             encoder.Frames.Add(BitmapFrame.Create(image));
             encoder.Save(stream);
-            // GetBuffer returns the stream's backing array, not a trimmed copy.
-            return stream.GetBuffer();
+            // ToArray returns only the written bytes, not the stream's whole backing array.
+            return stream.ToArray();
         }
 
         /// <summary>
@@ -436,8 +436,8 @@ namespace Draws
                 ordinal = reader.GetOrdinal(StringTable.kiC3SpZwr3(38054));
                 backPictureFile = reader.GetString(ordinal);
                 ordinal = reader.GetOrdinal(StringTable.kiC3SpZwr3(38088));
-                // A null picture column leaves backPicture as it was. Reusing one instance across
-                // rows can therefore carry a picture over from an earlier row.
+                // A null picture column clears backPicture, so reusing one instance across rows
+                // does not carry a picture over from an earlier row.
                 if ((reader.GetValue(ordinal) != DBNull.Value))
                 {
                     byte[] imageData;
@@ -445,6 +445,10 @@ namespace Draws
                     // The reader returns the blob as a byte array, which the cast expects. A
                     // non-blob value in this column throws InvalidCastException.
                     backPicture = BytesToImage(imageData);
+                }
+                else
+                {
+                    backPicture = null;
                 }
                 return true;
             }
@@ -818,10 +822,12 @@ namespace Draws
             // The table is renamed to match the name used in GetSceneTable.
             table.TableName = StringTable.kiC3SpZwr3(41604);
             // The transaction groups all row changes into one commit. If Update throws, Commit is
-            // skipped and the transaction is never committed or rolled back here.
-            transaction = App.Connection.BeginTransaction();
-            adapter.Update(table);
-            transaction.Commit();
+            // skipped and disposing the transaction rolls it back.
+            using (transaction = App.Connection.BeginTransaction())
+            {
+                adapter.Update(table);
+                transaction.Commit();
+            }
         }
         #endregion
 
