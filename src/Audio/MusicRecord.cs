@@ -105,6 +105,8 @@ namespace Audio
             }
             catch
             {
+                    // A first file that opened but failed to write is closed before the retry.
+                    if (bw != null) bw.Close();
                     Directory.CreateDirectory(Path.GetTempPath() + StringTable.kiC3SpZwr3(16280));
                     _tempFullPath = Path.GetTempPath() + StringTable.kiC3SpZwr3(16296) + _musicFileName;
                     bw = new BinaryWriter(File.Open(_tempFullPath, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite));
@@ -113,9 +115,12 @@ namespace Audio
             }
             finally
             {
-                //Clear the object
-                bw.Close();
-                bw.Dispose();
+                //Clear the object; bw is null when both opens failed
+                if (bw != null)
+                {
+                    bw.Close();
+                    bw.Dispose();
+                }
             }
         }
 
@@ -139,12 +144,14 @@ namespace Audio
 
                 ordinal = this.reader.GetOrdinal(StringTable.kiC3SpZwr3(16362));
 
-                // A NULL blob writes no file and leaves TempPath at its earlier value.
+                // A NULL blob writes no file and clears TempPath.
                 if (this.reader.GetValue(ordinal) != DBNull.Value)
                 {
                     byte[] buf = (byte[])this.reader.GetValue(ordinal);
                     SaveBlobAsFile(buf);
                 }
+                else
+                    _tempFullPath = "";
                 return true;
             }
 

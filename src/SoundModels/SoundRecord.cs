@@ -135,7 +135,11 @@ namespace SoundModels
 			catch
 			{
 				// If writing into the temp folder itself fails, the bytes go into a subfolder of
-				// it instead.
+				// it instead. A first file that opened but failed to write is closed first.
+				if (writer != null)
+				{
+					writer.Close();
+				}
 				Directory.CreateDirectory(Path.GetTempPath() + "ARTROSOUNDS");
 				this.tempPath = Path.GetTempPath() + "ARTROSOUNDS\\" + this.soundFileName;
 				writer = new BinaryWriter(File.Open(this.tempPath, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite));
@@ -144,8 +148,12 @@ namespace SoundModels
 			}
 			finally
 			{
-				writer.Close();
-				writer.Dispose();
+				// writer is null when both opens failed.
+				if (writer != null)
+				{
+					writer.Close();
+					writer.Dispose();
+				}
 			}
 		}
 
@@ -159,12 +167,16 @@ namespace SoundModels
 				ordinal = this.reader.GetOrdinal("NAME");
 				this.soundFileName = this.reader.GetString(ordinal);
 				ordinal = this.reader.GetOrdinal("FILE");
-				// A NULL FILE writes no temp file, and tempPath keeps whatever value it had
-				// before.
+				// A NULL FILE writes no temp file and clears tempPath, so no earlier row's file
+				// is kept.
 				if (this.reader.GetValue(ordinal) != DBNull.Value)
 				{
 					var fileData = (byte[])this.reader.GetValue(ordinal);
 					this.WriteTempFile(fileData);
+				}
+				else
+				{
+					this.tempPath = "";
 				}
 				return true;
 			}
@@ -193,7 +205,7 @@ namespace SoundModels
 			var category = new SQLiteDataAdapter(new SQLiteCommand(App.Connection) { CommandText = query });
 			byte[] fileData = null;
 			// One parameter object is shared by the insert and update commands. It carries the
-			// file's bytes, or null when sourcePath is empty.
+			// file's bytes, or null when sourcePath is empty; the update then keeps the stored FILE.
 			var fileParameter = new SQLiteParameter("@FILE");
 			if (this.sourcePath.Length > 0)
 			{
@@ -204,7 +216,7 @@ namespace SoundModels
 			category.InsertCommand.Parameters.Add("@ID", System.Data.DbType.Int32, 4, "ID");
 			category.InsertCommand.Parameters.Add("@NAME", System.Data.DbType.String, 255, "NAME");
 			category.InsertCommand.Parameters.Add(fileParameter);
-			category.UpdateCommand = new SQLiteCommand("UPDATE SOUNDS SET ID = @ID,NAME = @NAME,FILE = @FILE WHERE ID= @ID", App.Connection);
+			category.UpdateCommand = new SQLiteCommand("UPDATE SOUNDS SET ID = @ID,NAME = @NAME,FILE = IFNULL(@FILE,FILE) WHERE ID= @ID", App.Connection);
 			category.UpdateCommand.Parameters.Add("@ID", System.Data.DbType.Int32, 4, "ID");
 			category.UpdateCommand.Parameters.Add("@NAME", System.Data.DbType.String, 255, "NAME");
 			category.UpdateCommand.Parameters.Add(fileParameter);

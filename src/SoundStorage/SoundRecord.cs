@@ -93,7 +93,10 @@ namespace SoundStorage
 			catch
 			{
 				// If writing straight into the temp folder throws, the write is tried once more in
-				// a WaveFiles subfolder. A second failure is not caught.
+				// a WaveFiles subfolder. A second failure is not caught. A first file that opened
+				// but failed to write is closed first.
+				if (writer != null)
+					writer.Close();
 				Directory.CreateDirectory(Path.GetTempPath()+"WaveFiles");
 				mcTempFile = Path.GetTempPath()+@"WaveFiles\"+mcSoundFile;
 				//write the file
@@ -103,13 +106,16 @@ namespace SoundStorage
 			finally
 			{
 				// If File.Open threw in both attempts, writer is still null here.
-				writer.Close();
-				writer.Dispose();
+				if (writer != null)
+				{
+					writer.Close();
+					writer.Dispose();
+				}
 			}
 		}
 		/// <summary>
 		/// Call QueryAll or QueryById first, because the reader is only set there. Returns false
-		/// once no rows remain. A null SoundFile leaves the temp path unchanged.
+		/// once no rows remain. A null SoundFile clears the temp path.
 		/// </summary>
 		public bool LoadFromReader()
 		{
@@ -128,6 +134,8 @@ namespace SoundStorage
 					byte[] data =  (byte[])(moPrintSoundReader.GetValue(ordinal));
 					SaveFile(data);
 				}
+				else
+					mcTempFile = "";
 			
 				return true;
 			}

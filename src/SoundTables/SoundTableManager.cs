@@ -29,10 +29,12 @@ namespace SoundTables
 			adapter.DeleteCommand = new SQLiteCommand("DELETE FROM SOUNDS WHERE ID= @ID", App.Connection);
 			adapter.DeleteCommand.Parameters.Add("@ID", System.Data.DbType.Int32, 4, "ID");
 			table.TableName = "SOUNDS";
-			var transaction = App.Connection.BeginTransaction();
-			// If Update throws, Commit is skipped and the transaction is left open.
-			adapter.Update(table);
-			transaction.Commit();
+			using (var transaction = App.Connection.BeginTransaction())
+			{
+				// If Update throws, Commit is skipped and disposing the transaction rolls it back.
+				adapter.Update(table);
+				transaction.Commit();
+			}
 			command.Dispose();
 			adapter.Dispose();
 			adapter = null;
@@ -40,7 +42,7 @@ namespace SoundTables
 
 		public void CreateTable()
 		{
-			string query = "DELETE FROM SOUND";
+			string query = "DELETE FROM SOUNDS";
 			var command = new SQLiteCommand(App.Connection) { CommandText = query };
 			command.ExecuteNonQuery();
 			command.Dispose();
