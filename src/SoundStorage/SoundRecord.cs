@@ -164,7 +164,7 @@ namespace SoundStorage
 
 			// This one parameter object is shared by both the insert and the update commands. It
 			// has no source column, so its value comes from the file read below, not from the row.
-			// An empty path stores null.
+			// An empty path stores null on insert; the update then keeps the stored SoundFile.
 			SQLiteParameter soundParameter = new SQLiteParameter("@SoundFile");
 
 			if (mcDBSoundPath.Length > 0)
@@ -178,7 +178,7 @@ namespace SoundStorage
 			DA.InsertCommand.Parameters.Add("@Description", DbType.String, 255,"Description");
 			DA.InsertCommand.Parameters.Add(soundParameter);
 
-			DA.UpdateCommand = new SQLiteCommand("UPDATE Sounds Set Description = @Description, SoundFile = @SoundFile WHERE ID = @ID", Lorlelor.App.Connection);
+			DA.UpdateCommand = new SQLiteCommand("UPDATE Sounds Set Description = @Description, SoundFile = IFNULL(@SoundFile,SoundFile) WHERE ID = @ID", Lorlelor.App.Connection);
 			DA.UpdateCommand.Parameters.Add("@ID", DbType.Int32, 4,"ID");
 			DA.UpdateCommand.Parameters.Add("@Description", DbType.String, 255,"Description");
 			DA.UpdateCommand.Parameters.Add(soundParameter);
