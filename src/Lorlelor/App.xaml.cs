@@ -216,7 +216,9 @@ namespace Lorlelor
         public static bool DoColumnExist(string tableName, string columnName, string dataType)
         {
             SQLiteCommand cmd = new SQLiteCommand(Connection);
-            cmd.CommandText = "SELECT * FROM [" + tableName + "] WHERE [" + columnName + "] = " + dataType + " LIMIT 1";
+            cmd.CommandText = "SELECT * FROM pragma_table_info(@tableName) WHERE name = @columnName LIMIT 1";
+            cmd.Parameters.AddWithValue("@tableName", tableName);
+            cmd.Parameters.AddWithValue("@columnName", columnName);
             SQLiteDataReader reader = cmd.ExecuteReader();
 
             if (reader.HasRows)
@@ -260,28 +262,28 @@ namespace Lorlelor
                 cmd2.ExecuteNonQuery();
             }
 
-            if (!DoColumnExist("ColumnConfig", "Visible", "INTEGER"))
+            if (DoTableExist("ColumnConfig") && !DoColumnExist("ColumnConfig", "Visible", "INTEGER"))
             {
                 DbCommand cmd = new SQLiteCommand(Connection);
                 cmd.CommandText = "ALTER TABLE ColumnConfig ADD COLUMN Visible BOOLEAN DEFAULT 1";
                 cmd.ExecuteNonQuery();
             }
 
-            if (!DoColumnExist("PrintOption", "TextSpacing", "INTEGER"))
+            if (DoTableExist("PrintOption") && !DoColumnExist("PrintOption", "TextSpacing", "INTEGER"))
             {
                 DbCommand cmd = new SQLiteCommand(Connection);
                 cmd.CommandText = "ALTER TABLE PrintOption ADD COLUMN TextSpacing INTEGER DEFAULT 20";
                 cmd.ExecuteNonQuery();
             }
 
-            if (!DoColumnExist("PrintOption", "DrawSoundEnabled", "INTEGER"))
+            if (DoTableExist("PrintOption") && !DoColumnExist("PrintOption", "DrawSoundEnabled", "INTEGER"))
             {
                 DbCommand cmd = new SQLiteCommand(Connection);
                 cmd.CommandText = "ALTER TABLE PrintOption ADD COLUMN DrawSoundEnabled INTEGER DEFAULT 1";
                 cmd.ExecuteNonQuery();
             }
 
-            if (!DoColumnExist("PrintOption", "ReceiptExpireEnabled", "INTEGER"))
+            if (DoTableExist("PrintOption") && !DoColumnExist("PrintOption", "ReceiptExpireEnabled", "INTEGER"))
             {
                 DbCommand cmd = new SQLiteCommand(Connection);
                 cmd.CommandText = "ALTER TABLE PrintOption ADD COLUMN ReceiptExpireEnabled INTEGER DEFAULT 1";
