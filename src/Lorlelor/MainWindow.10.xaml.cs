@@ -58,8 +58,12 @@ namespace Lorlelor
             CurrentScene.OpenSceneById(intCurrentSceneID);
             if (CurrentScene.LoadScene())
             {
-                // The new id is the row count plus one. With 4 scenes stored, the copy gets id 5.
-                NewSceneID = CurrentScene.QueryCount() + 1;
+                // The new id is the highest stored scene id plus one, so an id freed by a delete
+                // is never handed out again.
+                Draws.DrawScene StoredScene = new Draws.DrawScene();
+                StoredScene.OpenReader();
+                while (StoredScene.LoadScene()) NewSceneID = Math.Max(NewSceneID, StoredScene.SceneID + 1);
+                StoredScene.CloseReader();
 
                 //插入场景数据表
 
@@ -199,7 +203,9 @@ namespace Lorlelor
 
 
                 DisplayModels.SceneRecord SourceShowScene = new DisplayModels.SceneRecord();
-                DisplayModels.SceneRecord NewShowScene = null;
+                // Created here, so that a source scene without a show scene leaves a record to
+                // query below instead of null.
+                DisplayModels.SceneRecord NewShowScene = new DisplayModels.SceneRecord();
 
                 int ShowSceneID = 0;
 
@@ -452,9 +458,9 @@ namespace Lorlelor
 
         private void OpenInstallFolder(object e, DevExpress.Xpf.Bars.ItemClickEventArgs o)
         {
-            // CodeBase is a URI-style path. The doc file is resolved beside the executing
+            // Location is the assembly's file path. The doc file is resolved beside the executing
             // assembly.
-            string DocPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+            string DocPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             DocPath += "\\Doc\\AboutUs.html";
             // Any failure to open the page is swallowed, so a missing doc file does not stop the
             // program.
@@ -539,7 +545,7 @@ namespace Lorlelor
         /// <summary>
         /// Drops every WinnerNN and WinnerShowNN table, 01 through 10001, inside one transaction.
         /// That is 20002 statements. Returns 0 on success and -1 on a SQLite error, in which case
-        /// the transaction is not committed.
+        /// the transaction is rolled back.
         /// </summary>
         private int InitializeSceneTables()
         {
@@ -599,6 +605,9 @@ namespace Lorlelor
                 MessageBox.Show("初始化程式引擎时发生系统错误: \r\n\r\n" + ex.Message, App.Title, MessageBoxButton.OK, MessageBoxImage.Warning);
                 intSuccess = -1;
             }
+            // Disposing a transaction that was not committed rolls it back.
+            tra.Dispose();
+            cmd.Dispose();
 
             LoadingForm.Close();
 

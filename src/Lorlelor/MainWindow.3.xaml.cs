@@ -122,11 +122,14 @@ namespace Lorlelor
             int newSceneID = 0;
 
             Draws.DrawScene mclsParameterScene = new Draws.DrawScene();
-            // The new ID is the current record count plus one. For example, 3 existing scenes give
-            // ID 4. This relies on IDs running 1..n without gaps.
-            newSceneID = mclsParameterScene.QueryCount();
+            // The new ID is the highest stored scene ID plus one, so an ID freed by a delete is
+            // never handed out again. The IDs are read through a second record, so that the
+            // fields of the new scene keep their defaults.
+            Draws.DrawScene mclsParameterSceneIds = new Draws.DrawScene();
+            mclsParameterSceneIds.OpenReader();
+            while (mclsParameterSceneIds.LoadScene()) newSceneID = System.Math.Max(newSceneID, mclsParameterSceneIds.SceneID);
 
-            mclsParameterScene.CloseReader();
+            mclsParameterSceneIds.CloseReader();
             newSceneID++;
 
             mclsParameterScene.SetIsNewRecord(true);
@@ -363,9 +366,9 @@ namespace Lorlelor
         {
             int oldIndex = navGroupScene.SelectedItemIndex;
 
-            // Moving down is allowed only when a scene exists below the selection, so the last
-            // item cannot move.
-            if (oldIndex + 1 < ((System.Collections.ObjectModel.Collection<object>)navGroupScene.Items).Count)
+            // Moving down is allowed only when a scene is selected and one exists below it, so
+            // the last item cannot move.
+            if (oldIndex >= 0 && oldIndex + 1 < ((System.Collections.ObjectModel.Collection<object>)navGroupScene.Items).Count)
             {
                 // 此操作会触发导航栏的SelectChange和方案界面重载
                 ((System.Collections.ObjectModel.ObservableCollection<object>)navGroupScene.Items).Move(oldIndex, oldIndex + 1);
