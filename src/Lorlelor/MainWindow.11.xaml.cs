@@ -90,10 +90,11 @@ namespace Lorlelor
 
 			// The reader is closed whether or not a row was read.
 			objTemplateD.CloseReader();
+			// When no row was read nothing was copied, so no item is added.
+			if (objTemplate == null) return;
 
 			//Add new Template Item
 			NavBarItem objTemplateNav = new NavBarItem();
-			// When no row was read objTemplate is still null here, so this line throws.
 			objTemplateNav.Content = objTemplate.GetLayoutName();
 			objTemplateNav.Tag = objTemplate.GetLayoutId();
 

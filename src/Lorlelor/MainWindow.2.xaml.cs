@@ -416,6 +416,11 @@ DoOpenProject(projectFileName);
 [MethodImpl(MethodImplOptions.NoInlining)]
 public void DoOpenProject(string strFile)
 {
+if (!File.Exists(strFile))
+{
+MessageBox.Show("ไม่พบไฟล์โครงการ " + strFile, App.Title, MessageBoxButton.OK, MessageBoxImage.Exclamation);
+return;
+}
 bool flag = (File.GetAttributes(strFile) & FileAttributes.ReadOnly) == FileAttributes.ReadOnly;
 if (flag)
 {

@@ -844,12 +844,14 @@ namespace Lorlelor
             }
 
             objShowWindow.CloseReader();
-            // Runs even if the record failed to load. In that case ShowTimer may still be null, or
-            // left stopped from an earlier show, and Start either throws or restarts it.
+            // Runs even if the record failed to load. ShowTimer is then null if no show was
+            // previewed before, and is not started, or the stopped timer of an earlier show, which
+            // Start restarts.
             RenderDataBlockBitmap(intWindowID);
             
             //连续预览
-            ShowTimer.Start();
+            if (ShowTimer != null)
+                ShowTimer.Start();
 
         }
 

@@ -21,7 +21,7 @@ namespace Lorlelor
         {
             Microsoft.Win32.SaveFileDialog dlg = new Microsoft.Win32.SaveFileDialog();
             dlg.DefaultExt = ".xls";
-            dlg.Filter = "Excel File (.xls)|.xls|Excel File (.xlsx)|.xlsx";
+            dlg.Filter = "Excel File (.xls)|*.xls|Excel File (.xlsx)|*.xlsx";
             dlg.AddExtension = true;
             dlg.ValidateNames = true;
             dlg.FileName = "";
