@@ -364,14 +364,16 @@ namespace Lorlelor
             NewProjectPage2 newProjectPage2 = (NewProjectPage2)this.PageFrame.Content;
             int columnNum = newProjectPage2.gridCustomer.Columns.Count;
             string strCqlCommand = "";
+            SQLiteCommand command = new SQLiteCommand(App.Connection);
             for (int idxNum = 0; idxNum < columnNum; idxNum++)
             {
-                strCqlCommand = strCqlCommand + ", " + idxNum.ToString() + ")";
+                // One row per column: (ID, order, type 0 = customer, name); the name is a parameter.
+                strCqlCommand = strCqlCommand + ", (" + idxNum.ToString() + ", " + idxNum.ToString() + ", 0, @ColumnName" + idxNum.ToString() + ")";
+                command.Parameters.AddWithValue("@ColumnName" + idxNum.ToString(), newProjectPage2.gridCustomer.Columns[idxNum].Header.ToString());
             }
             string cqlCommand = "INSERT INTO GridFormatHouse (ColumnID, ColumnOrder, ColumnType, ColumnName) VALUES "
-                + strCqlCommand + ";";
+                + strCqlCommand.Substring(2) + ";";
 
-            SQLiteCommand command = new SQLiteCommand(App.Connection);
             command.CommandText = cqlCommand;
             command.ExecuteNonQuery();
 
@@ -380,12 +382,15 @@ namespace Lorlelor
             {
                 columnNum = newProjectPage2.gridHouse.Columns.Count;
                 strCqlCommand = "";
+                command.Parameters.Clear();
                 for (int idxNum = 0; idxNum < columnNum; idxNum++)
                 {
-                    strCqlCommand = strCqlCommand + ", " + idxNum.ToString() + ")";
+                    // The same rows for the house columns, with type 1 = house.
+                    strCqlCommand = strCqlCommand + ", (" + idxNum.ToString() + ", " + idxNum.ToString() + ", 1, @ColumnName" + idxNum.ToString() + ")";
+                    command.Parameters.AddWithValue("@ColumnName" + idxNum.ToString(), newProjectPage2.gridHouse.Columns[idxNum].Header.ToString());
                 }
                 cqlCommand = "INSERT INTO GridFormatHouse (ColumnID, ColumnOrder, ColumnType, ColumnName) VALUES "
-                   + strCqlCommand + ";";
+                   + strCqlCommand.Substring(2) + ";";
 
                 command.CommandText = cqlCommand;
                 command.ExecuteNonQuery();
