@@ -105,7 +105,7 @@ namespace Lorlelor
                 dynamic instance;
                 // A ProductType of "WinNT" means client (0). Any other stored value means server
                 // (1). If the value is missing or unreadable, the result is 0.
-                if (GetRegistryValue(@"HKEY_LOCAL_MACHINE\Software\Microsoft\Windows NT\CurrentVersion", "ProductType", out instance))
+                if (GetRegistryValue(@"HKEY_LOCAL_MACHINE\SYSTEM\CurrentControlSet\Control\ProductOptions", "ProductType", out instance))
                 {
                     if (instance.Equals("WinNT"))
                         return 0;
@@ -129,7 +129,7 @@ namespace Lorlelor
             value = null;
             try
             {
-                using (RegistryKey rkey = Registry.LocalMachine.OpenSubKey(path))
+                using (RegistryKey rkey = Registry.LocalMachine.OpenSubKey(path.Substring(path.IndexOf('\\') + 1)))
                 {
                     if (rkey == null)
                         return false;
