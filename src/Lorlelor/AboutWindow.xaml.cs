@@ -13,7 +13,7 @@ namespace Lorlelor {
             string VersionText = String.Empty;
             this.InitializeComponent();
             VersionText = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
-            VersionText = VersionText.Substring(0, VersionText.Length - 2);
+            VersionText = VersionText.Substring(0, VersionText.LastIndexOf('.'));
             lblVersion.Content = "Version " + VersionText;
             // These three checks are independent, and App.License() is called again for each one.
             // If no branch matches, lblLicense keeps its XAML content.

@@ -100,6 +100,8 @@ namespace Lorlelor
             frmLoadingIndicator.Owner = this;
             frmLoadingIndicator.Show();
             string text = "";
+            FileStream fileStream = null;
+            ExcelWorkbook excelWorkbook = null;
             try
             {
                 // When several options are checked, the last checked one wins, in this order. If
@@ -126,12 +128,12 @@ namespace Lorlelor
                 }
                 // FileShare.ReadWrite lets a file that another program still has open be
                 // previewed.
-                FileStream fileStream = new FileStream(mstrDataFile, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
+                fileStream = new FileStream(mstrDataFile, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
                 ExcelWorkbookDefaultSettings excelWorkbookDefaultSettings = new ExcelWorkbookDefaultSettings();
                 // With ParseCSVStrings off, each cell is intended to be kept as text, so values
                 // such as IDs with leading zeros are not turned into numbers.
                 excelWorkbookDefaultSettings.ParseCSVStrings = false;
-                ExcelWorkbook excelWorkbook = ExcelWorkbook.LoadFromCsv(fileStream, Encoding.GetEncoding(this.cmbEncoding.Text), text, 1, 1, ExcelWorkbookFormat.Xls_2003, excelWorkbookDefaultSettings);
+                excelWorkbook = ExcelWorkbook.LoadFromCsv(fileStream, Encoding.GetEncoding(this.cmbEncoding.Text), text, 1, 1, ExcelWorkbookFormat.Xls_2003, excelWorkbookDefaultSettings);
                 fileStream.Close();
                 excelWorkbook.LicenseKey = Localization2.StringTable.GetString(61314);
                 ExcelWorksheet excelWorksheet = excelWorkbook.Worksheets[0];
@@ -159,7 +161,6 @@ namespace Lorlelor
                     }
                 }
                 this.gridData.ItemsSource = dataTable;
-                excelWorkbook.Close();
             }
             catch (ExcelLibException ex)
             {
@@ -168,6 +169,12 @@ namespace Lorlelor
                 frmLoadingIndicator.Close();
                 MessageBox.Show(Localization2.StringTable.GetString(61382) + ex.Message, App.Title, MessageBoxButton.OK, MessageBoxImage.Asterisk);
                 return;
+            }
+            finally
+            {
+                // The file and the workbook are released on success and on error alike.
+                if (fileStream != null) fileStream.Close();
+                if (excelWorkbook != null) excelWorkbook.Close();
             }
             this.gridData.ShowLoadingPanel = false;
             frmLoadingIndicator.Close();
