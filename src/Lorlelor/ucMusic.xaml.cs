@@ -94,12 +94,12 @@ namespace Lorlelor
             }
             if(MessageBox.Show("确认要删除声音记录吗？",App.Title,MessageBoxButton.YesNo,MessageBoxImage.Question)==MessageBoxResult.Yes)
             {
-                // The database row is deleted before the list entry; the row handle is read again
-                // for RemoveAt, so both use the same focused row only while the grid is unsorted
-                // and unfiltered, because row handles follow the view order, not the list index.
+                // Row handles follow the view order, not the list index, so the focused clip is
+                // taken from the grid and then deleted from the database and the list.
+                Music music = (Music)gridMusic.GetRow(tvMusic.FocusedRowHandle);
                 MusicRecord theTable = new MusicRecord();
-                theTable.ExecuteById(MusicList[tvMusic.FocusedRowHandle].MusicID);
-                MusicList.RemoveAt(tvMusic.FocusedRowHandle);
+                theTable.ExecuteById(music.MusicID);
+                MusicList.Remove(music);
                 // Serials are recomputed so they stay 1..Count with no gaps; deleting serial 2 of
                 // 4 turns 3 and 4 into 2 and 3.
                 ReSetSerial();
@@ -167,15 +167,16 @@ namespace Lorlelor
         private void cmdPlay_Click(object sender, RoutedEventArgs e)
         {
             string filepath = "";
+            Music music = (Music)gridMusic.GetRow(tvMusic.FocusedRowHandle);
             // Loaded clips play from their temp copy and newly added clips from their source file,
             // since each kind has only one of the two paths filled.
-            if (MusicList[tvMusic.FocusedRowHandle].MusicFileTempFullPath.Length > 0)
+            if (music.MusicFileTempFullPath.Length > 0)
             {
-                filepath = MusicList[tvMusic.FocusedRowHandle].MusicFileTempFullPath;
+                filepath = music.MusicFileTempFullPath;
             }
             else
             {
-                filepath = MusicList[tvMusic.FocusedRowHandle].MusicFileFullPath;
+                filepath = music.MusicFileFullPath;
             }
             try
             {

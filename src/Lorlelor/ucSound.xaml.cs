@@ -91,11 +91,12 @@ namespace Lorlelor
             else if ( MessageBox.Show("\x771F\x7684\x8981\x5220\x9664\x5F53\x524D\x884C\x5417\xFF1F", App.Title, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
             {    
                 SoundModels.SoundRecord provider = new SoundModels.SoundRecord();
-                // The database row is deleted before the list entry, because the index read from
-                // FocusedRowHandle is still valid only until RemoveAt runs.
-                provider.DeleteById(SoundList[this.tvSound.FocusedRowHandle].SoundID);
+                // The row handle follows the view order, not the list index, so the focused sound
+                // is taken from the grid and then deleted from the database and the list.
+                Sound sound = (Sound)this.gridSound.GetRow(this.tvSound.FocusedRowHandle);
+                provider.DeleteById(sound.SoundID);
 
-                SoundList.RemoveAt(this.tvSound.FocusedRowHandle);
+                SoundList.Remove(sound);
                 // Serials are renumbered from 1 so the grid shows no gap after a removal;
                 // RefreshData then redraws them because Sound raises no change notifications.
                 FillSoundSerial();
@@ -179,13 +180,14 @@ namespace Lorlelor
 
             // Prefer the temp copy held for stored sounds; newly added rows fall back to the file
             // picked on disk.
-            if (SoundList[this.tvSound.FocusedRowHandle].SoundFileTempFullPath.Length > 0)
+            Sound sound = (Sound)this.gridSound.GetRow(this.tvSound.FocusedRowHandle);
+            if (sound.SoundFileTempFullPath.Length > 0)
             {
-                strFile = SoundList[this.tvSound.FocusedRowHandle].SoundFileTempFullPath;
+                strFile = sound.SoundFileTempFullPath;
             }
             else
             {
-                strFile = SoundList[this.tvSound.FocusedRowHandle].SoundFileFullPath;
+                strFile = sound.SoundFileFullPath;
             }
 
             try

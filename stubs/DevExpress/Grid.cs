@@ -3,7 +3,9 @@
 // This file: DevExpress.Xpf.Grid (grid control, table view, columns, summaries, grid localizer),
 // the grid theme keys (DevExpress.Xpf.Grid.Themes) and DevExpress.Xpf.Grid.Printing (only imported).
 
+using System.Collections;
 using System.Collections.ObjectModel;
+using System.ComponentModel;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
@@ -164,6 +166,19 @@ namespace DevExpress.Xpf.Grid
         public bool ShowLoadingPanel { get; set; }
 
         public event CurrentItemChangedEventHandler CurrentItemChanged;
+
+        // No sorting or filtering here, so a row handle is the row's index in the bound list; a
+        // DataTable is bound through its default view, whose items are DataRowViews.
+        public object GetRow(int rowHandle)
+        {
+            IList list = ItemsSource is IListSource source ? source.GetList() : ItemsSource as IList;
+            return list != null && rowHandle >= 0 && rowHandle < list.Count ? list[rowHandle] : null;
+        }
+
+        public int GetRowHandleByListIndex(int listIndex)
+        {
+            return listIndex;
+        }
 
         public void RefreshData()
         {
