@@ -149,9 +149,10 @@ namespace Lorlelor
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
                 gridData.ShowLoadingPanel = false;
+                MessageBox.Show("导入数据时出错：" + ex.Message, App.Title, MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
             }
 
@@ -207,9 +208,10 @@ namespace Lorlelor
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
                 gridData.ShowLoadingPanel = false;
+                MessageBox.Show("导入数据时出错：" + ex.Message, App.Title, MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
             }
 
@@ -327,8 +329,9 @@ namespace Lorlelor
             DataTable dt = ((DataTable)gridData.ItemsSource);
             DataRow documentrow = dt.NewRow();
             dt.Rows.Add(documentrow);
-            // A new row is last in the table, and focus is set by that index.
-            tvData.FocusedRowHandle = dt.Rows.Count - 1;
+            // A new row is last in the table's default view, which the grid shows, and focus is
+            // set by the row handle of that list index.
+            tvData.FocusedRowHandle = gridData.GetRowHandleByListIndex(dt.DefaultView.Count - 1);
         }
 
         public void DoDeleteRow()
@@ -346,7 +349,7 @@ namespace Lorlelor
                 return;
             }
 
-            DataRow documentrow = dt.Rows[tvData.FocusedRowHandle];
+            DataRow documentrow = ((DataRowView)gridData.GetRow(tvData.FocusedRowHandle)).Row;
             String strMessage = "";
             // Only the configured columns are listed in the prompt. The hidden id column is
             // skipped because it comes after them.
