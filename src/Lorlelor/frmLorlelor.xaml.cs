@@ -389,9 +389,10 @@ namespace Lorlelor
 			    cvLorlelor.Children.Remove(roundWinner);
 			}
 			
-			// Clearing dtHouse makes DoGetHouseHeaders fetch the house data again for the new
-			// scene, unless blnDrawCached is set.
+			// Clearing dtHouse and blnDrawCached makes DoGetHouseHeaders fetch the house data
+			// again for the new scene; a reordering cached for the previous scene is dropped.
 			dtHouse = null;
+			blnDrawCached = false;
 			Draws.DrawScene r = new Draws.DrawScene();
 			r.OpenSceneByGroup(_SceneOrder);
 			
@@ -1479,11 +1480,12 @@ namespace Lorlelor
 			}
 			ws = null;
 			
-			LastDrawCount = IndexNumber;
+			LastDrawCount = dtSceneWinner.Rows.Count;
 			LastDrawFrom = InnerDrawStart + 1;
-			// InnerDrawStart moves past this round. LastDrawFrom and LastDrawCount keep the
-			// just-finished range for print headers, e.g. from 11 with count 10 after 20 drawn.
-			InnerDrawStart += IndexNumber;
+			// InnerDrawStart moves past the rows saved in this round. LastDrawFrom and
+			// LastDrawCount keep the just-finished range for print headers, e.g. from 11 with
+			// count 10 after 20 drawn.
+			InnerDrawStart += dtSceneWinner.Rows.Count;
 			
 			// Equality, not >=, marks the scene complete, triggers pipeline processing and permits
 			// absence handling.
@@ -1533,10 +1535,8 @@ namespace Lorlelor
 			        DGC = null;
 			
 			        DataAccess.CustomerTable YAL = new DataAccess.CustomerTable();
-			        // The column count excludes two columns of the customer table. The group's
-			        // existing customers are deleted before the scene winners are copied in.
+			        // The column count excludes two columns of the customer table.
 			        TotalHeaderColumns = YAL.GetCustomerTable(t.CustomerGroupID).Columns.Count - 2;
-			        YAL.DeleteCustomer(t.CustomerGroupID);
 			
 			        Database.TableRecord TM = new Database.TableRecord();
 			        TM.SetTableName(strTableName);
@@ -1549,11 +1549,12 @@ namespace Lorlelor
 			        // 本次需要抽出的列的开始位置大于已抽出的列
 			        if (FromColumn > TotalColumns)
 			        {
-			            t.CloseReader();
-			            t = null;
-			            return;
+			            continue;
 			        }
 			        #endregion
+			        // The group's existing customers are deleted only once the record is known to
+			        // apply, before the scene winners are copied in.
+			        YAL.DeleteCustomer(t.CustomerGroupID);
 			        DataTable dt = new DataTable();
 			        dt.TableName = "TableTemp";
 			        for (int j = 0; j < TotalHeaderColumns; j++)
