@@ -960,6 +960,7 @@ namespace Lorlelor
                         }
                         else
                         {
+                            hCons.CloseReader();
                             return;
                         }
 
