@@ -44,10 +44,12 @@ namespace Lorlelor {
             get { return showMode; }
             set {
                 showMode = value;
-                // Mode 0 is static. The timer is dropped and the image is put back at the top.
+                // Mode 0 is static. The timer is dropped, scrolling is marked stopped and the image
+                // is put back at the top.
                 if (showMode == 0) {
                     DoStopTimer();
                     scrollTimer = null;
+                    isScrolling = false;
                     Canvas.SetTop(imgRoundWinner, 0);
                 }
             }
@@ -360,7 +362,7 @@ namespace Lorlelor {
             if (preview) {
                 int fieldCount = houseColumns.Count + customerColumns.Count;
                 if (showSerial) {
-                    winnerTable.Columns.Add(("序号"), typeof(String));
+                    winnerTable.Columns.Add(("字段0"), typeof(String));
                     for (int i = 0; i < fieldCount; i++) {
                         winnerTable.Columns.Add(("字段") + (i + 1).ToString(), typeof(String));
                     }
@@ -410,7 +412,7 @@ namespace Lorlelor {
                     DataRow newRow = winnerTable.NewRow();
                     int columnIndex = 0;
                     if (showSerial) {
-                        newRow[("序号")] = App.DoParseSerial(rowIndex + 1, serialFormatIndex);
+                        newRow[("字段0")] = App.DoParseSerial(rowIndex + 1, serialFormatIndex);
                         columnIndex = 0;
                         for (columnIndex = 0; columnIndex < houseColumns.Count; columnIndex++) {
                             if (hasHouseRow) {
