@@ -423,11 +423,10 @@ namespace Lorlelor
                         formattedText.SetFontStyle(FontStyles.Italic);
 
                     dc.DrawText(formattedText, new System.Windows.Point(DataBlockColumnList[i].ColumnLeft, 0));
-                    // Headers are drawn from the last column to the first, so maxHeaderHeight ends
-                    // up holding the height of the first column's header rather than the tallest
-                    // one. Each header's measured width is kept on its row and later used to
-                    // centre that column's data.
-                    maxHeaderHeight = formattedText.Height;
+                    // maxHeaderHeight ends up holding the tallest header's height, so data rows start
+                    // below every header. Each header's measured width is kept on its row and later
+                    // used to centre that column's data.
+                    maxHeaderHeight = Math.Max(maxHeaderHeight, formattedText.Height);
                     DataBlockColumnList[i].ColumnHeaderWidth = formattedText.Width;
                 }
 

@@ -197,11 +197,14 @@ namespace Lorlelor
 			// FocusedRowHandle to be at least 0.
 			BlockList[focusedRowHandle].Left = (double)sptLeft.Value;
 			BlockList[focusedRowHandle].Top = (double)sptTop.Value;
-			for (int i = 0; i < BlockList.Count; i++)
+			if (cmbDataBlock.SelectedIndex >= 0)
 			{
-				// Apply stamps the combo's current block onto every placed position, not only the
-				// focused one. All entries in a scene share one data block.
-				BlockList[i].BlockID = (int)((ComboBoxEditItem)cmbDataBlock.SelectedItem).Tag;
+				for (int i = 0; i < BlockList.Count; i++)
+				{
+					// Apply stamps the combo's current block, when one is chosen, onto every placed
+					// position, not only the focused one. All entries in a scene share one data block.
+					BlockList[i].BlockID = (int)((ComboBoxEditItem)cmbDataBlock.SelectedItem).Tag;
+				}
 			}
 			gridDataBlock.RefreshData();
 			cmbDataBlock_EditValueChanged(null, null);

@@ -114,6 +114,8 @@ namespace Lorlelor
                 // ValueChangedEvent, so loading a scene also raises DataChanged.
                 pupBackColor.Color = (Color)ColorConverter.ConvertFromString(uc_ShowScene.BackColor);
                 txtBackPicture.Text = uc_ShowScene.BackPictureFile;
+                // A picture chosen for the scene shown before is not this scene's.
+                this.strPicture = "";
                 pupBackColor.Color = (Color)ColorConverter.ConvertFromString(uc_ShowScene.BackColor);
                 cmbBackMusic.SelectedIndex = GetMusicSelectIndex(uc_ShowScene.BackMusicID);
                 chkBackMusicLoop.IsChecked = uc_ShowScene.BackMusicLoop;

@@ -82,6 +82,7 @@ namespace Lorlelor
             CurHtmlTableName = strTableName;
 
             gridData.Columns.Clear();
+            iColumn = 0;
 
             GridColumn g;   // 其它欄位
             ColumnHeaders.ReportHeader x = new ColumnHeaders.ReportHeader();
