@@ -17,7 +17,7 @@ namespace Lorlelor
             {
                 // The unboxing cast throws unless value is a boxed double, so an int, a null or
                 // other types fall back to "100%".
-                text = ((double)(value)).ToString("0") + "%";
+                text = ((double)(value)).ToString("") + "%";
                 return text;
             }
             catch
