@@ -80,7 +80,7 @@ namespace DataAccess {
                     // Each slot i is read from the column named ColumnValue i, so the table must
                     // have at least as many such columns as the column count.
                     intOrdinal = this._Reader.GetOrdinal("ColumnValue" + i.ToString());
-                    this._ColumnValue[i] = this._Reader.GetString(intOrdinal);
+                    this._ColumnValue[i] = this._Reader.IsDBNull(intOrdinal) ? null : this._Reader.GetString(intOrdinal);
                 }
                 return true;
             } else
@@ -142,11 +142,12 @@ namespace DataAccess {
 
             dtb.TableName = "MyTable";
 
-            SQLiteTransaction tr = Lorlelor.App.Connection.BeginTransaction();
-            // The adapter runs the insert, update or delete command for each row according to that
-            // row's state.
-            DA.Update(dtb);
-            tr.Commit();
+            using (SQLiteTransaction tr = Lorlelor.App.Connection.BeginTransaction()) {
+                // The adapter runs the insert, update or delete command for each row according to that
+                // row's state.
+                DA.Update(dtb);
+                tr.Commit();
+            }
             // Runs after the commit, so the trimming happens outside the transaction.
             DeleteRows();
         }
@@ -176,7 +177,7 @@ namespace DataAccess {
         public DataTable GetCustomerByIDFromID(int BaseCustomerID, bool IsForward) {
             SQLiteCommand mComm=new SQLiteCommand(Lorlelor.App.Connection);
             if (IsForward) {
-                mComm.CommandText = "SELECT * FROM Customer WHERE CustomerID=" + BaseCustomerID.ToString() + " OrderBy CustomerID DESC";
+                mComm.CommandText = "SELECT * FROM Customer WHERE CustomerID=" + BaseCustomerID.ToString() + " Order By CustomerID DESC";
             } else
                 mComm.CommandText = "SELECT * FROM Customer WHERE CustomerID=" + BaseCustomerID.ToString();
 
