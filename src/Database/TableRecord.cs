@@ -80,6 +80,7 @@ namespace Database
                 }
             }
             reader.Close();
+            command.Dispose();
             return (result);
         }
         public DataTable LoadTable()
@@ -89,6 +90,8 @@ namespace Database
             SQLiteDataAdapter adapter = new SQLiteDataAdapter(command);
             DataTable table = new DataTable(tableName);
             adapter.Fill(table);
+            command.Dispose();
+            adapter.Dispose();
             return (table);
         }
         /// <summary>
@@ -175,10 +178,11 @@ namespace Database
                 }
             }
 
-            // WinnerID is both set and matched with the same parameter, so an update can never
-            // move a row to a new key.
-            adapter.UpdateCommand = new SQLiteCommand("UPDATE " + tableName + " SET WinnerID = @WinnerID , " + columnList + " WHERE " + "(WinnerID = @WinnerID)", Lorlelor.App.Connection);
+            // WinnerID is set from the row's current value and matched on the value it was loaded
+            // with, so an edited key moves the row instead of hitting another one.
+            adapter.UpdateCommand = new SQLiteCommand("UPDATE " + tableName + " SET WinnerID = @WinnerID , " + columnList + " WHERE " + "(WinnerID = @OldWinnerID)", Lorlelor.App.Connection);
             adapter.UpdateCommand.Parameters.Add("@WinnerID", DbType.Int32, 4, "WinnerID");
+            adapter.UpdateCommand.Parameters.Add("@OldWinnerID", DbType.Int32, 4, "WinnerID").SourceVersion = DataRowVersion.Original;
 
             for (int j = 0; j < columnCount; j++)
             {
@@ -212,6 +216,7 @@ namespace Database
             SQLiteCommand command = new SQLiteCommand(Lorlelor.App.Connection);
             command.CommandText = deleteSql;
             command.ExecuteNonQuery();
+            command.Dispose();
         }
         public TableRecord()
         {
