@@ -141,12 +141,14 @@ namespace HouseData
             // The rows sent come from transformedTable itself, and the adapter decides insert,
             // update or delete from each row's state.
             transformedTable.TableName = "tb_house_basic";
-            SQLiteTransaction trans = Lorlelor.App.Connection.BeginTransaction();
-            // The adapter commands get no transaction assigned; they run on the same connection as
-            // the open transaction.
-            sqLiteDataAdapter.Update(transformedTable);
-            // If Update throws, Commit is not reached and the transaction is left open.
-            trans.Commit();
+            using (SQLiteTransaction trans = Lorlelor.App.Connection.BeginTransaction())
+            {
+                // The adapter commands get no transaction assigned; they run on the same connection as
+                // the open transaction.
+                sqLiteDataAdapter.Update(transformedTable);
+                // If Update throws, Commit is not reached and disposing the transaction rolls it back.
+                trans.Commit();
+            }
             // Runs after the commit, so NULLs written by this save are blanked too.
             ResetFields();
         }
@@ -189,7 +191,8 @@ namespace HouseData
             }
             else
             {
-                sqLiteCommand.CommandText = "SELECT* FROM tb_house_basic where  houseid =" + houseID.ToString() + " and this.c= this.referencetable and referencetable=" + htableID.ToString();
+                // Here htableID is the number of rooms wanted, as the callers pass it.
+                sqLiteCommand.CommandText = "SELECT* FROM tb_house_basic where  houseid =" + houseID.ToString() + " LIMIT " + htableID.ToString();
             }
             SQLiteDataAdapter sqLiteDataAdapter = new SQLiteDataAdapter(sqLiteCommand);
             DataTable htable = new DataTable("tb_house_basic");
