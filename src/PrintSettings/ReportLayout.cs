@@ -123,7 +123,7 @@ namespace PrintSettings
             daPrintMain.InsertCommand.Parameters.Add("@GridName", DbType.String, 255, "GridName");
             daPrintMain.InsertCommand.Parameters.Add("@LandScape", DbType.Int32, 4, "LandScape");
             daPrintMain.InsertCommand.Parameters.Add("@CustomGridPrint", DbType.Int32, 4, "CustomGridPrint");
-            daPrintMain.InsertCommand.Parameters.Add("@RowHeight", DbType.Int32, 4, "RowHeight");
+            daPrintMain.InsertCommand.Parameters.Add("@RowHeight", DbType.Double, 8, "RowHeight");
             daPrintMain.InsertCommand.Parameters.Add("@GridDataFontName", DbType.String, 255, "GridDataFontName");
             daPrintMain.InsertCommand.Parameters.Add("@GridDataFontSize", DbType.Double, 8, "GridDataFontSize");
             daPrintMain.InsertCommand.Parameters.Add("@GridDataFontBold", DbType.Int32, 4, "GridDataFontBold");
@@ -183,7 +183,7 @@ namespace PrintSettings
                                                                                 "PageNumberFontName=@PageNumberFontName, " +
                                                                                 "PageNumberFontSize=@PageNumberFontSize, " +
                                                                                 "PageNumberFontBold=@PageNumberFontBold, " +
-                                                                                "PageNumberFontItalic=@PageNumberFontItalic ",
+                                                                                "PageNumberFontItalic=@PageNumberFontItalic WHERE Sexternal=@Sexternal",
                                                         App.Connection);
 
             // These mirror the insert parameters one for one. Parameters are matched by name, so
@@ -192,7 +192,7 @@ namespace PrintSettings
             daPrintMain.UpdateCommand.Parameters.Add("@GridName", DbType.String, 255, "GridName");
             daPrintMain.UpdateCommand.Parameters.Add("@LandScape", DbType.Int32, 4, "LandScape");
             daPrintMain.UpdateCommand.Parameters.Add("@CustomGridPrint", DbType.Int32, 4, "CustomGridPrint");
-            daPrintMain.UpdateCommand.Parameters.Add("@RowHeight", DbType.Int32, 4, "RowHeight");
+            daPrintMain.UpdateCommand.Parameters.Add("@RowHeight", DbType.Double, 8, "RowHeight");
             daPrintMain.UpdateCommand.Parameters.Add("@GridDataFontName", DbType.String, 255, "GridDataFontName");
             daPrintMain.UpdateCommand.Parameters.Add("@GridDataFontSize", DbType.Double, 8, "GridDataFontSize");
             daPrintMain.UpdateCommand.Parameters.Add("@GridDataFontBold", DbType.Int32, 4, "GridDataFontBold");
@@ -291,9 +291,7 @@ namespace PrintSettings
 
         public void OpenAllReader()
         {
-            // Comparing with NULL never matches, so this reader always returns no rows. ReadNext
-            // will return false at once.
-            String SQL = "SELECT * FROM GridExternal WHERE EmptyField=NULL";
+            String SQL = "SELECT * FROM GridExternal";
 
             SQLiteCommand cmd = new SQLiteCommand(App.Connection);
             cmd.CommandText = SQL;
