@@ -159,27 +159,29 @@ namespace ShapeStorage
 			lrAdapter.InsertCommand.Parameters.Add("Width", System.Data.DbType.Double, 8, "Width");
 			lrAdapter.InsertCommand.Parameters.Add("Height", System.Data.DbType.Double, 8, "Height");
 			lrAdapter.InsertCommand.Parameters.Add("Color", System.Data.DbType.String, 16, "Color");
-			lrAdapter.InsertCommand.Parameters.Add("BorderWidth", System.Data.DbType.Int32, 4, "BorderWidth");
+			lrAdapter.InsertCommand.Parameters.Add("BorderWidth", System.Data.DbType.Double, 8, "BorderWidth");
 			lrAdapter.InsertCommand.Parameters.Add("BorderColor", System.Data.DbType.String, 16, "BorderColor");
 			lrAdapter.InsertCommand.Parameters.Add("Left", System.Data.DbType.Double, 8, "Left");
 			lrAdapter.InsertCommand.Parameters.Add("Top", System.Data.DbType.Double, 8, "Top");
 			lrAdapter.InsertCommand.Parameters.Add("Angle", System.Data.DbType.Double, 8, "Angle");
 
 
-			// This statement has twelve "?" markers but only eleven parameters are added, and the
-			// WHERE clause matches on id alone while the select also filters on parentid.
-			lrAdapter.UpdateCommand = new SQLiteCommand("UPDATE shape SET id=? , parentid=? , ShapeType=?, Width=?, Height=?, Color=?, BorderWidth=?, BorderColor=?,Left=?,Top=?,Angle=? WHERE id=?", App.Connection);
+			// The WHERE clause matches on id and parentid like the select, because shape ids repeat
+			// from scene to scene; its two markers take the last two parameters.
+			lrAdapter.UpdateCommand = new SQLiteCommand("UPDATE shape SET id=? , parentid=? , ShapeType=?, Width=?, Height=?, Color=?, BorderWidth=?, BorderColor=?,Left=?,Top=?,Angle=? WHERE id=? AND parentid=?", App.Connection);
 			lrAdapter.UpdateCommand.Parameters.Add("id", System.Data.DbType.Int32, 4, "id");
 			lrAdapter.UpdateCommand.Parameters.Add("parentid", System.Data.DbType.Int32, 4, "parentid");
 			lrAdapter.UpdateCommand.Parameters.Add("ShapeType", System.Data.DbType.Int32, 4, "ShapeType");
 			lrAdapter.UpdateCommand.Parameters.Add("Width", System.Data.DbType.Double, 8, "Width");
 			lrAdapter.UpdateCommand.Parameters.Add("Height", System.Data.DbType.Double, 8, "Height");
 			lrAdapter.UpdateCommand.Parameters.Add("Color", System.Data.DbType.String, 16, "Color");
-			lrAdapter.UpdateCommand.Parameters.Add("BorderWidth", System.Data.DbType.Int32, 4, "BorderWidth");
+			lrAdapter.UpdateCommand.Parameters.Add("BorderWidth", System.Data.DbType.Double, 8, "BorderWidth");
 			lrAdapter.UpdateCommand.Parameters.Add("BorderColor", System.Data.DbType.String, 16, "BorderColor");
 			lrAdapter.UpdateCommand.Parameters.Add("Left", System.Data.DbType.Double, 8, "Left");
 			lrAdapter.UpdateCommand.Parameters.Add("Top", System.Data.DbType.Double, 8, "Top");
 			lrAdapter.UpdateCommand.Parameters.Add("Angle", System.Data.DbType.Double, 8, "Angle");
+			lrAdapter.UpdateCommand.Parameters.Add("id", System.Data.DbType.Int32, 4, "id");
+			lrAdapter.UpdateCommand.Parameters.Add("parentid", System.Data.DbType.Int32, 4, "parentid");
 
 			DataSet lrSet = new DataSet("shape");
 			lrAdapter.Fill(lrSet);
@@ -288,8 +290,6 @@ namespace ShapeStorage
 				this.mnColor = mrReader.GetString(lnOrdinal);
 
 				lnOrdinal = mrReader.GetOrdinal("BorderWidth");
-				// BorderWidth is bound as Int32 when saved but read back as double, so fractional
-				// border widths may not be kept.
 				this.mnBndrWidth = mrReader.GetDouble(lnOrdinal);
 
 				lnOrdinal = mrReader.GetOrdinal("BorderColor");
