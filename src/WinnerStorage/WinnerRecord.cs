@@ -68,16 +68,23 @@ namespace WinnerStorage
 			Command.CommandText = query;
 			TableReader = Command.ExecuteReader();
 
-			if (TableReader.Read())
-			{	
-				// The column is looked up by the name SQLite gives the expression.
-				i = TableReader.GetOrdinal("Max(ID)");
-				if (!TableReader.IsDBNull(i))
-				{
-					nMax = TableReader.GetInt32(i);
+			try
+			{
+				if (TableReader.Read())
+				{	
+					// The column is looked up by the name SQLite gives the expression.
+					i = TableReader.GetOrdinal("Max(ID)");
+					if (!TableReader.IsDBNull(i))
+					{
+						nMax = TableReader.GetInt32(i);
+					}
 				}
 			}
-			TableReader.Close();
+			finally
+			{
+				TableReader.Close();
+				Command.Dispose();
+			}
 			return nMax;
 		}
 		public DataTable LoadTable()
@@ -87,6 +94,8 @@ namespace WinnerStorage
 			SQLiteDataAdapter DA = new SQLiteDataAdapter(Command);
 			DataTable DT = new DataTable(TableValue);
 			DA.Fill(DT);
+			Command.Dispose();
+			DA.Dispose();
 			return DT;
 		}
 		/// <summary>
@@ -146,8 +155,8 @@ namespace WinnerStorage
 					parameters = parameters +", @Column"+j.ToString();
 				}
 			}
-			// The insert names @ID, but no @ID parameter is added to the insert command.
 			DA.InsertCommand = new SQLiteCommand("INSERT INTO "+TableValue+" (ID, "+columns+") VALUES(@ID, "+parameters+")", Lorlelor.App.Connection);
+			DA.InsertCommand.Parameters.Add("@ID", DbType.Int32, 4,"ID");
 
 			for(int j=0;j<ColumnCountValue;j++)
 			{
@@ -202,6 +211,7 @@ namespace WinnerStorage
 			SQLiteCommand	Command = new SQLiteCommand(Lorlelor.App.Connection);  
 			Command.CommandText = query;
 			Command.ExecuteNonQuery(); 
+			Command.Dispose();
 		}
 	}
 }
