@@ -127,10 +127,13 @@ namespace ColumnHeaders
             adapter.DeleteCommand.Parameters.Add("@WinnerID", DbType.Int32, 4, "WinnerID");    
     
             table.TableName = tableName;
-            // The transaction is committed only when Update succeeds, and it is never disposed.
-            SQLiteTransaction transaction = Lorlelor.App.Connection.BeginTransaction();
-            adapter.Update(table);
-            transaction.Commit();
+            // The transaction is committed only when Update succeeds; otherwise disposing it rolls
+            // it back.
+            using (SQLiteTransaction transaction = Lorlelor.App.Connection.BeginTransaction())
+            {
+                adapter.Update(table);
+                transaction.Commit();
+            }
         }
         /// <summary>
         /// Opens a reader over the one row keyed by winnerHeaderId; ReadHeader and CloseReader need

@@ -29,9 +29,11 @@ namespace TableSync
 			DT.TableName = "ExportToExcel";
 				
 			//Start Transaction
-			SQLiteTransaction Trans = Lorlelor.App.Connection.BeginTransaction();
-			DA.Update(DT);
-			Trans.Commit();
+			using (SQLiteTransaction Trans = Lorlelor.App.Connection.BeginTransaction())
+			{
+				DA.Update(DT);
+				Trans.Commit();
+			}
 			Command.Dispose();
 			DA.Dispose();
 		}
