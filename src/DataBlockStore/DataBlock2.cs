@@ -202,7 +202,9 @@ class DataBlock2
         }
         // Fill and Update use the InsertCommand or UpdateCommand built below, so the SELECT only
         // has to supply the columns and the starting row.
-        SQLiteDataAdapter objDataAdapter = new SQLiteDataAdapter(new SQLiteCommand(App.Connection) { CommandText = strSQLCommandText });
+        using SQLiteDataAdapter objDataAdapter = new SQLiteDataAdapter(new SQLiteCommand(App.Connection) { CommandText = strSQLCommandText });
+        // The adapter disposes its insert and update commands, but not a select command it was given.
+        using SQLiteCommand objSelectCommand = objDataAdapter.SelectCommand;
 
         #region Insert命令
 

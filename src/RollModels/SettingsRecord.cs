@@ -239,7 +239,7 @@ namespace RollModels
        // The adapter's select reuses the query from OpenReader, so Fill sees the same table and
        // columns that ReadNextRow reads. Each parameter's source column must match a column name
        // written into the row below, or Update sends nothing for that value.
-       SQLiteDataAdapter adapter = new SQLiteDataAdapter(new SQLiteCommand(App.Connection) { CommandText = sql }) {
+       using SQLiteDataAdapter adapter = new SQLiteDataAdapter(new SQLiteCommand(App.Connection) { CommandText = sql }) {
           InsertCommand = new SQLiteCommand(StringTable.kiC3SpZwr3(26002), App.Connection) {
              Parameters = {
                    { StringTable.kiC3SpZwr3(27056), DbType.String, 255, StringTable.kiC3SpZwr3(25524) },
@@ -281,6 +281,8 @@ namespace RollModels
         }
            }
        };
+       // The adapter disposes its insert and update commands, but not a select command it was given.
+       using SQLiteCommand selectCommand = adapter.SelectCommand;
        // Fill puts the query result into the first table of this set, which is why Tables[0] is
        // read next.
        DataSet dataSet = new DataSet(StringTable.kiC3SpZwr3(28566));  
