@@ -98,16 +98,16 @@ namespace HouseGroupData
             // The column is aliased so that the result can be looked up as keyColumn.
             string queryString = "SELECT max(KeyColumn) as keyColumn FROM tb_house_group ";
             SQLiteCommand sqLiteCommand = new SQLiteCommand(Lorlelor.App.Connection) { CommandText = queryString };
-            _reader = sqLiteCommand.ExecuteReader();
-            if (_reader.Read())
+            SQLiteDataReader keyReader = sqLiteCommand.ExecuteReader();
+            if (keyReader.Read())
             {
-                ordinal = _reader.GetOrdinal("keyColumn");
+                ordinal = keyReader.GetOrdinal("keyColumn");
                 // MAX over an empty table gives NULL, so with no categories this method returns 0.
-                if (!_reader.IsDBNull(ordinal)) keyColumn = _reader.GetInt32(ordinal);
+                if (!keyReader.IsDBNull(ordinal)) keyColumn = keyReader.GetInt32(ordinal);
             }
-            // The reader is closed here, so this call replaces and closes any reader opened by
-            // LoadAll or LoadById.
-            _reader.Close();
+            // This reader is its own, so a reader opened by LoadAll or LoadById stays open for
+            // ReadNext.
+            keyReader.Close();
             return keyColumn;
         }
         /// <summary>
