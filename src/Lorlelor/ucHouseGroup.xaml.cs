@@ -118,9 +118,10 @@ namespace Lorlelor
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
                 gridData.ShowLoadingPanel = false;
+                MessageBox.Show("导入数据时出错：" + ex.Message, App.Title, MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
             }
 
@@ -174,9 +175,10 @@ namespace Lorlelor
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
                 gridData.ShowLoadingPanel = false;
+                MessageBox.Show("导入数据时出错：" + ex.Message, App.Title, MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
             }
 
@@ -274,7 +276,7 @@ namespace Lorlelor
             DataTable dt = ((DataTable)gridData.ItemsSource);
             DataRow documentrow = dt.NewRow();
             dt.Rows.Add(documentrow);
-            tvData.FocusedRowHandle = dt.Rows.Count - 1;
+            tvData.FocusedRowHandle = gridData.GetRowHandleByListIndex(dt.DefaultView.Count - 1);
         }
 
         public void DoDeleteRow()
@@ -292,7 +294,7 @@ namespace Lorlelor
                 return;
             }
 
-            DataRow documentrow = dt.Rows[tvData.FocusedRowHandle];
+            DataRow documentrow = ((DataRowView)gridData.GetRow(tvData.FocusedRowHandle)).Row;
             String strMessage = "";
             for (int i = 0; i < intMaxColumn; i++)
             {
