@@ -40,7 +40,7 @@ namespace SoundTables
 			adapter = null;
 		}
 
-		public void CreateTable()
+		public void ClearTable()
 		{
 			string query = "DELETE FROM SOUNDS";
 			var command = new SQLiteCommand(App.Connection) { CommandText = query };
