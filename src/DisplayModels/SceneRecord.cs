@@ -379,7 +379,7 @@ namespace DisplayModels {
         /// is left pointing at a removed scene. Returns the number of Scene rows deleted, which is
         /// 0 when no scene has that id.
         /// </summary>
-        public int ReplaceSceneLinks(int sceneId) {
+        public int DeleteScene(int sceneId) {
             string sql ;
             sql = "delete from tResultPlayer where SceneID = @SceneID";
             DbCommand playerCommand= new SQLiteCommand(App.Connection);

@@ -263,14 +263,14 @@ namespace Lorlelor
                 // 删除对应的文字滚动
                 DisplayModels.SceneRecord mclsParameterTextDelete = new DisplayModels.SceneRecord();
 
-                // Finds the display record tied to the deleted scene. Relinking runs only when
+                // Finds the display record tied to the deleted scene. DeleteScene runs only when
                 // such a record exists, so a scene without one skips straight to renumbering.
                 mclsParameterTextDelete.QueryScenesByGameId(deleteSceneID);
                 if (mclsParameterTextDelete.LoadFromReader())
                 {
                     int deleteTextID = mclsParameterTextDelete.ShowSceneID;
 
-                    mclsParameterTextDelete.ReplaceSceneLinks(deleteTextID);
+                    mclsParameterTextDelete.DeleteScene(deleteTextID);
                 }
 
                 #region 重拍滚动内数字
