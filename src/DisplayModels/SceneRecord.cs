@@ -357,7 +357,7 @@ namespace DisplayModels {
         /// Returns the highest Order value, or 0 when the table is empty, because MAX over no rows
         /// yields NULL. This replaces the shared reader field and closes it before returning.
         /// </summary>
-        public int ReadFirstIntValue() {
+        public int QueryMaxOrder() {
             int result=0;
             int ordinal=0;
             string sql = "select max([order]) as [order] from scene";
