@@ -224,7 +224,7 @@ namespace DisplayModels {
             // source column, so its value comes from BackPicture as set here, not from the row.
             SQLiteParameter pictureParameter = new SQLiteParameter("@BackPictureData");
             byte[] pictureData = null;
-            if ((Object)backPicture != null) {
+            if (backPicture != null) {
                 pictureData = ImageToBytes(backPicture);
             }
             pictureParameter.Value = pictureData;
