@@ -248,7 +248,7 @@ namespace Audio
         /// <summary>
         /// Returns the number of rows the command affected.
         /// </summary>
-        public int ExecuteById(int musicID)
+        public int DeleteById(int musicID)
         {
             string deleteString = StringTable.kiC3SpZwr3(16954) + musicID.ToString();
             DbCommand myCommand = new SQLiteCommand(App.Connection);

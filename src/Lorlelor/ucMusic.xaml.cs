@@ -98,7 +98,7 @@ namespace Lorlelor
                 // taken from the grid and then deleted from the database and the list.
                 Music music = (Music)gridMusic.GetRow(tvMusic.FocusedRowHandle);
                 MusicRecord theTable = new MusicRecord();
-                theTable.ExecuteById(music.MusicID);
+                theTable.DeleteById(music.MusicID);
                 MusicList.Remove(music);
                 // Serials are recomputed so they stay 1..Count with no gaps; deleting serial 2 of
                 // 4 turns 3 and 4 into 2 and 3.
