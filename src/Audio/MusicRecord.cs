@@ -93,7 +93,7 @@ namespace Audio
         /// Writes the stored bytes to the temp folder under the record's file name and sets
         /// TempPath to the written file. FileMode.Create overwrites an existing file of that name.
         /// </summary>
-        private void SaveBlobAsFile(byte[] FilePath)
+        private void SaveBlobAsFile(byte[] data)
         {
             BinaryWriter bw = null;
              _tempFullPath = Path.GetTempPath() + _musicFileName;
@@ -101,7 +101,7 @@ namespace Audio
             {
                     //Try to write the byes into the file
                     bw = new BinaryWriter(File.Open(_tempFullPath, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite));
-                    bw.Write(FilePath);
+                    bw.Write(data);
             }
             catch
             {
@@ -110,7 +110,7 @@ namespace Audio
                     Directory.CreateDirectory(Path.GetTempPath() + StringTable.kiC3SpZwr3(16280));
                     _tempFullPath = Path.GetTempPath() + StringTable.kiC3SpZwr3(16296) + _musicFileName;
                     bw = new BinaryWriter(File.Open(_tempFullPath, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite));
-                    bw.Write(FilePath);
+                    bw.Write(data);
 
             }
             finally
