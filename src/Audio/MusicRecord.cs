@@ -178,14 +178,14 @@ namespace Audio
 
 
             byte[] bytes = null;
-            SQLiteParameter paramMest = new SQLiteParameter(StringTable.kiC3SpZwr3(16502));
+            SQLiteParameter musicParameter = new SQLiteParameter(StringTable.kiC3SpZwr3(16502));
             // An empty SourcePath leaves the blob parameter null.
             if (_musicFullPath.Length > 0)
             {
                 bytes = ReadFileBytes(_musicFullPath);
             }
            
-            paramMest.Value = bytes;
+            musicParameter.Value = bytes;
 
             adapter.InsertCommand = new SQLiteCommand(StringTable.kiC3SpZwr3(16518), App.Connection);
             adapter.InsertCommand.Parameters.Add(StringTable.kiC3SpZwr3(16710), DbType.Int32, 4, StringTable.kiC3SpZwr3(16314));
@@ -193,12 +193,12 @@ namespace Audio
             // The blob parameter has no source column, so its value is fixed here rather than
             // taken from the row. The same parameter object sits in both the insert and update
             // commands.
-            adapter.InsertCommand.Parameters.Add(paramMest);
+            adapter.InsertCommand.Parameters.Add(musicParameter);
 
             adapter.UpdateCommand = new SQLiteCommand(StringTable.kiC3SpZwr3(16762), App.Connection);
             adapter.UpdateCommand.Parameters.Add(StringTable.kiC3SpZwr3(16710), DbType.Int32, 4, StringTable.kiC3SpZwr3(16314));
             adapter.UpdateCommand.Parameters.Add(StringTable.kiC3SpZwr3(16730), DbType.String, 255, StringTable.kiC3SpZwr3(16332));
-            adapter.UpdateCommand.Parameters.Add(paramMest);
+            adapter.UpdateCommand.Parameters.Add(musicParameter);
             DataSet dataSet = new DataSet(StringTable.kiC3SpZwr3(16936));
             adapter.Fill(dataSet);
             DataTable table = dataSet.Tables[0];
