@@ -202,7 +202,7 @@ namespace SoundModels
 			{
 				query = "SELECT * FROM SOUNDS WHERE ID = " + this.soundId.ToString();
 			}
-			var category = new SQLiteDataAdapter(new SQLiteCommand(App.Connection) { CommandText = query });
+			var adapter = new SQLiteDataAdapter(new SQLiteCommand(App.Connection) { CommandText = query });
 			byte[] fileData = null;
 			// One parameter object is shared by the insert and update commands. It carries the
 			// file's bytes, or null when sourcePath is empty; the update then keeps the stored FILE.
@@ -212,16 +212,16 @@ namespace SoundModels
 				fileData = ReadFileBytes(this.sourcePath);
 			}
 			fileParameter.Value = fileData;
-			category.InsertCommand = new SQLiteCommand("INSERT INTO SOUNDS (ID,NAME,FILE) VALUES(@ID,@NAME,@FILE)", App.Connection);
-			category.InsertCommand.Parameters.Add("@ID", System.Data.DbType.Int32, 4, "ID");
-			category.InsertCommand.Parameters.Add("@NAME", System.Data.DbType.String, 255, "NAME");
-			category.InsertCommand.Parameters.Add(fileParameter);
-			category.UpdateCommand = new SQLiteCommand("UPDATE SOUNDS SET ID = @ID,NAME = @NAME,FILE = IFNULL(@FILE,FILE) WHERE ID= @ID", App.Connection);
-			category.UpdateCommand.Parameters.Add("@ID", System.Data.DbType.Int32, 4, "ID");
-			category.UpdateCommand.Parameters.Add("@NAME", System.Data.DbType.String, 255, "NAME");
-			category.UpdateCommand.Parameters.Add(fileParameter);
+			adapter.InsertCommand = new SQLiteCommand("INSERT INTO SOUNDS (ID,NAME,FILE) VALUES(@ID,@NAME,@FILE)", App.Connection);
+			adapter.InsertCommand.Parameters.Add("@ID", System.Data.DbType.Int32, 4, "ID");
+			adapter.InsertCommand.Parameters.Add("@NAME", System.Data.DbType.String, 255, "NAME");
+			adapter.InsertCommand.Parameters.Add(fileParameter);
+			adapter.UpdateCommand = new SQLiteCommand("UPDATE SOUNDS SET ID = @ID,NAME = @NAME,FILE = IFNULL(@FILE,FILE) WHERE ID= @ID", App.Connection);
+			adapter.UpdateCommand.Parameters.Add("@ID", System.Data.DbType.Int32, 4, "ID");
+			adapter.UpdateCommand.Parameters.Add("@NAME", System.Data.DbType.String, 255, "NAME");
+			adapter.UpdateCommand.Parameters.Add(fileParameter);
 			var dataSet = new DataSet("SRVCAT");
-			category.Fill(dataSet);
+			adapter.Fill(dataSet);
 			var table = dataSet.Tables[0];
 			DataRow row;
 			if (this.isNew)
@@ -235,7 +235,7 @@ namespace SoundModels
 			}
 			// Only NAME is copied into the row. FILE comes from the shared parameter.
 			row["NAME"] = this.soundFileName;
-			category.Update(dataSet);
+			adapter.Update(dataSet);
 			return true;
 		}
 
