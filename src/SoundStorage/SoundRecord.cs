@@ -15,7 +15,7 @@ namespace SoundStorage
 		private string mcSoundFile = "";
 		private string mcDBSoundPath = "";
 		private string mcTempFile = "";
-		private SQLiteDataReader moPrintSoundReader;
+		private SQLiteDataReader moSoundReader;
 
 		public bool IsNew()
 		{
@@ -120,18 +120,18 @@ namespace SoundStorage
 		public bool LoadFromReader()
 		{
 			int ordinal=0;
-			if (moPrintSoundReader.Read())
+			if (moSoundReader.Read())
 			{	
-				ordinal = moPrintSoundReader.GetOrdinal("ID");
-				miSoundID = moPrintSoundReader.GetInt32(ordinal);
+				ordinal = moSoundReader.GetOrdinal("ID");
+				miSoundID = moSoundReader.GetInt32(ordinal);
 
-				ordinal = moPrintSoundReader.GetOrdinal("Description");//Description
-				mcSoundFile = moPrintSoundReader.GetString(ordinal);
+				ordinal = moSoundReader.GetOrdinal("Description");//Description
+				mcSoundFile = moSoundReader.GetString(ordinal);
             
-				ordinal = moPrintSoundReader.GetOrdinal("SoundFile");
-				if (moPrintSoundReader.GetValue(ordinal) != DBNull.Value)
+				ordinal = moSoundReader.GetOrdinal("SoundFile");
+				if (moSoundReader.GetValue(ordinal) != DBNull.Value)
 				{
-					byte[] data =  (byte[])(moPrintSoundReader.GetValue(ordinal));
+					byte[] data =  (byte[])(moSoundReader.GetValue(ordinal));
 					SaveFile(data);
 				}
 				else
@@ -208,8 +208,8 @@ namespace SoundStorage
 		}
 		public void CloseReader()
 		{
-			if (!moPrintSoundReader.IsClosed )
-				moPrintSoundReader.Close();
+			if (!moSoundReader.IsClosed )
+				moSoundReader.Close();
 		}
 		public void QueryAll()
 		{
@@ -217,7 +217,7 @@ namespace SoundStorage
 			query = "Select * From Sounds Order By Description Asc";
 			SQLiteCommand Command = new SQLiteCommand(Lorlelor.App.Connection);
 			Command.CommandText = query;
-			moPrintSoundReader = Command.ExecuteReader();
+			moSoundReader = Command.ExecuteReader();
 		}
 		public void QueryById(int id)
 		{
@@ -225,7 +225,7 @@ namespace SoundStorage
 			query = "Select * From Sounds Where ID = " +id.ToString();
 			SQLiteCommand Command = new SQLiteCommand(Lorlelor.App.Connection);
 			Command.CommandText = query;
-			moPrintSoundReader = Command.ExecuteReader();
+			moSoundReader = Command.ExecuteReader();
 		}
 		public int DeleteById(int id)
 		{
