@@ -187,20 +187,20 @@ namespace SoundStorage
 			DA.Fill(DS);
 			DataTable DT = DS.Tables[0];
 
-			DataRow NewReportRow;
+			DataRow soundRow;
 			
 			if (mCreatenewSound) 
 			{
 				//Add a new row
-				NewReportRow = DT.NewRow();
-				DT.Rows.Add(NewReportRow);
+				soundRow = DT.NewRow();
+				DT.Rows.Add(soundRow);
 			}
 			else
 			{
 				// In update mode this throws if no row matches miSoundID.
-				NewReportRow = DT.Rows[0];
+				soundRow = DT.Rows[0];
 			}
-			NewReportRow["Description"] = mcSoundFile;
+			soundRow["Description"] = mcSoundFile;
 			// Only the added row, or the edited row, has a changed state, so Update runs a single
 			// insert or update.
 			DA.Update(DS);
