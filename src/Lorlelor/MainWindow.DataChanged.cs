@@ -35,7 +35,7 @@ namespace Lorlelor
 
         //do datablock data changed
         #region Data block data changes
-        private void OnDataBlockChanged(object e, RoutedEventArgs o)
+        private void OnDataBlockChanged(object sender, RoutedEventArgs e)
         {
             mblnDataChanged = true;
         }
@@ -44,7 +44,7 @@ namespace Lorlelor
         /// Block and column edits set the same flag, so the window cannot tell which of the two
         /// panels changed.
         /// </summary>
-        private void OnDataBlockColumnChanged(object e, RoutedEventArgs o)
+        private void OnDataBlockColumnChanged(object sender, RoutedEventArgs e)
         {
             mblnDataChanged = true;
         }

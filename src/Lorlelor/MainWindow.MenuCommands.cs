@@ -16,7 +16,7 @@ namespace Lorlelor
         /// Opens the duplicate dialog for the selected customer or house item. Each nav item's Tag
         /// holds its record id as an int, so an item must be selected before this is clicked.
         /// </summary>
-        private void OnDuplicateClick(object e, DevExpress.Xpf.Bars.ItemClickEventArgs o)
+        private void OnDuplicateClick(object sender, DevExpress.Xpf.Bars.ItemClickEventArgs e)
         {
             frmDuplicate s = new frmDuplicate();
             s.Owner = this;
@@ -44,7 +44,7 @@ namespace Lorlelor
         /// show scene with its show texts and shapes, round settings and columns. A nav item for
         /// the copy is added at the end.
         /// </summary>
-        private void AddSceneCopy(object e, DevExpress.Xpf.Bars.ItemClickEventArgs o)
+        private void AddSceneCopy(object sender, DevExpress.Xpf.Bars.ItemClickEventArgs e)
         {
             int intCurrentSceneID = (int)(((FrameworkContentElement)navGroupScene.SelectedItem).Tag);
             // The copy is placed after every existing scene. With 3 items in the group, the new
@@ -407,7 +407,7 @@ namespace Lorlelor
         }
 
 
-        private void OpenWebsite(object e, DevExpress.Xpf.Bars.ItemClickEventArgs o)
+        private void OpenWebsite(object sender, DevExpress.Xpf.Bars.ItemClickEventArgs e)
         {
             Process.Start("http://www.lottery-vendor.example/20190703");
         }
@@ -456,7 +456,7 @@ namespace Lorlelor
         }
 
 
-        private void OpenInstallFolder(object e, DevExpress.Xpf.Bars.ItemClickEventArgs o)
+        private void OpenInstallFolder(object sender, DevExpress.Xpf.Bars.ItemClickEventArgs e)
         {
             // Location is the assembly's file path. The doc file is resolved beside the executing
             // assembly.
@@ -473,7 +473,7 @@ namespace Lorlelor
             }
         }
 
-        private void OnWindowClosing(object e, System.ComponentModel.CancelEventArgs o)
+        private void OnWindowClosing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             // Pending edits are offered for saving before the window closes.
             ConfirmSaveChanges();
@@ -614,21 +614,21 @@ namespace Lorlelor
             return intSuccess;
         }
 
-        private void ShowSamples(object e, DevExpress.Xpf.Bars.ItemClickEventArgs o)
+        private void ShowSamples(object sender, DevExpress.Xpf.Bars.ItemClickEventArgs e)
         {
             frmSamples SamplesForm = new frmSamples();
             SamplesForm.Owner = this;
             SamplesForm.Show();
         }
 
-        private void OnNavItemSelecting(object e, DevExpress.Xpf.NavBar.NavBarItemSelectingEventArgs o)
+        private void OnNavItemSelecting(object sender, DevExpress.Xpf.NavBar.NavBarItemSelectingEventArgs e)
         {
             // Pending edits are offered for saving before the nav selection changes.
             ConfirmSaveChanges();
         }
 
 
-        private void AddRuleClick(object e, DevExpress.Xpf.Bars.ItemClickEventArgs o)
+        private void AddRuleClick(object sender, DevExpress.Xpf.Bars.ItemClickEventArgs e)
         {
             int intNewRuleGroupID = 0;
 
@@ -657,7 +657,7 @@ namespace Lorlelor
         }
 
 
-        private void DeleteRuleClick(object e, DevExpress.Xpf.Bars.ItemClickEventArgs o)
+        private void DeleteRuleClick(object sender, DevExpress.Xpf.Bars.ItemClickEventArgs e)
         {
             if (MessageBox.Show("确认要删除当前选中的已有规定吗?", App.Title, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
             {
@@ -688,7 +688,7 @@ namespace Lorlelor
         }
 
 
-        private void AddPrintTemplateClick(object e, DevExpress.Xpf.Bars.ItemClickEventArgs o)
+        private void AddPrintTemplateClick(object sender, DevExpress.Xpf.Bars.ItemClickEventArgs e)
         {
             int intNewPrintTemplateID = 0;
 
@@ -714,7 +714,7 @@ namespace Lorlelor
         }
 
 
-        private void DeletePrintTemplateClick(object e, DevExpress.Xpf.Bars.ItemClickEventArgs o)
+        private void DeletePrintTemplateClick(object sender, DevExpress.Xpf.Bars.ItemClickEventArgs e)
         {
             if (MessageBox.Show("确认要删除当前选中的打印格式吗?", App.Title, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
             {

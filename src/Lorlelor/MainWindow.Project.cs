@@ -58,7 +58,7 @@ Properties.Settings.Default.Save();
 Mouse.OverrideCursor = null;
 }
 [MethodImpl(MethodImplOptions.NoInlining)]
-private void OnExitClick(object e, ItemClickEventArgs o)
+private void OnExitClick(object sender, ItemClickEventArgs e)
 {
 bool flag = App.Connection != null && App.Connection.State == ConnectionState.Open;
 if (flag)
@@ -78,12 +78,12 @@ catch
 Close();
 }
 [MethodImpl(MethodImplOptions.NoInlining)]
-private void OnDownloadClick(object e, ItemClickEventArgs o)
+private void OnDownloadClick(object sender, ItemClickEventArgs e)
 {
 Process.Start("http://www.vendor-downloads.example/lorlelor#download");
 }
 [MethodImpl(MethodImplOptions.NoInlining)]
-private void OnNewProjectClick(object e, ItemClickEventArgs o)
+private void OnNewProjectClick(object sender, ItemClickEventArgs e)
 {
 ConfirmSaveChanges();
 bool? flag = new NewProject{ Owner = this }.ShowDialog();
@@ -96,17 +96,17 @@ dockLayoutManager.Visibility = Visibility.Visible;
 }
 }
 [MethodImpl(MethodImplOptions.NoInlining)]
-private void OnThemeLightGrayClick(object e, ItemClickEventArgs o)
+private void OnThemeLightGrayClick(object sender, ItemClickEventArgs e)
 {
 ApplyTheme("LightGray");
 }
 [MethodImpl(MethodImplOptions.NoInlining)]
-private void OnThemeWhiteClick(object e, ItemClickEventArgs o)
+private void OnThemeWhiteClick(object sender, ItemClickEventArgs e)
 {
 ApplyTheme("Office2019White");
 }
 [MethodImpl(MethodImplOptions.NoInlining)]
-private void OnThemeBlackClick(object e, ItemClickEventArgs o)
+private void OnThemeBlackClick(object sender, ItemClickEventArgs e)
 {
 ApplyTheme("Office2019Black");
 }
@@ -135,7 +135,7 @@ catch
 fileInfo = null;
 }
 [MethodImpl(MethodImplOptions.NoInlining)]
-private void OnWindowClosed(object e, EventArgs o)
+private void OnWindowClosed(object sender, EventArgs e)
 {
 Properties.Settings.Default.RulesVisible = App.RulesVisible;
 Properties.Settings.Default.Save();
@@ -237,7 +237,7 @@ bsRule.IsVisible = false;
 bsScene.IsVisible = false;
 }
 [MethodImpl(MethodImplOptions.NoInlining)]
-private void OnShowTimerTick(object e, EventArgs o)
+private void OnShowTimerTick(object sender, EventArgs e)
 {
 bool flag = previewBitmap == null;
 if (flag)
@@ -372,12 +372,12 @@ imgPreview.Source = drawingImage;
 }
 }
 [MethodImpl(MethodImplOptions.NoInlining)]
-private void OnAboutClick(object e, ItemClickEventArgs o)
+private void OnAboutClick(object sender, ItemClickEventArgs e)
 {
 new AboutWindow{ Owner = this }.ShowDialog();
 }
 [MethodImpl(MethodImplOptions.NoInlining)]
-private void OnNewCustomerGroupClick(object e, ItemClickEventArgs o)
+private void OnNewCustomerGroupClick(object sender, ItemClickEventArgs e)
 {
 int num = 0;
 CustomerGroup customerGroup = new CustomerGroup();
@@ -396,7 +396,7 @@ navBarItem.ImageSource = new BitmapImage(new Uri("pack://application:,,,/Resourc
 navGroupCustomer.Items.Add(navBarItem);
 }
 [MethodImpl(MethodImplOptions.NoInlining)]
-private void OnOpenProjectClick(object e, ItemClickEventArgs o)
+private void OnOpenProjectClick(object sender, ItemClickEventArgs e)
 {
 ConfirmSaveChanges();
 string projectFileName = "";
