@@ -10,7 +10,7 @@ namespace Lorlelor
     {
         //for datablock document
         #region Datablock
-        private void ShowDataBlocks(int e)
+        private void ShowDataBlocks(int dataBlockID)
         {
             // Import and export are switched off before the wait cursor appears. This panel never
             // turns them back on, so they stay off while the data block view is active.
@@ -51,16 +51,16 @@ namespace Lorlelor
             // text box any earlier would give a caption that has not been filled in yet.
             ucDataBlock ucMainDataBlock1 = new ucDataBlock();
             dpMain.Content = ucMainDataBlock1;
-            ucMainDataBlock1.DoGetDataBlock(e);
+            ucMainDataBlock1.DoGetDataBlock(dataBlockID);
             dpMain.Caption = ucMainDataBlock1.txtDataBlockName.Text;
 
             ucDataBlockColumn ucSubDataBlockColumn1 = new ucDataBlockColumn();
             dpSub.Content = ucSubDataBlockColumn1;
-            ucSubDataBlockColumn1.DoGetDataBlockColumn(e);
+            ucSubDataBlockColumn1.DoGetDataBlockColumn(dataBlockID);
 
             // This preview refresh is the reason the data block view, unlike the customer, house,
             // rule and winner views, does not collapse the preview pane.
-            UpdatePreview(e);
+            UpdatePreview(dataBlockID);
 
             // Handlers are attached only after the initial load, so filling the controls does not
             // itself mark the data as changed.
@@ -76,10 +76,10 @@ namespace Lorlelor
         #region Customer
 
         /// <summary>
-        /// Shows one customer group, selected by the id in e. The group header loads first so its
+        /// Shows one customer group, selected by the id in customerGroupID. The group header loads first so its
         /// name can become the caption, and then its customers load.
         /// </summary>
-        private void ShowCustomerGroup(int e)
+        private void ShowCustomerGroup(int customerGroupID)
         {
             Mouse.OverrideCursor = Cursors.Wait;
 
@@ -98,10 +98,10 @@ namespace Lorlelor
 
             ucCustomerGroup ucCustomerGroup1 = new ucCustomerGroup();
             dpMain.Content = ucCustomerGroup1;
-            ucCustomerGroup1.DoGetCustomerGroup(e);
+            ucCustomerGroup1.DoGetCustomerGroup(customerGroupID);
             dpMain.Caption = ucCustomerGroup1.txtCustomerGroupName.Text;
 
-            ucCustomerGroup1.DoGetCustomers(e);
+            ucCustomerGroup1.DoGetCustomers(customerGroupID);
 
             // Customer editing has no preview, so the preview pane and the scale slider are
             // disabled while this view is active.
@@ -126,7 +126,7 @@ namespace Lorlelor
         /// Follows the same order as the customer view: group name, then caption, then member rows,
         /// then the change handler.
         /// </summary>
-        private void ShowHouseGroup(int e)
+        private void ShowHouseGroup(int houseGroupID)
         {
             Mouse.OverrideCursor = Cursors.Wait;
 
@@ -145,10 +145,10 @@ namespace Lorlelor
 
             ucHouseGroup ucHouseGroup1 = new ucHouseGroup();
             dpMain.Content = ucHouseGroup1;
-            ucHouseGroup1.DoGetHouseGroup(e);
+            ucHouseGroup1.DoGetHouseGroup(houseGroupID);
             dpMain.Caption = ucHouseGroup1.txtHouseGroupName.Text;
 
-            ucHouseGroup1.DoGetHouses(e);
+            ucHouseGroup1.DoGetHouses(houseGroupID);
 
             panPreview.Visibility = Visibility.Collapsed;
             bScaleSlider.IsEnabled = false;
@@ -165,9 +165,9 @@ namespace Lorlelor
         #region Rule
         /// <summary>
         /// Loads the rule group, then its filters and predefined entries, all keyed by the same id
-        /// in e.
+        /// in ruleGroupID.
         /// </summary>
-        private void ShowRule(int e)
+        private void ShowRule(int ruleGroupID)
         {
             Mouse.OverrideCursor = Cursors.Wait;
 
@@ -186,12 +186,12 @@ namespace Lorlelor
 
             ucRule dpRule1 = new ucRule();
             dpMain.Content = dpRule1;
-            dpRule1.DoGetRuleGroup(e);
+            dpRule1.DoGetRuleGroup(ruleGroupID);
             dpMain.Caption = dpRule1.txtRuleGroupName.Text;
 
             //Get all data in Tables
-            dpRule1.DoGetFilters(e);
-            dpRule1.DoGetPreDefs(e);
+            dpRule1.DoGetFilters(ruleGroupID);
+            dpRule1.DoGetPreDefs(ruleGroupID);
 
             panPreview.Visibility = Visibility.Collapsed;
             bScaleSlider.IsEnabled = false;
@@ -211,7 +211,7 @@ namespace Lorlelor
         /// This view never touches the import and export buttons. They keep whatever state the
         /// previous view left them in.
         /// </summary>
-        private void ShowPrintTemplate(int e)
+        private void ShowPrintTemplate(int templateID)
         {
             Mouse.OverrideCursor = Cursors.Wait;
 
@@ -230,7 +230,7 @@ namespace Lorlelor
 
             ucPrintTemplate ucPrintTemplate1 = new ucPrintTemplate();
             dpMain.Content = ucPrintTemplate1;
-            ucPrintTemplate1.DoGetPrintTemplate(e);
+            ucPrintTemplate1.DoGetPrintTemplate(templateID);
             dpMain.Caption = ucPrintTemplate1.txtPrintTemplateName.Text;
 
             panPreview.Visibility = Visibility.Collapsed;
@@ -248,7 +248,7 @@ namespace Lorlelor
         /// The scene view uses three fixed panels: the scene itself, its texts and its shapes. All
         /// three load with the same scene id before the preview starts.
         /// </summary>
-        private void ShowScene(int e)
+        private void ShowScene(int showSceneID)
         {
             bsToolsImportData.IsEnabled = false;
             bsToolsExportData.IsEnabled = false;
@@ -296,20 +296,20 @@ namespace Lorlelor
 
             ucShowScene ucSceneShow1 = new ucShowScene();
             dpMain.Content = ucSceneShow1;
-            ucSceneShow1.DoGetShowScene(e);
+            ucSceneShow1.DoGetShowScene(showSceneID);
             dpMain.Caption = ucSceneShow1.txtSceneName.Text;
 
             ucShowText ucTextShow1 = new ucShowText();
             dpSub.Content = ucTextShow1;
-            ucTextShow1.DoGetShowText(e);
+            ucTextShow1.DoGetShowText(showSceneID);
 
             ucShowShape ucShapeShow1 = new ucShowShape();
             dpThird.Content = ucShapeShow1;
-            ucShapeShow1.DoGetSceneShape(e);
+            ucShapeShow1.DoGetSceneShape(showSceneID);
 
             // The preview starts before the change handlers are attached, so any events raised
             // while the preview is building do not flag edits.
-            StartShowPreview(e);
+            StartShowPreview(showSceneID);
 
             ucSceneShow1.DataChanged += OnSceneChanged;      //Scene data changed
             ucShapeShow1.DataChanged += OnSceneShapeChanged;      //Scene data changed
@@ -323,10 +323,10 @@ namespace Lorlelor
         #region Winner
 
         /// <summary>
-        /// Here e is the round number, not a record id. It is used to build the names of that
+        /// Here sceneOrder is the round number, not a record id. It is used to build the names of that
         /// round's winner and header tables.
         /// </summary>
-        private void ShowWinner(int e)
+        private void ShowWinner(int sceneOrder)
         {
             Mouse.OverrideCursor = Cursors.Wait;
 
@@ -348,12 +348,12 @@ namespace Lorlelor
             ucWinner ucWinnerGrid1 = new ucWinner();
             dpMain.Content = ucWinnerGrid1;
 
-            // Both table names use the same format string applied to e. This means the header
+            // Both table names use the same format string applied to sceneOrder. This means the header
             // table and the winner table for a round always share the same numeric suffix.
-            string strTableName = Localization2.StringTable.GetString(62746) + e.ToString(Localization2.StringTable.GetString(62768));
-            string strHeaderTableName = Localization2.StringTable.GetString(63156) + e.ToString(Localization2.StringTable.GetString(62768));
+            string strTableName = Localization2.StringTable.GetString(62746) + sceneOrder.ToString(Localization2.StringTable.GetString(62768));
+            string strHeaderTableName = Localization2.StringTable.GetString(63156) + sceneOrder.ToString(Localization2.StringTable.GetString(62768));
 
-            ucWinnerGrid1.SceneOrder = e;
+            ucWinnerGrid1.SceneOrder = sceneOrder;
 
             // Headers are loaded before rows, presumably because the rows rely on those columns.
             // The grid has no change handler attached, so winner lists never set the unsaved flag.
