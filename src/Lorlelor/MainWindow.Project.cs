@@ -36,24 +36,24 @@ namespace Lorlelor
 public partial class MainWindow : Window
 {
 [MethodImpl(MethodImplOptions.NoInlining)]
-private void ApplyTheme(string e)
+private void ApplyTheme(string themeName)
 {
 Mouse.OverrideCursor = Cursors.Wait;
-App.Theme = e;
-ApplicationThemeHelper.ApplicationThemeName = e;
-if (e == "LightGray")
+App.Theme = themeName;
+ApplicationThemeHelper.ApplicationThemeName = themeName;
+if (themeName == "LightGray")
 {
 bToolsThemesBlack.IsChecked = true;
 }
-else if (e == "Office2019White")
+else if (themeName == "Office2019White")
 {
 bToolsThemesBlue.IsChecked = true;
 }
-else if (e == "Office2019Black")
+else if (themeName == "Office2019Black")
 {
 bToolsThemesSilver.IsChecked = true;
 }
-Properties.Settings.Default.AppTheme = e;
+Properties.Settings.Default.AppTheme = themeName;
 Properties.Settings.Default.Save();
 Mouse.OverrideCursor = null;
 }
