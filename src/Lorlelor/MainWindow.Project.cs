@@ -60,8 +60,7 @@ Mouse.OverrideCursor = null;
 [MethodImpl(MethodImplOptions.NoInlining)]
 private void OnExitClick(object sender, ItemClickEventArgs e)
 {
-bool flag = App.Connection != null && App.Connection.State == ConnectionState.Open;
-if (flag)
+if (App.Connection != null && App.Connection.State == ConnectionState.Open)
 {
 using (SQLiteCommand sqLiteCommand = App.Connection.CreateCommand())
 {
@@ -86,10 +85,7 @@ Process.Start("http://www.vendor-downloads.example/lorlelor#download");
 private void OnNewProjectClick(object sender, ItemClickEventArgs e)
 {
 ConfirmSaveChanges();
-bool? flag = new NewProject{ Owner = this }.ShowDialog();
-bool flag2 = true;
-bool flag3 = flag.GetValueOrDefault() == flag2 && flag != null;
-if (flag3)
+if (new NewProject{ Owner = this }.ShowDialog() == true)
 {
 DoOpenProject(App.ProjectFile);
 dockLayoutManager.Visibility = Visibility.Visible;
@@ -114,15 +110,13 @@ ApplyTheme("Office2019Black");
 private void DeleteIconCache()
 {
 string text = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-bool flag = text.Substring(text.Length - 1) != "\\";
-if (flag)
+if (text.Substring(text.Length - 1) != "\\")
 {
 text += "\\";
 }
 text += "IconCache.bin";
 FileInfo fileInfo = new FileInfo(text);
-bool exists = fileInfo.Exists;
-if (exists)
+if (fileInfo.Exists)
 {
 try
 {
@@ -139,13 +133,11 @@ private void OnWindowClosed(object sender, EventArgs e)
 {
 Properties.Settings.Default.RulesVisible = App.RulesVisible;
 Properties.Settings.Default.Save();
-bool flag = ShowTimer != null;
-if (flag)
+if (ShowTimer != null)
 {
 ShowTimer.Stop();
 }
-bool flag2 = App.Connection != null;
-if (flag2)
+if (App.Connection != null)
 {
 try
 {
@@ -201,15 +193,13 @@ BanAllButHelp();
 App.PrintDirect = (Properties.Settings.Default.PrintDirect == "Yes");
 App.RulesVisible = Properties.Settings.Default.RulesVisible;
 UpdateRulesVisibility();
-bool flag6 = App.ProjectFile.Length > 4 && bLorlelorOpen.IsVisible;
-if (flag6)
+if (App.ProjectFile.Length > 4 && bLorlelorOpen.IsVisible)
 {
 DoOpenProject(App.ProjectFile);
 }
 else
 {
-bool flag7 = Properties.Settings.Default.ShowSamples && bLorlelorSamples.IsVisible;
-if (flag7)
+if (Properties.Settings.Default.ShowSamples && bLorlelorSamples.IsVisible)
 {
 new frmSamples{ Owner = this }.Show();
 }
@@ -239,8 +229,7 @@ bsScene.IsVisible = false;
 [MethodImpl(MethodImplOptions.NoInlining)]
 private void OnShowTimerTick(object sender, EventArgs e)
 {
-bool flag = previewBitmap == null;
-if (flag)
+if (previewBitmap == null)
 {
 ShowTimer.Stop();
 }
@@ -248,25 +237,20 @@ else
 {
 DrawingImage drawingImage = null;
 DrawingVisual drawingVisual = null;
-bool flag2 = previewBitmap.PixelHeight >= previewRotation;
-if (flag2)
+if (previewBitmap.PixelHeight >= previewRotation)
 {
-bool flag3 = ShowTick < previewRotation && !IsShowRunning;
-if (flag3)
+if (ShowTick < previewRotation && !IsShowRunning)
 {
 ShowTick++;
 }
-bool flag4 = IsShowRunning;
-if (flag4)
+if (IsShowRunning)
 {
 ShowStep++;
 }
-bool flag5 = ShowTick > previewBitmap.PixelHeight - ShowStep;
-if (flag5)
+if (ShowTick > previewBitmap.PixelHeight - ShowStep)
 {
 ShowTick = previewBitmap.PixelHeight - ShowStep;
-bool flag6 = ShowTick == 0;
-if (flag6)
+if (ShowTick == 0)
 {
 drawingImage = new DrawingImage(previewVisual.Drawing);
 imgPreview.Source = drawingImage;
@@ -276,8 +260,7 @@ IsShowRunning = false;
 return;
 }
 }
-bool flag7 = ShowTick == 0;
-if (flag7)
+if (ShowTick == 0)
 {
 ShowTick = 1;
 }
@@ -285,8 +268,7 @@ CroppedBitmap croppedBitmap = new CroppedBitmap(previewBitmap, new Int32Rect(0, 
 drawingVisual = new DrawingVisual();
 using (DrawingContext drawingContext = drawingVisual.RenderOpen())
 {
-bool flag8 = !IsShowRunning;
-if (flag8)
+if (!IsShowRunning)
 {
 drawingContext.DrawImage(croppedBitmap, new Rect((double)previewHeight, (double)(previewWidth + previewRotation - ShowTick), croppedBitmap.Width, (double)ShowTick));
 }
@@ -295,8 +277,7 @@ else
 drawingContext.DrawImage(croppedBitmap, new Rect((double)previewHeight, (double)previewWidth, croppedBitmap.Width, (double)ShowTick));
 }
 }
-bool flag9 = ShowTick == previewRotation;
-if (flag9)
+if (ShowTick == previewRotation)
 {
 IsShowRunning = true;
 }
@@ -304,22 +285,18 @@ IsShowRunning = true;
 else
 {
 int num = ShowTick;
-bool flag10 = ShowTick < previewRotation && !IsShowRunning;
-if (flag10)
+if (ShowTick < previewRotation && !IsShowRunning)
 {
 ShowTick++;
 }
-bool flag11 = IsShowRunning;
-if (flag11)
+if (IsShowRunning)
 {
 ShowStep++;
 }
-bool flag12 = ShowTick > previewBitmap.PixelHeight - ShowStep;
-if (flag12)
+if (ShowTick > previewBitmap.PixelHeight - ShowStep)
 {
 ShowTick = previewBitmap.PixelHeight - ShowStep;
-bool flag13 = ShowTick == 0;
-if (flag13)
+if (ShowTick == 0)
 {
 drawingImage = new DrawingImage(previewVisual.Drawing);
 imgPreview.Source = drawingImage;
@@ -330,8 +307,7 @@ IsShowRunning = false;
 return;
 }
 }
-bool flag14 = num == ShowTick;
-if (flag14)
+if (num == ShowTick)
 {
 ShowCounter++;
 }
@@ -339,8 +315,7 @@ CroppedBitmap croppedBitmap2 = new CroppedBitmap(previewBitmap, new Int32Rect(0,
 drawingVisual = new DrawingVisual();
 using (DrawingContext drawingContext2 = drawingVisual.RenderOpen())
 {
-bool flag15 = !IsShowRunning;
-if (flag15)
+if (!IsShowRunning)
 {
 drawingContext2.DrawImage(croppedBitmap2, new Rect((double)previewHeight, (double)(previewWidth + previewRotation - ShowTick - ShowCounter), croppedBitmap2.Width, (double)ShowTick));
 }
@@ -349,16 +324,14 @@ else
 drawingContext2.DrawImage(croppedBitmap2, new Rect((double)previewHeight, (double)previewWidth, croppedBitmap2.Width, (double)ShowTick));
 }
 }
-bool flag16 = ShowCounter + ShowTick == previewRotation;
-if (flag16)
+if (ShowCounter + ShowTick == previewRotation)
 {
 IsShowRunning = true;
 }
 }
 DrawingGroup drawingGroup = new DrawingGroup();
 drawingGroup.Children.Add(previewVisual.Drawing);
-bool flag17 = drawingVisual.Drawing != null;
-if (flag17)
+if (drawingVisual.Drawing != null)
 {
 drawingVisual.Drawing.Freeze();
 drawingGroup.Children.Add(drawingVisual.Drawing);
@@ -404,10 +377,7 @@ Microsoft.Win32.OpenFileDialog openFileDialog = new Microsoft.Win32.OpenFileDial
 openFileDialog.Title = "โปรดเลือกชื่อไฟล์ โครงการ ที่ต้องการเปิด";
 openFileDialog.DefaultExt = ".thal";
 openFileDialog.Filter = "โครงการ ธัยหัว (.thal)|*.thal";
-bool? flag = openFileDialog.ShowDialog();
-bool flag2 = false;
-bool flag3 = flag.GetValueOrDefault() == flag2 & flag != null;
-if (!flag3)
+if (openFileDialog.ShowDialog() != false)
 {
 projectFileName = openFileDialog.FileName;
 DoOpenProject(projectFileName);
@@ -421,8 +391,7 @@ if (!File.Exists(strFile))
 MessageBox.Show("ไม่พบไฟล์โครงการ " + strFile, App.Title, MessageBoxButton.OK, MessageBoxImage.Exclamation);
 return;
 }
-bool flag = (File.GetAttributes(strFile) & FileAttributes.ReadOnly) == FileAttributes.ReadOnly;
-if (flag)
+if ((File.GetAttributes(strFile) & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
 {
 MessageBox.Show("Project File is Read Only + " + strFile + ". Must be Read+Write", App.Title, MessageBoxButton.OK, MessageBoxImage.Exclamation);
 }
@@ -431,8 +400,7 @@ else
 ResetWorkspace();
 try
 {
-bool flag2 = App.Connection.State == ConnectionState.Open;
-if (flag2)
+if (App.Connection.State == ConnectionState.Open)
 {
 App.Connection.Close();
 }
@@ -446,8 +414,7 @@ App.Connection = new SQLiteConnection("Data Source=" + strFile);
 App.Connection.Open();
 bScaleSlider.EditValue = "100";
 App.DoAlterTables();
-bool flag3 = !this.CheckPassword();
-if (flag3)
+if (!this.CheckPassword())
 {
 MessageBox.Show("รหัสผ่านไม่ถูกต้อง", App.Title, MessageBoxButton.OK, MessageBoxImage.Exclamation);
 App.ProjectFile = "";
@@ -497,16 +464,11 @@ settingsRecord.OpenReader();
 settingsRecord.ReadNextRow();
 App.Password = settingsRecord.Password;
 settingsRecord.CloseReader();
-bool flag = App.Password.Length > 0;
-if (flag)
+if (App.Password.Length > 0)
 {
-bool? flag2 = new frmPassword{ Owner = this }.ShowDialog();
-bool flag3 = true;
-bool flag4 = flag2.GetValueOrDefault() == flag3 && flag2 != null;
-if (flag4)
+if (new frmPassword{ Owner = this }.ShowDialog() == true)
 {
-bool flag5 = App.PasswordEntered != App.Password;
-if (flag5)
+if (App.PasswordEntered != App.Password)
 {
 result = false;
 }
@@ -529,8 +491,7 @@ cvPreview.Height = (double)settingsRecord.BackHeight;
 App.UseHouseData = settingsRecord.UseHouseData;
 App.RemoveDuplicateCustomer = settingsRecord.RemoveDuplicateCustomer;
 App.RemoveDuplicateHouse = settingsRecord.RemoveDuplicateHouse;
-bool flag = settingsRecord.CustomerKeyColumnIndex < 0;
-if (flag)
+if (settingsRecord.CustomerKeyColumnIndex < 0)
 {
 App.KeyColumnFieldNameCustomer = App.clmPre + "0";
 }
@@ -538,8 +499,7 @@ else
 {
 App.KeyColumnFieldNameCustomer = App.clmPre + settingsRecord.CustomerKeyColumnIndex.ToString();
 }
-bool flag2 = settingsRecord.HouseKeyColumnIndex < 0;
-if (flag2)
+if (settingsRecord.HouseKeyColumnIndex < 0)
 {
 App.KeyColumnFieldNameHouse = "C0";
 }
@@ -548,8 +508,7 @@ else
 App.KeyColumnFieldNameHouse = "C" + settingsRecord.HouseKeyColumnIndex.ToString();
 }
 rollSpeed = settingsRecord.RollSpeed;
-bool flag3 = !App.UseHouseData;
-if (flag3)
+if (!App.UseHouseData)
 {
 navGroupHouse.IsVisible = false;
 navBar.Groups.Remove(navGroupHouse);
@@ -557,8 +516,7 @@ bsHouse.IsVisible = false;
 }
 else
 {
-bool flag4 = !navBar.Groups.Contains(navGroupHouse);
-if (flag4)
+if (!navBar.Groups.Contains(navGroupHouse))
 {
 navBar.Groups.Add(navGroupHouse);
 }
