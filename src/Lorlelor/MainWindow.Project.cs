@@ -284,7 +284,7 @@ IsShowRunning = true;
 }
 else
 {
-int num = ShowTick;
+int previousTick = ShowTick;
 if (ShowTick < previewRotation && !IsShowRunning)
 {
 ShowTick++;
@@ -307,7 +307,7 @@ IsShowRunning = false;
 return;
 }
 }
-if (num == ShowTick)
+if (previousTick == ShowTick)
 {
 ShowCounter++;
 }
