@@ -352,19 +352,19 @@ new AboutWindow{ Owner = this }.ShowDialog();
 [MethodImpl(MethodImplOptions.NoInlining)]
 private void OnNewCustomerGroupClick(object sender, ItemClickEventArgs e)
 {
-int num = 0;
+int groupID = 0;
 CustomerGroup customerGroup = new CustomerGroup();
-num = customerGroup.CountGroups();
+groupID = customerGroup.CountGroups();
 customerGroup.CloseReader();
-num++;
+groupID++;
 customerGroup.SetIsNew(true);
-customerGroup.CustomerGroupID = num;
+customerGroup.CustomerGroupID = groupID;
 customerGroup.KeyColumn = 0;
 customerGroup.CustomerGroupName = "ใหม่";
 customerGroup.Save();
 NavBarItem navBarItem = new NavBarItem();
 navBarItem.Content = "ใหม่";
-navBarItem.Tag = num;
+navBarItem.Tag = groupID;
 navBarItem.ImageSource = new BitmapImage(new Uri("pack://application:,,,/Resources/Customers1.png", UriKind.Absolute));
 navGroupCustomer.Items.Add(navBarItem);
 }
