@@ -237,9 +237,9 @@ else
 {
 DrawingImage drawingImage = null;
 DrawingVisual drawingVisual = null;
-if (previewBitmap.PixelHeight >= previewRotation)
+if (previewBitmap.PixelHeight >= showAreaHeight)
 {
-if (ShowTick < previewRotation && !IsShowRunning)
+if (ShowTick < showAreaHeight && !IsShowRunning)
 {
 ShowTick++;
 }
@@ -270,14 +270,14 @@ using (DrawingContext drawingContext = drawingVisual.RenderOpen())
 {
 if (!IsShowRunning)
 {
-drawingContext.DrawImage(croppedBitmap, new Rect((double)previewHeight, (double)(previewWidth + previewRotation - ShowTick), croppedBitmap.Width, (double)ShowTick));
+drawingContext.DrawImage(croppedBitmap, new Rect((double)showAreaLeft, (double)(showAreaTop + showAreaHeight - ShowTick), croppedBitmap.Width, (double)ShowTick));
 }
 else
 {
-drawingContext.DrawImage(croppedBitmap, new Rect((double)previewHeight, (double)previewWidth, croppedBitmap.Width, (double)ShowTick));
+drawingContext.DrawImage(croppedBitmap, new Rect((double)showAreaLeft, (double)showAreaTop, croppedBitmap.Width, (double)ShowTick));
 }
 }
-if (ShowTick == previewRotation)
+if (ShowTick == showAreaHeight)
 {
 IsShowRunning = true;
 }
@@ -285,7 +285,7 @@ IsShowRunning = true;
 else
 {
 int previousTick = ShowTick;
-if (ShowTick < previewRotation && !IsShowRunning)
+if (ShowTick < showAreaHeight && !IsShowRunning)
 {
 ShowTick++;
 }
@@ -317,14 +317,14 @@ using (DrawingContext drawingContext2 = drawingVisual.RenderOpen())
 {
 if (!IsShowRunning)
 {
-drawingContext2.DrawImage(croppedBitmap2, new Rect((double)previewHeight, (double)(previewWidth + previewRotation - ShowTick - ShowCounter), croppedBitmap2.Width, (double)ShowTick));
+drawingContext2.DrawImage(croppedBitmap2, new Rect((double)showAreaLeft, (double)(showAreaTop + showAreaHeight - ShowTick - ShowCounter), croppedBitmap2.Width, (double)ShowTick));
 }
 else
 {
-drawingContext2.DrawImage(croppedBitmap2, new Rect((double)previewHeight, (double)previewWidth, croppedBitmap2.Width, (double)ShowTick));
+drawingContext2.DrawImage(croppedBitmap2, new Rect((double)showAreaLeft, (double)showAreaTop, croppedBitmap2.Width, (double)ShowTick));
 }
 }
-if (ShowCounter + ShowTick == previewRotation)
+if (ShowCounter + ShowTick == showAreaHeight)
 {
 IsShowRunning = true;
 }

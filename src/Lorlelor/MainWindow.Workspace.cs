@@ -776,12 +776,10 @@ namespace Lorlelor
             objShowWindow.QuerySceneById(intWindowID);
             if (objShowWindow.LoadFromReader())
             {
-                // The values are copied across fields with different names. Height takes
-                // ShowAreaLeft, Width takes ShowAreaTop and Rotation takes ShowAreaHeight.
-                // Whatever reads these fields expects that mapping.
-                previewHeight = objShowWindow.ShowAreaLeft;
-                previewWidth = objShowWindow.ShowAreaTop;
-                previewRotation = objShowWindow.ShowAreaHeight;
+                // The show area's left edge, top edge and height place the scrolling preview.
+                showAreaLeft = objShowWindow.ShowAreaLeft;
+                showAreaTop = objShowWindow.ShowAreaTop;
+                showAreaHeight = objShowWindow.ShowAreaHeight;
                 // ContextIdle priority runs the ticks only after input and rendering work, so the
                 // animation does not block the UI.
                 ShowTimer = new DispatcherTimer(DispatcherPriority.ContextIdle, Dispatcher);

@@ -182,7 +182,7 @@ namespace Lorlelor {
         /// </summary>
         private RenderTargetBitmap previewBitmap = new RenderTargetBitmap(1, 1, 96d, 96d, PixelFormats.Default);
         private int ShowStep, ShowTick, ShowCounter;
-        private int previewWidth, previewHeight, previewRotation;
+        private int showAreaTop, showAreaLeft, showAreaHeight;
         private DrawingVisual previewVisual;
         private bool IsShowRunning;
         #endregion
