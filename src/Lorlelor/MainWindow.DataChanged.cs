@@ -6,7 +6,7 @@ namespace Lorlelor
     {
         //do scene data changed
         #region Scene, text & shape data changes
-        private void OnSceneTextChanged2(object sender, RoutedEventArgs e)
+        private void OnShowTextChanged(object sender, RoutedEventArgs e)
         {
             // Every edit from the scene, text and shape panels only raises the shared
             // unsaved-changes flag. Nothing here clears it, so it stays set until some other code

@@ -313,7 +313,7 @@ namespace Lorlelor
 
             ucSceneShow1.DataChanged += OnSceneChanged;      //Scene data changed
             ucShapeShow1.DataChanged += OnSceneShapeChanged;      //Scene data changed
-            ucTextShow1.DataChanged += OnSceneTextChanged2;      //Scene data changed
+            ucTextShow1.DataChanged += OnShowTextChanged;      //Scene data changed
 
             currentWindow = ActiveWindow.Show;
             Mouse.OverrideCursor = null;
