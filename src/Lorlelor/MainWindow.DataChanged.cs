@@ -14,12 +14,12 @@ namespace Lorlelor
             mblnDataChanged = true;
         }
 
-        private void OnSceneShapeChanged(object sender, RoutedEventArgs e)
+        private void OnShowShapeChanged(object sender, RoutedEventArgs e)
         {
             mblnDataChanged = true;
         }
 
-        private void OnSceneChanged(object sender, RoutedEventArgs e)
+        private void OnShowSceneChanged(object sender, RoutedEventArgs e)
         {
             mblnDataChanged = true;
         }

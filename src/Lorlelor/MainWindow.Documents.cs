@@ -311,8 +311,8 @@ namespace Lorlelor
             // while the preview is building do not flag edits.
             StartShowPreview(showSceneID);
 
-            ucSceneShow1.DataChanged += OnSceneChanged;      //Scene data changed
-            ucShapeShow1.DataChanged += OnSceneShapeChanged;      //Scene data changed
+            ucSceneShow1.DataChanged += OnShowSceneChanged;      //Scene data changed
+            ucShapeShow1.DataChanged += OnShowShapeChanged;      //Scene data changed
             ucTextShow1.DataChanged += OnShowTextChanged;      //Scene data changed
 
             currentWindow = ActiveWindow.Show;
