@@ -72,7 +72,6 @@ namespace Lorlelor
             return LicenseType.Trial;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnStartup(object sender, StartupEventArgs e)
         {
             if (e.Args.Length != 0)
@@ -95,7 +94,6 @@ namespace Lorlelor
 
         #region Events
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string DoReplaceString(string strText, string strReplace, int intReplaceFrom)
         {
             string strResult = "";
@@ -122,7 +120,6 @@ namespace Lorlelor
             return strResult;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string DoParseSerial(int serial, int formatIndex)
         {
             string resultString = "";
@@ -194,7 +191,6 @@ namespace Lorlelor
             return resultString;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool DoTableExist(string tableName)
         {
             string sql = "PRAGMA table_info([" + tableName + "])";
@@ -212,7 +208,6 @@ namespace Lorlelor
             return false;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool DoColumnExist(string tableName, string columnName, string dataType)
         {
             SQLiteCommand cmd = new SQLiteCommand(Connection);
@@ -233,7 +228,6 @@ namespace Lorlelor
             return false;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void DoAlterTables()
         {
             string sql = "";
@@ -383,7 +377,6 @@ namespace Lorlelor
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string DoGetColumnFieldName(int columnID)
         {
             string result = "";
@@ -400,7 +393,6 @@ namespace Lorlelor
             return result;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string DoVerticalText(string txtSrc)
         {
             string f = string.Empty;
@@ -412,7 +404,6 @@ namespace Lorlelor
             return f;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool DoWildcardExist(string strText)
         {
             bool result = false;
@@ -426,37 +417,31 @@ namespace Lorlelor
             return result;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string DoReplaceTotalWinners(string strText, int intValue)
         {
             return strText.Replace("#TotalWinners", intValue.ToString());
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string DoReplaceDrawQuantity(string strText, int intValue)
         {
             return strText.Replace("#DrawQuantity", intValue.ToString());
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string DoReplaceDrawProcessFrom(string strText, int intValue)
         {
             return strText.Replace("#DrawProcessFrom", intValue.ToString());
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string DoReplaceDrawProcessTo(string strText, int intValue)
         {
             return strText.Replace("#DrawProcessTo", intValue.ToString());
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string DoReplaceDrawGroupNumber(string strText, int intValue)
         {
             return strText.Replace("#DrawGroupNumber", intValue.ToString());
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void DoRemoveBlankRows(ref DataTable dt)
         {
             for (int i = 0; i < dt.Rows.Count; i++)
@@ -538,7 +523,6 @@ namespace Lorlelor
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetOSVersion()
         {
             string productName = "";

@@ -6,7 +6,6 @@ namespace Lorlelor
         /// Rebuilds the data block navigation from storage. Each item's Tag carries the record ID
         /// that later handlers read back.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void LoadDataBlockGroup()
         {
             ((System.Collections.ObjectModel.Collection<object>)navGroupDataBlock.Items).Clear();
@@ -29,7 +28,6 @@ namespace Lorlelor
         /// Rebuilds the customer group navigation, with each Tag set to the group ID that
         /// DeleteCustomerGroup reads back.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void LoadCustomerGroup()
         {
             ((System.Collections.ObjectModel.Collection<object>)navGroupCustomer.Items).Clear();
@@ -50,7 +48,6 @@ namespace Lorlelor
         /// <summary>
         /// Rebuilds the house group navigation in the order the repository returns it.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void LoadHouseGroup()
         {
             ((System.Collections.ObjectModel.Collection<object>)navGroupHouse.Items).Clear();
@@ -71,7 +68,6 @@ namespace Lorlelor
         /// <summary>
         /// Rebuilds the rule group navigation, with the rule group ID stored in each Tag.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void LoadRuleGroup()
         {
             ((System.Collections.ObjectModel.Collection<object>)navGroupRule.Items).Clear();
@@ -93,7 +89,6 @@ namespace Lorlelor
         /// <summary>
         /// Rebuilds the print template navigation, with the layout ID stored in each Tag.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void LoadPrintTemplateGroup()
         {
             ((System.Collections.ObjectModel.Collection<object>)navGroupPrintTemplate.Items).Clear();
@@ -116,7 +111,6 @@ namespace Lorlelor
         /// appends the navigation item. Both records must be created so that later reorders and
         /// deletes find a partner row.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void AddScene(object sender, DevExpress.Xpf.Bars.ItemClickEventArgs e)
         {
             int newSceneID = 0;
@@ -177,7 +171,6 @@ namespace Lorlelor
             LoadShowGroup();
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void DeleteCustomerGroup(object sender, DevExpress.Xpf.Bars.ItemClickEventArgs e)
         {
             // Pending edits are offered for saving before the confirmation, because deleting
@@ -212,7 +205,6 @@ namespace Lorlelor
             }
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void DeleteScene(object sender, DevExpress.Xpf.Bars.ItemClickEventArgs e)
         {
             // Deletes the selected scene, then closes the gap in the stored order. Assumes a scene
@@ -298,7 +290,6 @@ namespace Lorlelor
             }
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void MoveSceneUp(object sender, DevExpress.Xpf.Bars.ItemClickEventArgs e)
         {
             // Moving up swaps the selected scene with the one above it, in the navigation and in
@@ -361,7 +352,6 @@ namespace Lorlelor
             }
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void MoveSceneDown(object sender, DevExpress.Xpf.Bars.ItemClickEventArgs e)
         {
             int oldIndex = navGroupScene.SelectedItemIndex;
@@ -428,7 +418,6 @@ namespace Lorlelor
         /// so the move handlers that read item 0 of dgMain find the ucScene there. Import and
         /// export stay disabled, and the wait cursor shows until loading ends.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void OpenSceneDocuments(int sceneID)
         {
             bsToolsImportData.IsEnabled = false;
@@ -539,7 +528,6 @@ namespace Lorlelor
             System.Windows.Input.Mouse.OverrideCursor = null;
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void OnRoundWinnerShowChanged(object sender, System.Windows.RoutedEventArgs e)
         {
             // The flag marks unsaved edits; ConfirmSaveChanges reads it before destructive
@@ -547,7 +535,6 @@ namespace Lorlelor
             mblnDataChanged = true;
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void OnSceneTextChanged(object sender, System.Windows.RoutedEventArgs e)
         {
             mblnDataChanged = true;

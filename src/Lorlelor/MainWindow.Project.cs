@@ -35,7 +35,6 @@ namespace Lorlelor
 {
 public partial class MainWindow : Window
 {
-[MethodImpl(MethodImplOptions.NoInlining)]
 private void ApplyTheme(string themeName)
 {
 Mouse.OverrideCursor = Cursors.Wait;
@@ -57,7 +56,6 @@ Properties.Settings.Default.AppTheme = themeName;
 Properties.Settings.Default.Save();
 Mouse.OverrideCursor = null;
 }
-[MethodImpl(MethodImplOptions.NoInlining)]
 private void OnExitClick(object sender, ItemClickEventArgs e)
 {
 if (App.Connection != null && App.Connection.State == ConnectionState.Open)
@@ -76,12 +74,10 @@ catch
 }
 Close();
 }
-[MethodImpl(MethodImplOptions.NoInlining)]
 private void OnDownloadClick(object sender, ItemClickEventArgs e)
 {
 Process.Start("http://www.vendor-downloads.example/lorlelor#download");
 }
-[MethodImpl(MethodImplOptions.NoInlining)]
 private void OnNewProjectClick(object sender, ItemClickEventArgs e)
 {
 ConfirmSaveChanges();
@@ -91,22 +87,18 @@ DoOpenProject(App.ProjectFile);
 dockLayoutManager.Visibility = Visibility.Visible;
 }
 }
-[MethodImpl(MethodImplOptions.NoInlining)]
 private void OnThemeLightGrayClick(object sender, ItemClickEventArgs e)
 {
 ApplyTheme("LightGray");
 }
-[MethodImpl(MethodImplOptions.NoInlining)]
 private void OnThemeWhiteClick(object sender, ItemClickEventArgs e)
 {
 ApplyTheme("Office2019White");
 }
-[MethodImpl(MethodImplOptions.NoInlining)]
 private void OnThemeBlackClick(object sender, ItemClickEventArgs e)
 {
 ApplyTheme("Office2019Black");
 }
-[MethodImpl(MethodImplOptions.NoInlining)]
 private void DeleteIconCache()
 {
 string text = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
@@ -128,7 +120,6 @@ catch
 }
 fileInfo = null;
 }
-[MethodImpl(MethodImplOptions.NoInlining)]
 private void OnWindowClosed(object sender, EventArgs e)
 {
 Properties.Settings.Default.RulesVisible = App.RulesVisible;
@@ -206,7 +197,6 @@ new frmSamples{ Owner = this }.Show();
 }
 }
 }
-[MethodImpl(MethodImplOptions.NoInlining)]
 private void BanAllButHelp()
 {
 bLorlelorNew.IsVisible = false;
@@ -226,7 +216,6 @@ bsPrintTemplate.IsVisible = false;
 bsRule.IsVisible = false;
 bsScene.IsVisible = false;
 }
-[MethodImpl(MethodImplOptions.NoInlining)]
 private void OnShowTimerTick(object sender, EventArgs e)
 {
 if (previewBitmap == null)
@@ -344,12 +333,10 @@ drawingImage = new DrawingImage(drawingGroup);
 imgPreview.Source = drawingImage;
 }
 }
-[MethodImpl(MethodImplOptions.NoInlining)]
 private void OnAboutClick(object sender, ItemClickEventArgs e)
 {
 new AboutWindow{ Owner = this }.ShowDialog();
 }
-[MethodImpl(MethodImplOptions.NoInlining)]
 private void OnNewCustomerGroupClick(object sender, ItemClickEventArgs e)
 {
 int groupID = 0;
@@ -368,7 +355,6 @@ navBarItem.Tag = groupID;
 navBarItem.ImageSource = new BitmapImage(new Uri("pack://application:,,,/Resources/Customers1.png", UriKind.Absolute));
 navGroupCustomer.Items.Add(navBarItem);
 }
-[MethodImpl(MethodImplOptions.NoInlining)]
 private void OnOpenProjectClick(object sender, ItemClickEventArgs e)
 {
 ConfirmSaveChanges();
@@ -383,7 +369,6 @@ projectFileName = openFileDialog.FileName;
 DoOpenProject(projectFileName);
 }
 }
-[MethodImpl(MethodImplOptions.NoInlining)]
 public void DoOpenProject(string strFile)
 {
 if (!File.Exists(strFile))
@@ -455,7 +440,6 @@ Mouse.OverrideCursor = null;
 }
 }
 }
-[MethodImpl(MethodImplOptions.NoInlining)]
 private bool CheckPassword()
 {
 bool result = true;
@@ -480,7 +464,6 @@ result = false;
 }
 return result;
 }
-[MethodImpl(MethodImplOptions.NoInlining)]
 private void LoadSettings()
 {
 SettingsRecord settingsRecord = new SettingsRecord();
@@ -525,7 +508,6 @@ bsHouse.IsVisible = true;
 }
 settingsRecord.CloseReader();
 }
-[MethodImpl(MethodImplOptions.NoInlining)]
 private void LoadSceneGroup()
 {
 navGroupScene.Items.Clear();
@@ -541,7 +523,6 @@ navGroupScene.Items.Add(navBarItem);
 }
 drawScene.CloseReader();
 }
-[MethodImpl(MethodImplOptions.NoInlining)]
 private void LoadShowGroup()
 {
 navGroupShow.Items.Clear();
@@ -557,7 +538,6 @@ navGroupShow.Items.Add(navBarItem);
 }
 sceneRecord.CloseReader();
 }
-[MethodImpl(MethodImplOptions.NoInlining)]
 private void LoadWinnerGroup()
 {
 navGroupWinner.Items.Clear();

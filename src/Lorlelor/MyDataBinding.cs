@@ -1,6 +1,5 @@
 using DevExpress.Xpf.Editors.Helpers;
 using System.ComponentModel;
-using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Media;
 using System.Xml.Serialization;
@@ -37,12 +36,10 @@ namespace Lorlelor
 		/// </summary>
 		public double GridRowHeight
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return gridRowHeight;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				// No range check: zero or negative heights pass straight to the bound grid.
@@ -55,12 +52,10 @@ namespace Lorlelor
 		/// </summary>
 		public FontFamily GridDataFontFamily
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return gridDataFontFamily;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				gridDataFontFamily = value;
@@ -72,12 +67,10 @@ namespace Lorlelor
 		/// </summary>
 		public double GridDataFontSize
 		{
-			[MethodImpl( MethodImplOptions.NoInlining )]
 			get
 			{
 				return gridDataFontSize;
 			}
-			[MethodImpl( MethodImplOptions.NoInlining)]
 			set
 			{
 				gridDataFontSize = value;
@@ -89,12 +82,10 @@ namespace Lorlelor
 		/// </summary>
 		public FontWeight GridDataFontWeight
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return gridDataFontWeight;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				gridDataFontWeight = value;
@@ -106,12 +97,10 @@ namespace Lorlelor
 		/// </summary>
 		public FontStyle GridDataFontStyle
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return gridDataFontStyle;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				gridDataFontStyle = value;
@@ -120,7 +109,6 @@ namespace Lorlelor
 		}
 		public event PropertyChangedEventHandler PropertyChanged;
 		//增加操作事件到Grid交互，以便以后增加对其操作
-		[MethodImpl( MethodImplOptions.NoInlining )]
 		private void OnPropertyChanged( string PropertyName )
 		{
 			// Copying the delegate first means a handler removed on another thread between the

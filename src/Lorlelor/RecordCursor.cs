@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 
 namespace Lorlelor
 {
@@ -17,12 +16,10 @@ namespace Lorlelor
 		/// </summary>
 		public int RecordIndex
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return recordIndex;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				recordIndex = value;
