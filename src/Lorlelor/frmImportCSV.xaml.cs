@@ -99,7 +99,7 @@ namespace Lorlelor
             frmLoadingIndicator frmLoadingIndicator = new frmLoadingIndicator();
             frmLoadingIndicator.Owner = this;
             frmLoadingIndicator.Show();
-            string text = "";
+            string separator = "";
             FileStream fileStream = null;
             ExcelWorkbook excelWorkbook = null;
             try
@@ -108,23 +108,23 @@ namespace Lorlelor
                 // none is checked, the separator stays empty.
                 if (this.optTab.IsChecked.Value)
                 {
-                    text = Localization2.StringTable.GetString(61290);
+                    separator = Localization2.StringTable.GetString(61290);
                 }
                 if (this.optSemicolon.IsChecked.Value)
                 {
-                    text = Localization2.StringTable.GetString(61296);
+                    separator = Localization2.StringTable.GetString(61296);
                 }
                 if (this.optComma.IsChecked.Value)
                 {
-                    text = Localization2.StringTable.GetString(61302);
+                    separator = Localization2.StringTable.GetString(61302);
                 }
                 if (this.optSpace.IsChecked.Value)
                 {
-                    text = Localization2.StringTable.GetString(61308);
+                    separator = Localization2.StringTable.GetString(61308);
                 }
                 if (this.optOther.IsChecked.Value)
                 {
-                    text = this.txtOther.Text;
+                    separator = this.txtOther.Text;
                 }
                 // FileShare.ReadWrite lets a file that another program still has open be
                 // previewed.
@@ -133,7 +133,7 @@ namespace Lorlelor
                 // With ParseCSVStrings off, each cell is intended to be kept as text, so values
                 // such as IDs with leading zeros are not turned into numbers.
                 excelWorkbookDefaultSettings.ParseCSVStrings = false;
-                excelWorkbook = ExcelWorkbook.LoadFromCsv(fileStream, Encoding.GetEncoding(this.cmbEncoding.Text), text, 1, 1, ExcelWorkbookFormat.Xls_2003, excelWorkbookDefaultSettings);
+                excelWorkbook = ExcelWorkbook.LoadFromCsv(fileStream, Encoding.GetEncoding(this.cmbEncoding.Text), separator, 1, 1, ExcelWorkbookFormat.Xls_2003, excelWorkbookDefaultSettings);
                 fileStream.Close();
                 excelWorkbook.LicenseKey = Localization2.StringTable.GetString(61314);
                 ExcelWorksheet excelWorksheet = excelWorkbook.Worksheets[0];
