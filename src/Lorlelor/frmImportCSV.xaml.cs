@@ -75,9 +75,9 @@ namespace Lorlelor
             {
                 return;
             }
-            string text = openFileDialog.FileName;
-            this.txtFile.Text = text;
-            LoadCsvFile(text);
+            string fileName = openFileDialog.FileName;
+            this.txtFile.Text = fileName;
+            LoadCsvFile(fileName);
         }
 
         /// <summary>
