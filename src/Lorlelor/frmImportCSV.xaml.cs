@@ -85,13 +85,13 @@ namespace Lorlelor
         /// encoding, header flag or custom separator. Paths shorter than four characters or files
         /// that do not exist are ignored without a message.
         /// </summary>
-        private void LoadCsvFile(string mstrDataFile)
+        private void LoadCsvFile(string dataFile)
         {
-            if (mstrDataFile.Length < 4)
+            if (dataFile.Length < 4)
             {
                 return;
             }
-            if (!System.IO.File.Exists(mstrDataFile))
+            if (!System.IO.File.Exists(dataFile))
             {
                 return;
             }
@@ -128,7 +128,7 @@ namespace Lorlelor
                 }
                 // FileShare.ReadWrite lets a file that another program still has open be
                 // previewed.
-                fileStream = new FileStream(mstrDataFile, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
+                fileStream = new FileStream(dataFile, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
                 ExcelWorkbookDefaultSettings excelWorkbookDefaultSettings = new ExcelWorkbookDefaultSettings();
                 // With ParseCSVStrings off, each cell is intended to be kept as text, so values
                 // such as IDs with leading zeros are not turned into numbers.
