@@ -28,8 +28,7 @@ namespace Lorlelor
         public object ConvertBack(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             double result;
-            bool flag = double.TryParse(value as string, out result);
-            if (flag)
+            if (double.TryParse(value as string, out result))
             {
                 return result;
             }
