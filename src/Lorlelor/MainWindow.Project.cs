@@ -101,13 +101,13 @@ ApplyTheme("Office2019Black");
 }
 private void DeleteIconCache()
 {
-string text = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-if (text.Substring(text.Length - 1) != "\\")
+string iconCachePath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+if (iconCachePath.Substring(iconCachePath.Length - 1) != "\\")
 {
-text += "\\";
+iconCachePath += "\\";
 }
-text += "IconCache.bin";
-FileInfo fileInfo = new FileInfo(text);
+iconCachePath += "IconCache.bin";
+FileInfo fileInfo = new FileInfo(iconCachePath);
 if (fileInfo.Exists)
 {
 try
