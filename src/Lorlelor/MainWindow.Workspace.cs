@@ -384,12 +384,12 @@ namespace Lorlelor
         {
             // Each character is followed by the string-table separator. For example, "150" becomes
             // "1", sep, "5", sep, "0", sep. An empty input returns an empty string.
-            string s = string.Empty;
+            string spacedText = string.Empty;
             for (int i = 0; i < vText.Length; i++)
             {
-                s += vText.Substring(i, 1) + StringTable.GetString(63428);
+                spacedText += vText.Substring(i, 1) + StringTable.GetString(63428);
             }
-            return s;
+            return spacedText;
         }
         #endregion
 
