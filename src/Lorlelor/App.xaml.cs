@@ -395,13 +395,13 @@ namespace Lorlelor
 
         public static string DoVerticalText(string txtSrc)
         {
-            string f = string.Empty;
+            string verticalText = string.Empty;
             for (int i = 0; i < txtSrc.Length; i++)
             {
-                f += txtSrc.Substring(i, 1) + Environment.NewLine;
+                verticalText += txtSrc.Substring(i, 1) + Environment.NewLine;
             }
 
-            return f;
+            return verticalText;
         }
 
         public static bool DoWildcardExist(string strText)
