@@ -61,12 +61,12 @@ namespace Lorlelor
             this.ConfirmSaveChanges();
             if (MessageBox.Show("確定要刪除！！", App.Title, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
             {
-                HouseGroupRepository h = new HouseGroupRepository();
+                HouseGroupRepository houseGroupRepository = new HouseGroupRepository();
                 // The Tag holds the int group id set when the item was added; a selected item is
                 // required.
                 int GrpId = (int)((NavBarItem)this.navGroupHouse.SelectedItem).Tag;
                 // The group row is deleted first, then the houses belonging to it.
-                h.DeleteById(GrpId);
+                houseGroupRepository.DeleteById(GrpId);
 
                 HouseDataAccess pf = new HouseDataAccess();
                 pf.DeleteHouse(GrpId);
