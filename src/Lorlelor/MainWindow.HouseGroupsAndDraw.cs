@@ -68,8 +68,8 @@ namespace Lorlelor
                 // The group row is deleted first, then the houses belonging to it.
                 houseGroupRepository.DeleteById(GrpId);
 
-                HouseDataAccess pf = new HouseDataAccess();
-                pf.DeleteHouse(GrpId);
+                HouseDataAccess houseDataAccess = new HouseDataAccess();
+                houseDataAccess.DeleteHouse(GrpId);
                 this.navGroupHouse.Items.Remove(this.navGroupHouse.SelectedItem);
                 // Selects the first remaining group, or marks no active window when none are left.
                 if (this.navGroupHouse.Items.Count > 0)
