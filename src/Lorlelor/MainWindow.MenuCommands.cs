@@ -564,7 +564,7 @@ namespace Lorlelor
 
 
             SQLiteCommand cmd = new SQLiteCommand(App.Connection);
-            SQLiteTransaction tra = App.Connection.BeginTransaction();
+            SQLiteTransaction transaction = App.Connection.BeginTransaction();
 
             try
             {
@@ -598,7 +598,7 @@ namespace Lorlelor
 
 
                 intSuccess = 0;
-                tra.Commit();
+                transaction.Commit();
             }
             catch (SQLiteException ex)
             {
@@ -606,7 +606,7 @@ namespace Lorlelor
                 intSuccess = -1;
             }
             // Disposing a transaction that was not committed rolls it back.
-            tra.Dispose();
+            transaction.Dispose();
             cmd.Dispose();
 
             LoadingForm.Close();
