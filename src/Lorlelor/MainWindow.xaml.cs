@@ -64,9 +64,9 @@ namespace Lorlelor {
 
             // If the saved theme name cannot be applied, the window falls back to "LightGray" so it
             // still opens with a usable theme.
-            string t = Properties.Settings.Default.AppTheme;
+            string savedTheme = Properties.Settings.Default.AppTheme;
             try {
-                ApplyTheme(t);
+                ApplyTheme(savedTheme);
             }
             catch {
                 ApplyTheme("LightGray");
