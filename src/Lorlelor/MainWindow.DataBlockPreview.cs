@@ -655,8 +655,7 @@ namespace Lorlelor
             mstrDataFile = "";
 
 
-            bool? bln = frm.ShowDialog();
-            if (bln == true)
+            if (frm.ShowDialog() == true)
             {
                 if (currentWindow == ActiveWindow.Customer)
                 {
@@ -707,8 +706,7 @@ namespace Lorlelor
             mstrDataFile = "";
 
 
-            bool? bln = frm.ShowDialog();
-            if (bln == true)
+            if (frm.ShowDialog() == true)
             {
                 if (currentWindow == ActiveWindow.Customer)
                 {
