@@ -479,36 +479,36 @@ namespace Lorlelor
             }
             
             // BGM_OPENING.mp3
-            string fn = exePath + "BGM_OPENING.mp3";
+            string filePath = exePath + "BGM_OPENING.mp3";
             // Bundled files are optional. A missing file is skipped without an error, and the
             // project simply starts without it.
-            if (System.IO.File.Exists(fn))
+            if (System.IO.File.Exists(filePath))
             {
                 MusicRecord setDefaultMusic = new MusicRecord();
                 // MusicRecord uses a property for the new-record flag, while the sound records use
                 // SetIsNew.
                 setDefaultMusic.IsNew = true;
-                setDefaultMusic.SourcePath = fn;
+                setDefaultMusic.SourcePath = filePath;
                 setDefaultMusic.MusicFileName = "BGM_OPENING.mp3";
                 setDefaultMusic.SaveMusic();
             }
             // 抽選開始 && 抽選終了
-            fn = exePath + "SE_DRAW_START_AND_DRAW_END.wav";
-            if (System.IO.File.Exists(fn))
+            filePath = exePath + "SE_DRAW_START_AND_DRAW_END.wav";
+            if (System.IO.File.Exists(filePath))
             {
                 SoundRecord setDefaultSound = new SoundRecord();
                 setDefaultSound.SetIsNew(true);
-                setDefaultSound.SetSourcePath(fn);
+                setDefaultSound.SetSourcePath(filePath);
                 setDefaultSound.SoundFileName = "SE_DRAW_START_AND_DRAW_END.wav";
                 setDefaultSound.Save();
             }
             // ドラムロール
-            fn = exePath + "SE_DRUM_ROLL.wav";
-            if (System.IO.File.Exists(fn))
+            filePath = exePath + "SE_DRUM_ROLL.wav";
+            if (System.IO.File.Exists(filePath))
             {
                 SoundRecord setDefaultSound = new SoundRecord();
                 setDefaultSound.SetIsNew(true);
-                setDefaultSound.SetSourcePath(fn);
+                setDefaultSound.SetSourcePath(filePath);
                 setDefaultSound.SoundFileName = "SE_DRUM_ROLL.wav";
                 setDefaultSound.Save();
             }
