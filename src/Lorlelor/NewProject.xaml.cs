@@ -153,7 +153,7 @@ namespace Lorlelor
             //プロジェクトファイルを作成する
             try
             {
-                const string proto = "CREATE TABLE Setting "
+                const string createSettingTable = "CREATE TABLE Setting "
                     + "("
                         + "PrimaryKey INTEGER PRIMARY KEY AUTOINCREMENT NOT NULL,"
                         + "ItemName TEXT NOT NULL,"
@@ -174,7 +174,7 @@ namespace Lorlelor
                 SQLiteCommand command = new SQLiteCommand(App.Connection);
 
                 //Settingを作る
-                string cqlCommand = proto;
+                string cqlCommand = createSettingTable;
                 SQLiteCommand command002 = new SQLiteCommand(App.Connection);
                 command002.CommandText = cqlCommand;
                 command002.ExecuteNonQuery();
