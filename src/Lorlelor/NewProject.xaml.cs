@@ -175,9 +175,9 @@ namespace Lorlelor
 
                 //Settingを作る
                 string cqlCommand = createSettingTable;
-                SQLiteCommand command002 = new SQLiteCommand(App.Connection);
-                command002.CommandText = cqlCommand;
-                command002.ExecuteNonQuery();
+                SQLiteCommand settingCommand = new SQLiteCommand(App.Connection);
+                settingCommand.CommandText = cqlCommand;
+                settingCommand.ExecuteNonQuery();
 
                 //・ルールで使用する棟テーブルのレイアウト格納テーブルを作る
                 cqlCommand = "CREATE TABLE GridFormatHouse"
