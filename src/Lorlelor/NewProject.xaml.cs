@@ -174,13 +174,13 @@ namespace Lorlelor
                 SQLiteCommand command = new SQLiteCommand(App.Connection);
 
                 //Settingを作る
-                string cqlCommand = createSettingTable;
+                string sql = createSettingTable;
                 SQLiteCommand settingCommand = new SQLiteCommand(App.Connection);
-                settingCommand.CommandText = cqlCommand;
+                settingCommand.CommandText = sql;
                 settingCommand.ExecuteNonQuery();
 
                 //・ルールで使用する棟テーブルのレイアウト格納テーブルを作る
-                cqlCommand = "CREATE TABLE GridFormatHouse"
+                sql = "CREATE TABLE GridFormatHouse"
                     + "("
                         + "HouseFormatID INTEGER PRIMARY KEY AUTOINCREMENT NOT NULL, "
                         + "ColumnID INTEGER NOT NULL, "
@@ -188,11 +188,11 @@ namespace Lorlelor
                         + "ColumnType INTEGER NOT NULL, "
                         + "ColumnName TEXT NOT NULL "
                     + ");";
-                command.CommandText = cqlCommand;
+                command.CommandText = sql;
                 command.ExecuteNonQuery();
 
                 //・ルールで使用する落選テーブルのレイアウト格納テーブルを作る
-                cqlCommand  = "CREATE TABLE GridFormatRakusen"
+                sql  = "CREATE TABLE GridFormatRakusen"
                     + "("
                         + "RakusenFormatID INTEGER PRIMARY KEY AUTOINCREMENT NOT NULL, "
                         + "ColumnID INTEGER NOT NULL, "
@@ -200,11 +200,11 @@ namespace Lorlelor
                         + "ColumnType INTEGER NOT NULL, "
                         + "ColumnName TEXT NOT NULL "
                     + ");";
-                command.CommandText = cqlCommand;
+                command.CommandText = sql;
                 command.ExecuteNonQuery();
 
                 //・ルールで使用する進行テーブルのレイアウト格納テーブルを作る
-                cqlCommand = "CREATE TABLE GridFormatShinko"
+                sql = "CREATE TABLE GridFormatShinko"
                     + "("
                         + "ShinkoFormatID INTEGER PRIMARY KEY AUTOINCREMENT NOT NULL, "
                         + "ColumnID INTEGER NOT NULL, "
@@ -212,11 +212,11 @@ namespace Lorlelor
                         + "ColumnType INTEGER NOT NULL, "
                         + "ColumnName TEXT NOT NULL "
                     + ");";
-                command.CommandText = cqlCommand;
+                command.CommandText = sql;
                 command.ExecuteNonQuery();
 
                 //シーン管理テーブルを作る
-                cqlCommand = "CREATE TABLE Scene "
+                sql = "CREATE TABLE Scene "
                     + "(SceneID INTEGER PRIMARY KEY AUTOINCREMENT NOT NULL,"
                     + "SceneName TEXT NOT NULL UNIQUE,"
                     + "SceneOrder INTEGER,"
@@ -227,10 +227,10 @@ namespace Lorlelor
                     + "BackMusicLoop INTEGER"
                     + ")";
 
-                command.CommandText = cqlCommand;
+                command.CommandText = sql;
                 command.ExecuteNonQuery();
 
-                cqlCommand = "CREATE TABLE RenkeiFunou"
+                sql = "CREATE TABLE RenkeiFunou"
                  + "("
                      + "SessionID TEXT, "
                      + "SchemeName TEXT, "
@@ -250,10 +250,10 @@ namespace Lorlelor
                      + "DrawTotal INTEGER, "
                      + "Memo TEXT "
                  + ")";
-                command.CommandText = cqlCommand;
+                command.CommandText = sql;
                 command.ExecuteNonQuery();
 
-                cqlCommand = "CREATE TABLE RenkeiKekka "
+                sql = "CREATE TABLE RenkeiKekka "
                     + "("
                         + "SessionID TEXT, "
                         + "PostDateTime TEXT, "
@@ -266,10 +266,10 @@ namespace Lorlelor
                         + "DateTimeEnd TEXT, "
                         + "Memo TEXT "
                     + ")";
-                command.CommandText = cqlCommand;
+                command.CommandText = sql;
                 command.ExecuteNonQuery();
 
-                cqlCommand = "CREATE TABLE UnyouForm"
+                sql = "CREATE TABLE UnyouForm"
                     + "("
                         + "ProjectName TEXT, "
                         + "StaffName TEXT, "
@@ -284,10 +284,10 @@ namespace Lorlelor
                         + "LogIsActive INTEGER, "
                         + "ProcedureIsActive INTEGER "
                     + ");";
-                command.CommandText = cqlCommand;
+                command.CommandText = sql;
                 command.ExecuteNonQuery();
 
-                cqlCommand = "CREATE TABLE UnyouKekka"
+                sql = "CREATE TABLE UnyouKekka"
                     + "("
                         + "DrawingOrder INTEGER, "
                         + "DrawingDateTime TEXT, "
@@ -295,7 +295,7 @@ namespace Lorlelor
                         + "DrawingName TEXT, "
                         + "Lorlelor TEXT, "
                         + "TotalWinners INTEGER);";
-                command.CommandText = cqlCommand;
+                command.CommandText = sql;
                 command.ExecuteNonQuery();
 
                 // Runs after the grid layout tables exist and before any scene rows are written.
@@ -371,10 +371,10 @@ namespace Lorlelor
                 strCqlCommand = strCqlCommand + ", (" + idxNum.ToString() + ", " + idxNum.ToString() + ", 0, @ColumnName" + idxNum.ToString() + ")";
                 command.Parameters.AddWithValue("@ColumnName" + idxNum.ToString(), newProjectPage2.gridCustomer.Columns[idxNum].Header.ToString());
             }
-            string cqlCommand = "INSERT INTO GridFormatHouse (ColumnID, ColumnOrder, ColumnType, ColumnName) VALUES "
+            string sql = "INSERT INTO GridFormatHouse (ColumnID, ColumnOrder, ColumnType, ColumnName) VALUES "
                 + strCqlCommand.Substring(2) + ";";
 
-            command.CommandText = cqlCommand;
+            command.CommandText = sql;
             command.ExecuteNonQuery();
 
             // The house grid layout is stored only when house data is used.
@@ -389,10 +389,10 @@ namespace Lorlelor
                     strCqlCommand = strCqlCommand + ", (" + idxNum.ToString() + ", " + idxNum.ToString() + ", 1, @ColumnName" + idxNum.ToString() + ")";
                     command.Parameters.AddWithValue("@ColumnName" + idxNum.ToString(), newProjectPage2.gridHouse.Columns[idxNum].Header.ToString());
                 }
-                cqlCommand = "INSERT INTO GridFormatHouse (ColumnID, ColumnOrder, ColumnType, ColumnName) VALUES "
+                sql = "INSERT INTO GridFormatHouse (ColumnID, ColumnOrder, ColumnType, ColumnName) VALUES "
                    + strCqlCommand.Substring(2) + ";";
 
-                command.CommandText = cqlCommand;
+                command.CommandText = sql;
                 command.ExecuteNonQuery();
             }
         }
