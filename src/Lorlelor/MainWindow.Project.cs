@@ -259,11 +259,11 @@ using (DrawingContext drawingContext = drawingVisual.RenderOpen())
 {
 if (!IsShowRunning)
 {
-drawingContext.DrawImage(croppedBitmap, new Rect((double)showAreaLeft, (double)(showAreaTop + showAreaHeight - ShowTick), croppedBitmap.Width, (double)ShowTick));
+drawingContext.DrawImage(croppedBitmap, new Rect(showAreaLeft, showAreaTop + showAreaHeight - ShowTick, croppedBitmap.Width, ShowTick));
 }
 else
 {
-drawingContext.DrawImage(croppedBitmap, new Rect((double)showAreaLeft, (double)showAreaTop, croppedBitmap.Width, (double)ShowTick));
+drawingContext.DrawImage(croppedBitmap, new Rect(showAreaLeft, showAreaTop, croppedBitmap.Width, ShowTick));
 }
 }
 if (ShowTick == showAreaHeight)
@@ -306,11 +306,11 @@ using (DrawingContext drawingContext2 = drawingVisual.RenderOpen())
 {
 if (!IsShowRunning)
 {
-drawingContext2.DrawImage(croppedBitmap2, new Rect((double)showAreaLeft, (double)(showAreaTop + showAreaHeight - ShowTick - ShowCounter), croppedBitmap2.Width, (double)ShowTick));
+drawingContext2.DrawImage(croppedBitmap2, new Rect(showAreaLeft, showAreaTop + showAreaHeight - ShowTick - ShowCounter, croppedBitmap2.Width, ShowTick));
 }
 else
 {
-drawingContext2.DrawImage(croppedBitmap2, new Rect((double)showAreaLeft, (double)showAreaTop, croppedBitmap2.Width, (double)ShowTick));
+drawingContext2.DrawImage(croppedBitmap2, new Rect(showAreaLeft, showAreaTop, croppedBitmap2.Width, ShowTick));
 }
 }
 if (ShowCounter + ShowTick == showAreaHeight)
@@ -469,8 +469,8 @@ private void LoadSettings()
 SettingsRecord settingsRecord = new SettingsRecord();
 settingsRecord.OpenReader();
 settingsRecord.ReadNextRow();
-cvPreview.Width = (double)settingsRecord.BackWidth;
-cvPreview.Height = (double)settingsRecord.BackHeight;
+cvPreview.Width = settingsRecord.BackWidth;
+cvPreview.Height = settingsRecord.BackHeight;
 App.UseHouseData = settingsRecord.UseHouseData;
 App.RemoveDuplicateCustomer = settingsRecord.RemoveDuplicateCustomer;
 App.RemoveDuplicateHouse = settingsRecord.RemoveDuplicateHouse;
