@@ -49,7 +49,7 @@ namespace Lorlelor
             int intCurrentSceneID = (int)(((FrameworkContentElement)navGroupScene.SelectedItem).Tag);
             // The copy is placed after every existing scene. With 3 items in the group, the new
             // order is 4.
-            int intNewSceneOrder = (int)(navGroupScene.Items.Count + 1);
+            int intNewSceneOrder = navGroupScene.Items.Count + 1;
             int NewSceneID = 0;
 
             Draws.DrawScene CurrentScene = new Draws.DrawScene();
