@@ -109,7 +109,7 @@ namespace Lorlelor
         {
             frmBatchGenerate dlg = new frmBatchGenerate();
             dlg.Owner = this;
-            // The batch dialog is expected to set the mstrBatchGenerateNumber and mintBachGenerate
+            // The batch dialog is expected to set the mstrBatchGenerateNumber and mintBatchGenerate
             // fields on this window before it returns true, since they are read below.
             Nullable<bool> result = dlg.ShowDialog();                
             if (result == true)
@@ -122,7 +122,7 @@ namespace Lorlelor
                     frmLoadingIndicator loading = new frmLoadingIndicator();
                     loading.Owner = this;
                     loading.Show();
-                    ((ucCustomerGroup)((DocumentPanel)dgMain.Items.ElementAt(0)).Control).DoBatchGenerate(this.mstrBatchGenerateNumber, this.mintBachGenerateFrom, this.mintBachGenerateTo, this.mintBachGenerateWildcardLength);
+                    ((ucCustomerGroup)((DocumentPanel)dgMain.Items.ElementAt(0)).Control).DoBatchGenerate(this.mstrBatchGenerateNumber, this.mintBatchGenerateFrom, this.mintBatchGenerateTo, this.mintBatchGenerateWildcardLength);
                     // Close is not in a finally block, so if DoBatchGenerate throws, the indicator
                     // stays open.
                     loading.Close();
@@ -133,7 +133,7 @@ namespace Lorlelor
                     frmLoadingIndicator loading = new frmLoadingIndicator();
                     loading.Owner = this;
                     loading.Show();
-                    ((ucHouseGroup)((DocumentPanel)dgMain.Items.ElementAt(0)).Control).DoBatchGenerate(this.mstrBatchGenerateNumber, this.mintBachGenerateFrom, this.mintBachGenerateTo, this.mintBachGenerateWildcardLength);
+                    ((ucHouseGroup)((DocumentPanel)dgMain.Items.ElementAt(0)).Control).DoBatchGenerate(this.mstrBatchGenerateNumber, this.mintBatchGenerateFrom, this.mintBatchGenerateTo, this.mintBatchGenerateWildcardLength);
                     loading.Close();
                     
                 }

@@ -170,7 +170,7 @@ namespace Lorlelor {
         public bool mblnPreserveOldData;
         public string mstrCharSeparate = "", mstrEncodingName = "";
         public string mstrBatchGenerateNumber = "";
-        public int mintBachGenerateFrom, mintBachGenerateTo, mintBachGenerateWildcardLength;
+        public int mintBatchGenerateFrom, mintBatchGenerateTo, mintBatchGenerateWildcardLength;
         public bool mblnDataChanged;
         private int rollSpeed;
         public bool mblnContinue;

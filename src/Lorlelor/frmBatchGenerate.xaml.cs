@@ -28,9 +28,9 @@ namespace Lorlelor
         {
             MainWindow objMainWindow = (MainWindow)Owner;
             objMainWindow.mstrBatchGenerateNumber = txtNumber.Text;
-            objMainWindow.mintBachGenerateFrom = (int)sptFrom.Value;
-            objMainWindow.mintBachGenerateTo = (int)sptTo.Value;
-            objMainWindow.mintBachGenerateWildcardLength = (int)sptWildcardLength.Value;
+            objMainWindow.mintBatchGenerateFrom = (int)sptFrom.Value;
+            objMainWindow.mintBatchGenerateTo = (int)sptTo.Value;
+            objMainWindow.mintBatchGenerateWildcardLength = (int)sptWildcardLength.Value;
             DialogResult = true;
             Close();
         }
