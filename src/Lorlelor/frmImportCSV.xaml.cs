@@ -42,7 +42,7 @@ namespace Lorlelor
             LoadColumnSetting(this.columnType);
 
             //初始化编码列表
-            InitComboboxEncoing();
+            InitComboboxEncoding();
         }
 
         private void LoadColumnSetting(int columnType)
@@ -261,7 +261,7 @@ namespace Lorlelor
 
         #region 编码下拉列表处理
 
-        private void InitComboboxEncoing()
+        private void InitComboboxEncoding()
         {
             this.cmbEncoding.Items.Clear();
 
