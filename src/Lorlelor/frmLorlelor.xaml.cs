@@ -484,14 +484,14 @@ namespace Lorlelor
 			// Get winners data
 			if (!mblnContinue)
 			{
-			    DataAccess.CustomerTable ew1 = new DataAccess.CustomerTable();
-			    dtWinners = ew1.QueryCustomersFiltered(CustomerGroupID, TotalWinners, RuleGroupID);
-			    ew1 = null;
+			    DataAccess.CustomerTable customers = new DataAccess.CustomerTable();
+			    dtWinners = customers.QueryCustomersFiltered(CustomerGroupID, TotalWinners, RuleGroupID);
+			    customers = null;
 			}
 			else
 			{
-			    DataAccess.CustomerTable ew = new DataAccess.CustomerTable();
-			    dtWinners = ew.QueryCustomersFiltered(CustomerGroupID, TotalWinners - InnerDrawStart, RuleGroupID);
+			    DataAccess.CustomerTable customers = new DataAccess.CustomerTable();
+			    dtWinners = customers.QueryCustomersFiltered(CustomerGroupID, TotalWinners - InnerDrawStart, RuleGroupID);
 			
 			    // In continue mode only TotalWinners - InnerDrawStart rows are queried, so
 			    // InnerDrawStart blank rows are inserted at the front. This keeps row index equal
@@ -503,7 +503,7 @@ namespace Lorlelor
 			        dtWinners.Rows.InsertAt(row, 0);
 			        dtWinners.AcceptChanges();
 			    }
-			    ew = null;
+			    customers = null;
 			}
 			
 			bool blnDrawn = false;
@@ -920,8 +920,8 @@ namespace Lorlelor
 			    }
 			}
 			
-			DataAccess.CustomerTable I1wA = new DataAccess.CustomerTable();
-			dtDraw = I1wA.GetCustomerTable(intCustomerGroupID);
+			DataAccess.CustomerTable customers = new DataAccess.CustomerTable();
+			dtDraw = customers.GetCustomerTable(intCustomerGroupID);
         }
 		
         /// <summary>
@@ -1534,9 +1534,9 @@ namespace Lorlelor
 			        DGC.CloseReader();
 			        DGC = null;
 			
-			        DataAccess.CustomerTable YAL = new DataAccess.CustomerTable();
+			        DataAccess.CustomerTable customers = new DataAccess.CustomerTable();
 			        // The column count excludes two columns of the customer table.
-			        TotalHeaderColumns = YAL.GetCustomerTable(t.CustomerGroupID).Columns.Count - 2;
+			        TotalHeaderColumns = customers.GetCustomerTable(t.CustomerGroupID).Columns.Count - 2;
 			
 			        Database.TableRecord TM = new Database.TableRecord();
 			        TM.SetTableName(strTableName);
@@ -1554,7 +1554,7 @@ namespace Lorlelor
 			        #endregion
 			        // The group's existing customers are deleted only once the record is known to
 			        // apply, before the scene winners are copied in.
-			        YAL.DeleteCustomer(t.CustomerGroupID);
+			        customers.DeleteCustomer(t.CustomerGroupID);
 			        DataTable dt = new DataTable();
 			        dt.TableName = "TableTemp";
 			        for (int j = 0; j < TotalHeaderColumns; j++)
@@ -1591,9 +1591,9 @@ namespace Lorlelor
 			            dt.Rows.Add(row);
 			        }
 			
-			        DataAccess.CustomerTable ww = new DataAccess.CustomerTable();
-			        ww.SetColumnCount(TotalHeaderColumns);
-			        ww.SaveTable(t.CustomerGroupID, dt);
+			        DataAccess.CustomerTable customerSaver = new DataAccess.CustomerTable();
+			        customerSaver.SetColumnCount(TotalHeaderColumns);
+			        customerSaver.SaveTable(t.CustomerGroupID, dt);
 			
 			        // Status 1 marks the record as processed so later calls skip it.
 			        t.Status = 1;
@@ -2114,10 +2114,10 @@ namespace Lorlelor
 			if (r.LoadScene())
 			{
 			    int intCustomerGroupID = r.CustomerGroupID;
-			    DataAccess.CustomerTable YY7 = new DataAccess.CustomerTable();
+			    DataAccess.CustomerTable customers = new DataAccess.CustomerTable();
 			    // Replacement candidates are queried again and merged into dtWinners so the
 			    // positions freed by the absent winners can be filled.
-			    DataTable dtPreDef = YY7.QueryCustomersFiltered(intCustomerGroupID, dt.Rows.Count, r.RuleGroupID);
+			    DataTable dtPreDef = customers.QueryCustomersFiltered(intCustomerGroupID, dt.Rows.Count, r.RuleGroupID);
 			    dtWinners.Merge(dtPreDef);
 			}
 			r.CloseReader();
