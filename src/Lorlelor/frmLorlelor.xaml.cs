@@ -2124,8 +2124,8 @@ namespace Lorlelor
 			r = null;
 			
 			// Modify Record Counts from those selected
-			PipelineData.PipelineRecord j6 = new PipelineData.PipelineRecord();
-			j6.RunCommandById(SceneID);
+			PipelineData.PipelineRecord pipeline = new PipelineData.PipelineRecord();
+			pipeline.RunCommandById(SceneID);
         }
 		
         #endregion
