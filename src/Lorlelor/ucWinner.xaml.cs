@@ -115,7 +115,7 @@ namespace Lorlelor
             //這樣寫比較快
             CurTableName = strTableName;
 
-            Process doWork = new Process(Test1);
+            Process doWork = new Process(DoLoadWinners);
 
             gridData.ShowLoadingPanel = true;
             // Invoke is synchronous, but at Background priority the dispatcher first runs
@@ -128,7 +128,7 @@ namespace Lorlelor
         /// Runs on the UI thread through the dispatcher, so it may set ItemsSource and call
         /// BestFitColumns directly.
         /// </summary>
-        private void Test1()
+        private void DoLoadWinners()
         {
             Database.TableRecord x = new Database.TableRecord();
             x.SetTableName(CurTableName);
