@@ -1180,9 +1180,9 @@ namespace Lorlelor
         }
 
         /// <summary>
-        /// Method DoGetCWorlds
+        /// Method DoFindResumeScene
         /// </summary>
-        private void DoGetCWorlds()
+        private void DoFindResumeScene()
         {
 			bool blnFinished = false;
 			string strTable = "";
@@ -1238,12 +1238,12 @@ namespace Lorlelor
 			Call_adv.Interval = new TimeSpan(0, 0, 0, 0, 100 - mintRollSpeed);
 			Call_adv.Tick += new EventHandler(Call_adv_Tick);
 			
-			// In continue mode DoGetCWorlds works out which scene to resume and how many winners
+			// In continue mode DoFindResumeScene works out which scene to resume and how many winners
 			// it already has from the saved tables.
 			if (!mblnContinue)
 			    CurrentScene = 1;
 			else
-			    DoGetCWorlds();
+			    DoFindResumeScene();
 			IfFinished(CurrentScene);
 			
 			string strTable = App.Table_Winner + (CurrentScene).ToString();
