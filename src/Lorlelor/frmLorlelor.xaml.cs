@@ -367,9 +367,9 @@ namespace Lorlelor
         }
 
         /// <summary>
-        /// Method IfFinished
+        /// Method DoLoadScene
         /// </summary>
-        private bool IfFinished(int _SceneOrder)
+        private bool DoLoadScene(int _SceneOrder)
         {
 			int RuleGroupID = 0;
 			int CustomerGroupID = 0;
@@ -527,7 +527,7 @@ namespace Lorlelor
 			if ((TotalWinners - InnerDrawStart) < IndexNumber)
 			    IndexNumber = (TotalWinners - InnerDrawStart);
 			
-			// Continue mode applies only to the first scene loaded; later calls to IfFinished
+			// Continue mode applies only to the first scene loaded; later calls to DoLoadScene
 			// start fresh.
 			mblnContinue = false;
 			
@@ -1244,7 +1244,7 @@ namespace Lorlelor
 			    CurrentScene = 1;
 			else
 			    DoFindResumeScene();
-			IfFinished(CurrentScene);
+			DoLoadScene(CurrentScene);
 			
 			string strTable = App.Table_Winner + (CurrentScene).ToString();
 			if (App.DoTableExist(strTable))
@@ -1302,7 +1302,7 @@ namespace Lorlelor
         /// </summary>
         private void HoldCmd()
         {
-			if (!IfFinished(CurrentScene + 1))
+			if (!DoLoadScene(CurrentScene + 1))
 			{
 			    MessageBox.Show("已到最后场景！" +
 			        "是否重新开始？", App.Title, MessageBoxButton.OK, MessageBoxImage.Information);
