@@ -1298,9 +1298,9 @@ namespace Lorlelor
         }
 
         /// <summary>
-        /// Method HoldCmd
+        /// Method DoNextScene
         /// </summary>
-        private void HoldCmd()
+        private void DoNextScene()
         {
 			if (!DoLoadScene(CurrentScene + 1))
 			{
@@ -2181,12 +2181,12 @@ namespace Lorlelor
 			if (AllowDrawing)
 			    return;
 			
-			// Moving on from an unfinished scene asks the operator for confirmation first. HoldCmd
+			// Moving on from an unfinished scene asks the operator for confirmation first. DoNextScene
 			// then loads the next scene, or reports that this is the last one.
 			if (!IsBus && MessageBox.Show("本场景还没有抽完，是否进入下一场景？", App.Title, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No)
 			    return;
 			
-			HoldCmd();
+			DoNextScene();
         }
 
 		/// <summary>
