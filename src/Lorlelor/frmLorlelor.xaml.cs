@@ -288,7 +288,7 @@ namespace Lorlelor
 			    Rule.OpenSceneById(SceneID);
 			    if (Rule.LoadScene())
 			    {
-			        DoGetHouseHeaders(Rule.HouseGroupID, Rule.CustomerGroupID);
+			        DoGetDrawData(Rule.HouseGroupID, Rule.CustomerGroupID);
 			        // An empty pool aborts the roll and sets NewID to false, which disables all
 			        // commands that depend on it.
 			        if (dtDraw.Rows.Count == 0)
@@ -389,7 +389,7 @@ namespace Lorlelor
 			    cvLorlelor.Children.Remove(roundWinner);
 			}
 			
-			// Clearing dtHouse and blnDrawCached makes DoGetHouseHeaders fetch the house data
+			// Clearing dtHouse and blnDrawCached makes DoGetDrawData fetch the house data
 			// again for the new scene; a reordering cached for the previous scene is dropped.
 			dtHouse = null;
 			blnDrawCached = false;
@@ -904,9 +904,9 @@ namespace Lorlelor
         }
 
         /// <summary>
-        /// Method DoGetHouseHeaders
+        /// Method DoGetDrawData
         /// </summary>
-        private void DoGetHouseHeaders(int intHouseGroupID, int intCustomerGroupID)
+        private void DoGetDrawData(int intHouseGroupID, int intCustomerGroupID)
         {
 			if (App.UseHouseData)
 			{
@@ -2036,7 +2036,7 @@ namespace Lorlelor
 			                dtHouse.Rows.Remove(dr);
 			                dtHouse.Rows.InsertAt(NewDataRow, TotalWinners - 1);
 			
-			                // Setting blnDrawCached stops DoGetHouseHeaders from fetching the
+			                // Setting blnDrawCached stops DoGetDrawData from fetching the
 			                // house data again, which would undo the reordering.
 			                blnDrawCached = true;
 			                break;
