@@ -362,7 +362,7 @@ namespace Lorlelor
         /// </summary>
         private void DoAbsence()
         {
-			DoInitialize();
+			DoSaveWinners();
 			subDrawRoundWinner();
         }
 
@@ -1341,9 +1341,9 @@ namespace Lorlelor
         }
 
         /// <summary>
-        /// Method DoInitialize
+        /// Method DoSaveWinners
         /// </summary>
-        private void DoInitialize()
+        private void DoSaveWinners()
         {
 			// A round of zero winners writes nothing.
 			if (IndexNumber == 0)
@@ -1497,7 +1497,7 @@ namespace Lorlelor
 			}
 			
 			// Shrinks the next round to the remaining winners. At completion this makes
-			// IndexNumber 0, so DoInitialize does nothing on later calls.
+			// IndexNumber 0, so DoSaveWinners does nothing on later calls.
 			if (TotalWinners - InnerDrawStart < IndexNumber)
 			    IndexNumber = TotalWinners - InnerDrawStart;
         }
