@@ -1493,7 +1493,7 @@ namespace Lorlelor
 			{
 			    IsBus = true;
 			    blnDrawCached = false;
-			    DoGetWinners(SceneID, CurrentScene);
+			    DoRunPipeline(SceneID, CurrentScene);
 			}
 			
 			// Shrinks the next round to the remaining winners. At completion this makes
@@ -1503,9 +1503,9 @@ namespace Lorlelor
         }
 
         /// <summary>
-        /// Method DoGetWinners
+        /// Method DoRunPipeline
         /// </summary>
-        private static void DoGetWinners(int intSceneID, int intSceneOrder)
+        private static void DoRunPipeline(int intSceneID, int intSceneOrder)
         {
 			string strTableName = App.Table_Scene + intSceneOrder.ToString();
 			if (!App.DoTableExist(strTableName))
@@ -2413,7 +2413,7 @@ namespace Lorlelor
 		private void Pipline(object sender, ItemClickEventArgs e)
         {
 			// Runs pipeline processing again for every scene up to the current one. Records
-			// already marked processed are skipped inside DoGetWinners.
+			// already marked processed are skipped inside DoRunPipeline.
 			for (int i = 1; i <= CurrentScene; i++)
 			{
 			    int intSceneID = 0;
@@ -2427,7 +2427,7 @@ namespace Lorlelor
 			    if (intSceneID <= 0)
 			        continue;
 			
-			    DoGetWinners(intSceneID, i);
+			    DoRunPipeline(intSceneID, i);
 			}
         }
     }
