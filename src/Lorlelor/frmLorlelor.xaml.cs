@@ -52,7 +52,7 @@ namespace Lorlelor
         private int CurrentScene = 0;
         private int SceneID = 0;
         private string strSceneName = "";
-        private bool IsBus = false;
+        private bool SceneComplete = false;
         private int TotalWinners = 0;
 
         private int LastDrawCount = 0;
@@ -210,7 +210,7 @@ namespace Lorlelor
 		/// </summary>
 		private void cmdAbsence_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = IsBus && NewID;
+            e.CanExecute = SceneComplete && NewID;
         }
 
 		/// <summary>
@@ -280,9 +280,9 @@ namespace Lorlelor
 			}
 			
 			// Return starts a roll only when no roll is running and the scene is not already
-			// complete (IsBus). Data is reloaded each time so InnerDrawIndex restarts at the start
+			// complete (SceneComplete). Data is reloaded each time so InnerDrawIndex restarts at the start
 			// of the pool.
-			if (e.Key == System.Windows.Input.Key.Return && !AllowDrawing && !IsBus)
+			if (e.Key == System.Windows.Input.Key.Return && !AllowDrawing && !SceneComplete)
 			{
 			    Draws.DrawScene Rule = new Draws.DrawScene();
 			    Rule.OpenSceneById(SceneID);
@@ -405,7 +405,7 @@ namespace Lorlelor
 			    CustomerGroupID = r.CustomerGroupID;
 			    RuleGroupID = r.RuleGroupID;
 			    DrawIndex = r.GetDrawIndex();
-			    IsBus = false;
+			    SceneComplete = false;
 			
 			    if (!mblnContinue)
 			        InnerDrawStart = 0;
@@ -1491,7 +1491,7 @@ namespace Lorlelor
 			// absence handling.
 			if (InnerDrawStart == TotalWinners)
 			{
-			    IsBus = true;
+			    SceneComplete = true;
 			    blnDrawCached = false;
 			    DoRunPipeline(SceneID, CurrentScene);
 			}
@@ -2096,7 +2096,7 @@ namespace Lorlelor
 			    w.DeleteById(intWinnerSerial);
 			}
 			
-			IsBus = false;
+			SceneComplete = false;
 			
 			// Rolls back the counters by the number of absent winners so the next round redraws
 			// that many positions. At most one full round (rows times blocks) is drawn at a time.
@@ -2156,7 +2156,7 @@ namespace Lorlelor
 		/// </summary>
 		private void bAbsence_ItemClick(object sender, ItemClickEventArgs e)
         {
-			if (!IsBus || !NewID)
+			if (!SceneComplete || !NewID)
 			    return;
 			
 			string strScene = App.Table_Scene + CurrentScene.ToString();
@@ -2183,7 +2183,7 @@ namespace Lorlelor
 			
 			// Moving on from an unfinished scene asks the operator for confirmation first. DoNextScene
 			// then loads the next scene, or reports that this is the last one.
-			if (!IsBus && MessageBox.Show("本场景还没有抽完，是否进入下一场景？", App.Title, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No)
+			if (!SceneComplete && MessageBox.Show("本场景还没有抽完，是否进入下一场景？", App.Title, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No)
 			    return;
 			
 			DoNextScene();
