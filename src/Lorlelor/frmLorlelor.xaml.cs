@@ -40,7 +40,7 @@ namespace Lorlelor
         public static RoutedCommand AbsenceCmd = new RoutedCommand();
         public static RoutedCommand PipelineCmd = new RoutedCommand();
 
-        private DispatcherTimer Call_adv;
+        private DispatcherTimer rollTimer;
 
         public static List<SceneBlockData> BlockList = new List<SceneBlockData>();
         public static List<DataBlockColumnData> BlockColumnList = new List<DataBlockColumnData>();
@@ -318,7 +318,7 @@ namespace Lorlelor
 			    }
 			    AbsenceMode = false;
 			    // Start rolling
-			    Call_adv.Start();
+			    rollTimer.Start();
 			    AllowDrawing = true;
 			
 			    // Play music
@@ -335,9 +335,9 @@ namespace Lorlelor
         }
 
 		/// <summary>
-		/// Event Call_adv_Tick
+		/// Event rollTimer_Tick
 		/// </summary>
-		private void Call_adv_Tick(object sender, EventArgs e)
+		private void rollTimer_Tick(object sender, EventArgs e)
         {
 			// The space key sets AbsenceMode. The next tick stops the timer, shows the real
 			// winners and then saves them at Background priority, so the stopped frame is rendered
@@ -349,7 +349,7 @@ namespace Lorlelor
 			else
 			{
 			    AllowDrawing = false;
-			    Call_adv.Stop();
+			    rollTimer.Stop();
 			    ShowAbsence();
 			
 			    Process s = new Process(DoAbsence);
@@ -1231,12 +1231,12 @@ namespace Lorlelor
         /// </summary>
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-			Call_adv = new DispatcherTimer(DispatcherPriority.Normal, this.Dispatcher);
+			rollTimer = new DispatcherTimer(DispatcherPriority.Normal, this.Dispatcher);
 			// A larger mintRollSpeed gives a shorter interval, e.g. 70 gives 30 ms. A value of 100
 			// gives 0 ms, and a value above 100 makes the TimeSpan negative, which DispatcherTimer
 			// rejects.
-			Call_adv.Interval = new TimeSpan(0, 0, 0, 0, 100 - mintRollSpeed);
-			Call_adv.Tick += new EventHandler(Call_adv_Tick);
+			rollTimer.Interval = new TimeSpan(0, 0, 0, 0, 100 - mintRollSpeed);
+			rollTimer.Tick += new EventHandler(rollTimer_Tick);
 			
 			// In continue mode DoFindResumeScene works out which scene to resume and how many winners
 			// it already has from the saved tables.
@@ -2137,8 +2137,8 @@ namespace Lorlelor
         {
 			if (MessageBox.Show("确定要退出抽奖吗？", App.Title, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
 			{
-			    if (Call_adv.IsEnabled)
-			        Call_adv.Stop();
+			    if (rollTimer.IsEnabled)
+			        rollTimer.Stop();
 			    Close();
 			}
         }
