@@ -1381,17 +1381,17 @@ namespace Lorlelor
 			#endregion
 			
 			DataRow crow = null;
-			bool _AbsenceMode = true;
-			// _AbsenceMode starts true and turns false once house data is missing or runs out. It
+			bool hasHouseRow = true;
+			// hasHouseRow starts true and turns false once house data is missing or runs out. It
 			// never turns back to true, so every later row in the round gets blank house columns.
 			for (int i = 0; i < IndexNumber; i++)
 			{
 			    if (dtHouse == null)
-			        _AbsenceMode = false;
+			        hasHouseRow = false;
 			    else if (InnerDrawStart + i < dtHouse.Rows.Count)
 			        crow = dtHouse.Rows[InnerDrawStart + i];
 			    else
-			        _AbsenceMode = false;
+			        hasHouseRow = false;
 			
 			    // Stops saving once the candidate list runs out, so fewer rows than IndexNumber
 			    // may be written.
@@ -1409,7 +1409,7 @@ namespace Lorlelor
 			        intColumn = 0;
 			        for (; intColumn < HouseColumnList.Count; intColumn++)
 			        {
-			            if (_AbsenceMode)
+			            if (hasHouseRow)
 			                rowS["F" + (intColumn + 1).ToString()] = crow[HouseColumnList[intColumn].FieldName];
 			            else
 			                rowS["F" + (intColumn + 1).ToString()] = "";
@@ -1424,7 +1424,7 @@ namespace Lorlelor
 			        intColumn = 0;
 			        for (; intColumn < HouseColumnList.Count; intColumn++)
 			        {
-			            if (_AbsenceMode)
+			            if (hasHouseRow)
 			                rowS["F" + (intColumn).ToString()] = crow[HouseColumnList[intColumn].FieldName];
 			            else
 			                rowS["F" + (intColumn).ToString()] = "";
