@@ -284,11 +284,11 @@ namespace Lorlelor
 			// of the pool.
 			if (e.Key == System.Windows.Input.Key.Return && !AllowDrawing && !SceneComplete)
 			{
-			    Draws.DrawScene Rule = new Draws.DrawScene();
-			    Rule.OpenSceneById(SceneID);
-			    if (Rule.LoadScene())
+			    Draws.DrawScene scene = new Draws.DrawScene();
+			    scene.OpenSceneById(SceneID);
+			    if (scene.LoadScene())
 			    {
-			        DoGetDrawData(Rule.HouseGroupID, Rule.CustomerGroupID);
+			        DoGetDrawData(scene.HouseGroupID, scene.CustomerGroupID);
 			        // An empty pool aborts the roll and sets NewID to false, which disables all
 			        // commands that depend on it.
 			        if (dtDraw.Rows.Count == 0)
@@ -299,7 +299,7 @@ namespace Lorlelor
 			        }
 			        InnerDrawIndex = 0;
 			    }
-			    Rule.CloseReader();
+			    scene.CloseReader();
 			
 			    // DrawScene fills the column lists and the cached scene drawing that ShowWinner
 			    // reuses on every tick, so it must run before the timer starts.
@@ -393,30 +393,30 @@ namespace Lorlelor
 			// again for the new scene; a reordering cached for the previous scene is dropped.
 			dtHouse = null;
 			blnDrawCached = false;
-			Draws.DrawScene r = new Draws.DrawScene();
-			r.OpenSceneByGroup(_SceneOrder);
+			Draws.DrawScene scene = new Draws.DrawScene();
+			scene.OpenSceneByGroup(_SceneOrder);
 			
-			if (r.LoadScene())
+			if (scene.LoadScene())
 			{
 			    CurrentScene = _SceneOrder;
-			    SceneID = r.SceneID;
-			    TotalWinners = r.TotalWinners;
-			    strSceneName = r.SceneName;
-			    CustomerGroupID = r.CustomerGroupID;
-			    RuleGroupID = r.RuleGroupID;
-			    DrawIndex = r.GetDrawIndex();
+			    SceneID = scene.SceneID;
+			    TotalWinners = scene.TotalWinners;
+			    strSceneName = scene.SceneName;
+			    CustomerGroupID = scene.CustomerGroupID;
+			    RuleGroupID = scene.RuleGroupID;
+			    DrawIndex = scene.GetDrawIndex();
 			    SceneComplete = false;
 			
 			    if (!mblnContinue)
 			        InnerDrawStart = 0;
 			
-			    int intBackID = r.BackMusicID;
-			    int intDrawID = r.DrawSoundID;
-			    int intRollID = r.RollSoundID;
+			    int intBackID = scene.BackMusicID;
+			    int intDrawID = scene.DrawSoundID;
+			    int intRollID = scene.RollSoundID;
 			
-			    bgIsLoop = r.BackMusicLoop;
-			    drawLoop = r.DrawSoundLoop;
-			    drawingLoop = r.RollSoundLoop;
+			    bgIsLoop = scene.BackMusicLoop;
+			    drawLoop = scene.DrawSoundLoop;
+			    drawingLoop = scene.RollSoundLoop;
 			
 			    #region "抽奖音乐"
 			    SoundModels.SoundRecord m = new SoundModels.SoundRecord();
@@ -457,10 +457,10 @@ namespace Lorlelor
 			}
 			else
 			{
-			    r.CloseReader();
+			    scene.CloseReader();
 			    return false;
 			}
-			r.CloseReader();
+			scene.CloseReader();
 			
 			DoGetSceneDataBlocks(SceneID);
 			ShowBackGround();
@@ -617,17 +617,17 @@ namespace Lorlelor
         /// </summary>
         private void DrawBackGround()
         {
-			Draws.DrawScene Rule = new Draws.DrawScene();
-			Rule.OpenSceneById(SceneID);
-			if (Rule.LoadScene())
+			Draws.DrawScene scene = new Draws.DrawScene();
+			scene.OpenSceneById(SceneID);
+			if (scene.LoadScene())
 			{
 			    using (DrawingContext dc = drawBackVisual.RenderOpen())
 			    {
-			        if (Rule.BackPicture != null)
-			            dc.DrawImage(Rule.BackPicture, new Rect(0, 0, cvLorlelor.Width, cvLorlelor.Height));
+			        if (scene.BackPicture != null)
+			            dc.DrawImage(scene.BackPicture, new Rect(0, 0, cvLorlelor.Width, cvLorlelor.Height));
 			        else
 			        {
-			            SolidColorBrush br = new SolidColorBrush((Color)ColorConverter.ConvertFromString(Rule.BackColor));
+			            SolidColorBrush br = new SolidColorBrush((Color)ColorConverter.ConvertFromString(scene.BackColor));
 			            dc.DrawRectangle(br, new Pen(), new Rect(0, 0, cvLorlelor.Width, cvLorlelor.Height));
 			        }
 			
@@ -713,8 +713,8 @@ namespace Lorlelor
 			    }
 			    drawBackVisual.Drawing.Freeze();
 			}
-			Rule.CloseReader();
-			Rule = null;
+			scene.CloseReader();
+			scene = null;
         }
 
         /// <summary>
@@ -1187,17 +1187,17 @@ namespace Lorlelor
 			bool blnFinished = false;
 			string strTable = "";
 			
-			Draws.DrawScene s = new Draws.DrawScene();
-			s.OpenReader();
+			Draws.DrawScene scene = new Draws.DrawScene();
+			scene.OpenReader();
 			// Walks the scenes in order and stops at the first one without a result table, so
 			// CurrentScene and InnerDrawStart describe the last scene that has saved winners.
-			while (s.LoadScene())
+			while (scene.LoadScene())
 			{
-			    strTable = App.Table_Scene + s.SceneOrder.ToString();
+			    strTable = App.Table_Scene + scene.SceneOrder.ToString();
 			    if (!App.DoTableExist(strTable))
 			        break;
 			
-			    CurrentScene = s.SceneOrder;
+			    CurrentScene = scene.SceneOrder;
 			
 			    Database.TableRecord w = new Database.TableRecord();
 			    w.SetTableName(strTable);
@@ -1207,7 +1207,7 @@ namespace Lorlelor
 			    else
 			        InnerDrawStart = 0;
 			
-			    if (intWinnerID >= s.TotalWinners)
+			    if (intWinnerID >= scene.TotalWinners)
 			        blnFinished = true;
 			    else
 			        blnFinished = false;
@@ -1215,7 +1215,7 @@ namespace Lorlelor
 			    if (App.UseHouseData)
 			        HouseDrawIndex = InnerDrawStart;
 			}
-			s.CloseReader();
+			scene.CloseReader();
 			
 			// If that last scene is complete, resumes at the next scene from position 0.
 			// HouseDrawIndex keeps its value.
@@ -1317,12 +1317,12 @@ namespace Lorlelor
         {
 			bool result = true;
 			
-			Draws.DrawScene r = new Draws.DrawScene();
-			r.OpenSceneByGroup(CurrentScene);
-			if (r.LoadScene())
-			    if (r.CustomerGroupID < 1)
+			Draws.DrawScene scene = new Draws.DrawScene();
+			scene.OpenSceneByGroup(CurrentScene);
+			if (scene.LoadScene())
+			    if (scene.CustomerGroupID < 1)
 			        result = false;
-			r.CloseReader();
+			scene.CloseReader();
 			
 			return result;
         }
@@ -2109,19 +2109,19 @@ namespace Lorlelor
 			else
 			    IndexNumber = (DataRows * BlockList.Count);
 			
-			Draws.DrawScene r = new Draws.DrawScene();
-			r.OpenSceneById(SceneID);
-			if (r.LoadScene())
+			Draws.DrawScene scene = new Draws.DrawScene();
+			scene.OpenSceneById(SceneID);
+			if (scene.LoadScene())
 			{
-			    int intCustomerGroupID = r.CustomerGroupID;
+			    int intCustomerGroupID = scene.CustomerGroupID;
 			    DataAccess.CustomerTable customers = new DataAccess.CustomerTable();
 			    // Replacement candidates are queried again and merged into dtWinners so the
 			    // positions freed by the absent winners can be filled.
-			    DataTable dtPreDef = customers.QueryCustomersFiltered(intCustomerGroupID, dt.Rows.Count, r.RuleGroupID);
+			    DataTable dtPreDef = customers.QueryCustomersFiltered(intCustomerGroupID, dt.Rows.Count, scene.RuleGroupID);
 			    dtWinners.Merge(dtPreDef);
 			}
-			r.CloseReader();
-			r = null;
+			scene.CloseReader();
+			scene = null;
 			
 			// Modify Record Counts from those selected
 			PipelineData.PipelineRecord pipeline = new PipelineData.PipelineRecord();
@@ -2417,12 +2417,12 @@ namespace Lorlelor
 			for (int i = 1; i <= CurrentScene; i++)
 			{
 			    int intSceneID = 0;
-			    Draws.DrawScene r = new Draws.DrawScene();
-			    r.OpenSceneByGroup(i);
-			    if (r.LoadScene())
-			        intSceneID = r.SceneID;
-			    r.CloseReader();
-			    r = null;
+			    Draws.DrawScene scene = new Draws.DrawScene();
+			    scene.OpenSceneByGroup(i);
+			    if (scene.LoadScene())
+			        intSceneID = scene.SceneID;
+			    scene.CloseReader();
+			    scene = null;
 			
 			    if (intSceneID <= 0)
 			        continue;
