@@ -419,21 +419,21 @@ namespace Lorlelor
 			    drawingLoop = scene.RollSoundLoop;
 			
 			    #region "抽奖音乐"
-			    SoundModels.SoundRecord m = new SoundModels.SoundRecord();
-			    m.OpenReaderById(intDrawID);
-			    if (m.LoadNextRow())
-			        drawMusic = m.GetTempPath();
+			    SoundModels.SoundRecord sound = new SoundModels.SoundRecord();
+			    sound.OpenReaderById(intDrawID);
+			    if (sound.LoadNextRow())
+			        drawMusic = sound.GetTempPath();
 			    else
 			        drawMusic = "";
-			    m.CloseReader();
+			    sound.CloseReader();
 			
-			    m.OpenReaderById(intRollID);
-			    if (m.LoadNextRow())
-			        drawingMusic = m.GetTempPath();
+			    sound.OpenReaderById(intRollID);
+			    if (sound.LoadNextRow())
+			        drawingMusic = sound.GetTempPath();
 			    else
 			        drawingMusic = "";
-			    m.CloseReader();
-			    m = null;
+			    sound.CloseReader();
+			    sound = null;
 			
 			    Audio.MusicRecord back = new Audio.MusicRecord();
 			    back.OpenById(intBackID);
