@@ -914,8 +914,8 @@ namespace Lorlelor
 			    {
 			        if (!blnDrawCached)
 			        {
-			            HouseData.HouseDataAccess x = new HouseData.HouseDataAccess();
-			            dtHouse = x.FetchHouses(intHouseGroupID, App.RemoveDuplicateHouse);
+			            HouseData.HouseDataAccess houses = new HouseData.HouseDataAccess();
+			            dtHouse = houses.FetchHouses(intHouseGroupID, App.RemoveDuplicateHouse);
 			        }
 			    }
 			}
