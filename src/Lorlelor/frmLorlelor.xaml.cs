@@ -1511,20 +1511,20 @@ namespace Lorlelor
 			if (!App.DoTableExist(strTableName))
 			    return;
 			
-			PipelineData.PipelineRecord t = new PipelineData.PipelineRecord();
-			t.OpenById(intSceneID);
-			while (t.LoadNextRecord())
+			PipelineData.PipelineRecord pipeline = new PipelineData.PipelineRecord();
+			pipeline.OpenById(intSceneID);
+			while (pipeline.LoadNextRecord())
 			{
-			    if (t.Status != 1)
+			    if (pipeline.Status != 1)
 			    {
 			        int TotalColumns = 0;	//已抽出的列
 			
 			        int TotalWinners = 0;
 			        int TotalHeaderColumns = 0;
-			        int FromColumn = t.FromColumn;
+			        int FromColumn = pipeline.FromColumn;
 			
 			        CustomerData.CustomerGroup DGC = new CustomerData.CustomerGroup();
-			        DGC.LoadById(t.CustomerGroupID);
+			        DGC.LoadById(pipeline.CustomerGroupID);
 			        if (!DGC.ReadNext())
 			        {
 			            DGC.CloseReader();
@@ -1536,7 +1536,7 @@ namespace Lorlelor
 			
 			        DataAccess.CustomerTable customers = new DataAccess.CustomerTable();
 			        // The column count excludes two columns of the customer table.
-			        TotalHeaderColumns = customers.GetCustomerTable(t.CustomerGroupID).Columns.Count - 2;
+			        TotalHeaderColumns = customers.GetCustomerTable(pipeline.CustomerGroupID).Columns.Count - 2;
 			
 			        Database.TableRecord TM = new Database.TableRecord();
 			        TM.SetTableName(strTableName);
@@ -1554,7 +1554,7 @@ namespace Lorlelor
 			        #endregion
 			        // The group's existing customers are deleted only once the record is known to
 			        // apply, before the scene winners are copied in.
-			        customers.DeleteCustomer(t.CustomerGroupID);
+			        customers.DeleteCustomer(pipeline.CustomerGroupID);
 			        DataTable dt = new DataTable();
 			        dt.TableName = "TableTemp";
 			        for (int j = 0; j < TotalHeaderColumns; j++)
@@ -1593,17 +1593,17 @@ namespace Lorlelor
 			
 			        DataAccess.CustomerTable customerSaver = new DataAccess.CustomerTable();
 			        customerSaver.SetColumnCount(TotalHeaderColumns);
-			        customerSaver.SaveTable(t.CustomerGroupID, dt);
+			        customerSaver.SaveTable(pipeline.CustomerGroupID, dt);
 			
 			        // Status 1 marks the record as processed so later calls skip it.
-			        t.Status = 1;
-			        t.RecordCount = TotalWinners;
-			        t.SaveRecord();
+			        pipeline.Status = 1;
+			        pipeline.RecordCount = TotalWinners;
+			        pipeline.SaveRecord();
 			    }
 			}
 			
-			t.CloseReader();
-			t = null;
+			pipeline.CloseReader();
+			pipeline = null;
         }
 
         /// <summary>
