@@ -1199,9 +1199,9 @@ namespace Lorlelor
 			
 			    CurrentScene = scene.SceneOrder;
 			
-			    Database.TableRecord w = new Database.TableRecord();
-			    w.SetTableName(strTable);
-			    int intWinnerID = w.QueryWinnerId();
+			    Database.TableRecord table = new Database.TableRecord();
+			    table.SetTableName(strTable);
+			    int intWinnerID = table.QueryWinnerId();
 			    if (intWinnerID > 0)
 			        InnerDrawStart = intWinnerID;
 			    else
@@ -1731,19 +1731,19 @@ namespace Lorlelor
 			gridData.Columns.Clear();
 			GridColumn c;
 			
-			ColumnHeaders.ReportHeader w = new ColumnHeaders.ReportHeader();
-			w.SetTableName(strTableName);
-			w.OpenReader();
-			while (w.ReadHeader())
+			ColumnHeaders.ReportHeader header = new ColumnHeaders.ReportHeader();
+			header.SetTableName(strTableName);
+			header.OpenReader();
+			while (header.ReadHeader())
 			{
 			    c = new GridColumn();
-			    c.Header = w.Header;
-			    c.Width = w.ColumnWidth;
+			    c.Header = header.Header;
+			    c.Width = header.ColumnWidth;
 			    c.FieldName = "F" + (i++);
 			    gridData.Columns.Add(c);
 			}
-			w.CloseReader();
-			w = null;
+			header.CloseReader();
+			header = null;
 			
 			// A hidden "Temp" column is always appended after the saved headers.
 			c = new GridColumn();
@@ -2086,14 +2086,14 @@ namespace Lorlelor
 			// Save Winners
 			string strScene;
 			strScene = App.Table_Scene + CurrentScene.ToString();
-			Database.TableRecord w = new Database.TableRecord();
-			w.SetTableName(strScene);
+			Database.TableRecord table = new Database.TableRecord();
+			table.SetTableName(strScene);
 			for (int i = 0; i < dt.Rows.Count; i++)
 			{
 			    // Removes saved rows by the serial key taken from each absent row. This assumes
 			    // the key column holds an integer.
 			    int intWinnerSerial = int.Parse(dt.Rows[i][App.KeyColumnFieldNameAbs].ToString());
-			    w.DeleteById(intWinnerSerial);
+			    table.DeleteById(intWinnerSerial);
 			}
 			
 			SceneComplete = false;
@@ -2395,12 +2395,12 @@ namespace Lorlelor
 			string strScene = App.Table_Scene + CurrentScene.ToString();
 			if (App.DoTableExist(strScene))
 			{
-			    Database.TableRecord w = new Database.TableRecord();
-			    w.SetTableName(strScene);
-			    gridData.ItemsSource = w.LoadTable();
+			    Database.TableRecord table = new Database.TableRecord();
+			    table.SetTableName(strScene);
+			    gridData.ItemsSource = table.LoadTable();
 			    tvData.BestFitColumns();
 			    gridData.ShowLoadingPanel = false;
-			    w = null;
+			    table = null;
 			}
 			
 			DoPrint();
