@@ -1773,12 +1773,12 @@ namespace Lorlelor
 			
 			PrintableControlLink link1 = new PrintableControlLink(tvData, App.Title);
 			
-			PrintSettings.ReportLayout frm = new PrintSettings.ReportLayout();
-			frm.OpenReaderById(DrawIndex);
-			if (frm.ReadNext())
+			PrintSettings.ReportLayout layout = new PrintSettings.ReportLayout();
+			layout.OpenReaderById(DrawIndex);
+			if (layout.ReadNext())
 			{
-			    NewPageHeaderFooter = frm.ShowHeader;
-			    strHeader = frm.HeaderText;
+			    NewPageHeaderFooter = layout.ShowHeader;
+			    strHeader = layout.HeaderText;
 			    // Group number is the number of completed full rounds before the last one, plus
 			    // one, e.g. 30 drawn, last count 10 and 10 slots gives group 3. This divides by
 			    // zero if DataRows or BlockList is empty.
@@ -1788,39 +1788,39 @@ namespace Lorlelor
 			    strHeader = App.DoReplaceDrawQuantity(strHeader, LastDrawCount);
 			    strHeader = App.DoReplaceTotalWinners(strHeader, TotalWinners);
 			    HeaderText = strHeader;
-			    HeaderFontName = frm.HeaderFontName;
-			    HeaderFontSize = frm.HeaderFontSize;
-			    HeaderFontBold = frm.HeaderFontBold;
-			    HeaderFontItalic = frm.HeaderFontItalic;
-			    HeaderAlign = frm.HeaderAlign;
+			    HeaderFontName = layout.HeaderFontName;
+			    HeaderFontSize = layout.HeaderFontSize;
+			    HeaderFontBold = layout.HeaderFontBold;
+			    HeaderFontItalic = layout.HeaderFontItalic;
+			    HeaderAlign = layout.HeaderAlign;
 			
-			    ShowFooter = frm.ShowFooter;
-			    string strFooter = frm.FooterText;
+			    ShowFooter = layout.ShowFooter;
+			    string strFooter = layout.FooterText;
 			    strFooter = App.DoReplaceDrawGroupNumber(strFooter, Convert.ToInt32((InnerDrawStart - LastDrawCount) / (DataRows * BlockList.Count)) + 1);
 			    strFooter = App.DoReplaceDrawProcessFrom(strFooter, LastDrawFrom);
 			    strFooter = App.DoReplaceDrawProcessTo(strFooter, InnerDrawStart);
 			    strFooter = App.DoReplaceDrawQuantity(strFooter, LastDrawCount);
 			    strFooter = App.DoReplaceTotalWinners(strFooter, TotalWinners);
 			    FooterText = strFooter;
-			    FooterFontName = frm.FooterFontName;
-			    FooterFontSize = frm.FooterFontSize;
-			    FooterFontBold = frm.FooterFontBold;
-			    FooterFontItalic = frm.FooterFontItalic;
-			    FooterAlign = frm.FooterAlign;
+			    FooterFontName = layout.FooterFontName;
+			    FooterFontSize = layout.FooterFontSize;
+			    FooterFontBold = layout.FooterFontBold;
+			    FooterFontItalic = layout.FooterFontItalic;
+			    FooterAlign = layout.FooterAlign;
 			
-			    ShowPageNumber = frm.ShowPageNumber;
-			    PageNumberFormat = frm.PageNumberFormat;
-			    PageNumberFontName = frm.PageNumberFontName;
-			    PageNumberFontSize = frm.PageNumberFontSize;
-			    PageNumberFontBold = frm.PageNumberFontBold;
-			    PageNumberFontItalic = frm.PageNumberFontItalic;
-			    PageNumberAlign = frm.PageNumberAlign;
+			    ShowPageNumber = layout.ShowPageNumber;
+			    PageNumberFormat = layout.PageNumberFormat;
+			    PageNumberFontName = layout.PageNumberFontName;
+			    PageNumberFontSize = layout.PageNumberFontSize;
+			    PageNumberFontBold = layout.PageNumberFontBold;
+			    PageNumberFontItalic = layout.PageNumberFontItalic;
+			    PageNumberAlign = layout.PageNumberAlign;
 			
-			    binding.GridRowHeight = frm.RowHeight;
-			    binding.GridDataFontFamily = new System.Windows.Media.FontFamily(frm.GridDataFontName);
-			    binding.GridDataFontSize = frm.GridDataFontSize;
-			    binding.GridDataFontWeight = frm.GridDataFontBold ? FontWeights.Bold : FontWeights.Normal;
-			    binding.GridDataFontStyle = frm.GridDataFontItalic ? FontStyles.Italic : FontStyles.Normal;
+			    binding.GridRowHeight = layout.RowHeight;
+			    binding.GridDataFontFamily = new System.Windows.Media.FontFamily(layout.GridDataFontName);
+			    binding.GridDataFontSize = layout.GridDataFontSize;
+			    binding.GridDataFontWeight = layout.GridDataFontBold ? FontWeights.Bold : FontWeights.Normal;
+			    binding.GridDataFontStyle = layout.GridDataFontItalic ? FontStyles.Italic : FontStyles.Normal;
 			
 			    Setter heightSetter = new Setter();
 			    heightSetter.Property = TableView.HeightProperty;
@@ -1852,7 +1852,7 @@ namespace Lorlelor
 			    dataFontStyleBind.Source = binding;
 			    dataFontStyleSetter.Value = dataFontStyleBind;
 			
-			    if (frm.CustomGridPrint)
+			    if (layout.CustomGridPrint)
 			    {
 			        Style headerStyle = (Style)this.Resources["HeaderStyle"];
 			        // Setters are added only to an empty style. Later prints reuse the first
@@ -1881,16 +1881,16 @@ namespace Lorlelor
 			        tvData.PrintCellStyle = contentStyle;
 			    }
 			
-			    if (frm.ShowHeader)
+			    if (layout.ShowHeader)
 			        link1.PageHeaderTemplate = (DataTemplate)this.Resources["PageHeader"];
-			    if (frm.ShowFooter || frm.ShowPageNumber)
+			    if (layout.ShowFooter || layout.ShowPageNumber)
 			        link1.PageFooterTemplate = (DataTemplate)this.Resources["PageFooter"];
 			
-			    link1.Landscape = frm.LandScape;
+			    link1.Landscape = layout.LandScape;
 			}
 			
-			frm.CloseReader();
-			frm = null;
+			layout.CloseReader();
+			layout = null;
 			
 			DocumentPreviewWindow window1 = new DocumentPreviewWindow();
 			window1.PreviewControl.DocumentSource = link1;
