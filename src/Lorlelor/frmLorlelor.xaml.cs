@@ -653,27 +653,27 @@ namespace Lorlelor
 			        #endregion
 			
 			        #region 背景文本
-			        TextStorage.SceneText t = new TextStorage.SceneText();
-			        t.LoadTexts(SceneID, true);
-			        while (t.ReadNext())
+			        TextStorage.SceneText text = new TextStorage.SceneText();
+			        text.LoadTexts(SceneID, true);
+			        while (text.ReadNext())
 			        {
-			            if (!t.HasWildcard)
+			            if (!text.HasWildcard)
 			            {
-			                string str = t.Content;
-			                if (t.Direction == 1)
+			                string str = text.Content;
+			                if (text.Direction == 1)
 			                    str = DoStrLeftAndRight(str);
 			
-			                FormattedText ft = new FormattedText(str, ci, FlowDirection.LeftToRight, new Typeface(t.FontName), 32, new SolidColorBrush((Color)ColorConverter.ConvertFromString(t.Color)));
-			                ft.SetFontSize(t.FontSize);
-			                if (t.FontBold)
+			                FormattedText ft = new FormattedText(str, ci, FlowDirection.LeftToRight, new Typeface(text.FontName), 32, new SolidColorBrush((Color)ColorConverter.ConvertFromString(text.Color)));
+			                ft.SetFontSize(text.FontSize);
+			                if (text.FontBold)
 			                    ft.SetFontWeight(FontWeights.Bold);
-			                if (t.FontItalic)
+			                if (text.FontItalic)
 			                    ft.SetFontStyle(FontStyles.Italic);
-			                dc.DrawText(ft, new Point(t.Left, t.Top));
+			                dc.DrawText(ft, new Point(text.Left, text.Top));
 			            }
 			        }
-			        t.CloseReader();
-			        t = null;
+			        text.CloseReader();
+			        text = null;
 			        #endregion
 
                     if ((int)App.License() == 0)
@@ -729,33 +729,33 @@ namespace Lorlelor
 			using (DrawingContext dc = drawSceneVisual.RenderOpen())
 			{
 			    #region 场景文本
-			    TextStorage.SceneText t = new TextStorage.SceneText();
-			    t.LoadTexts(SceneID, true);
-			    while (t.ReadNext())
+			    TextStorage.SceneText text = new TextStorage.SceneText();
+			    text.LoadTexts(SceneID, true);
+			    while (text.ReadNext())
 			    {
-			        if (t.HasWildcard)
+			        if (text.HasWildcard)
 			        {
 			            int intGroupSize = DataRows * BlockList.Count;
-			            string str = t.Content;
+			            string str = text.Content;
 			            str = App.DoReplaceTotalWinners(str, TotalWinners);
 			            str = App.DoReplaceDrawQuantity(str, IndexNumber);
 			            str = App.DoReplaceDrawProcessFrom(str, InnerDrawStart + 1);
 			            str = App.DoReplaceDrawProcessTo(str, InnerDrawStart + IndexNumber);
 			            str = App.DoReplaceDrawGroupNumber(str, (intGroupSize > 0 ? Convert.ToInt32(InnerDrawStart / intGroupSize) : 0) + 1);
-			            if (t.Direction == 1)
+			            if (text.Direction == 1)
 			                str = DoStrLeftAndRight(str);
 			
-			            FormattedText ft = new FormattedText(str, ci, FlowDirection.LeftToRight, new Typeface(t.FontName), 32, new SolidColorBrush((Color)ColorConverter.ConvertFromString(t.Color)));
-			            ft.SetFontSize(t.FontSize);
-			            if (t.FontBold)
+			            FormattedText ft = new FormattedText(str, ci, FlowDirection.LeftToRight, new Typeface(text.FontName), 32, new SolidColorBrush((Color)ColorConverter.ConvertFromString(text.Color)));
+			            ft.SetFontSize(text.FontSize);
+			            if (text.FontBold)
 			                ft.SetFontWeight(FontWeights.Bold);
-			            if (t.FontItalic)
+			            if (text.FontItalic)
 			                ft.SetFontStyle(FontStyles.Italic);
-			            dc.DrawText(ft, new Point(t.Left, t.Top));
+			            dc.DrawText(ft, new Point(text.Left, text.Top));
 			        }
 			    }
-			    t.CloseReader();
-			    t = null;
+			    text.CloseReader();
+			    text = null;
 			    #endregion
 			
 			    for (int j = 0; j < BlockList.Count; j++)
