@@ -954,9 +954,9 @@ namespace Lorlelor
                         //In some cases, there is no results table for the scene; should check its existence.
                         if (App.DoTableExist(_strTableName))
                         {
-                            Database.TableRecord obj3 = new Database.TableRecord();
-                            obj3.SetTableName(_strTableName);
-                            dtResultTable = obj3.LoadTable();
+                            Database.TableRecord resultTable = new Database.TableRecord();
+                            resultTable.SetTableName(_strTableName);
+                            dtResultTable = resultTable.LoadTable();
                         }
                         else
                         {
