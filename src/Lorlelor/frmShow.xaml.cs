@@ -587,10 +587,10 @@ namespace Lorlelor
                         _ScrollCounter = 0;
                         _AutoScroll = false;
 
-                        Process aa = new Process(AutoPlayWindow);
+                        Process playNext = new Process(AutoPlayWindow);
                         // Queued at Background priority so the switch to the next round runs after
                         // this tick handler has returned.
-                        Dispatcher.Invoke(DispatcherPriority.Background, aa);
+                        Dispatcher.Invoke(DispatcherPriority.Background, playNext);
                         return;
 
                     }
@@ -669,8 +669,8 @@ namespace Lorlelor
 
                         _AutoScroll = false;
 
-                        Process aa = new Process(AutoPlayWindow);
-                        Dispatcher.Invoke(DispatcherPriority.Background, aa);
+                        Process playNext = new Process(AutoPlayWindow);
+                        Dispatcher.Invoke(DispatcherPriority.Background, playNext);
                         return;
 
                     }
