@@ -97,7 +97,7 @@ namespace Lorlelor
             }
             #endregion
 
-            DrawingVisual h = new DrawingVisual();
+            DrawingVisual sceneVisual = new DrawingVisual();
             DisplayModels.SceneRecord sceneObj = new DisplayModels.SceneRecord();
 
             Int32 _SceneID = 0;
@@ -144,7 +144,7 @@ namespace Lorlelor
                 }
 
                 DrawingImage DIHouse;
-                using (DrawingContext dc = h.RenderOpen())
+                using (DrawingContext dc = sceneVisual.RenderOpen())
                 {
                     if (sceneObj.BackPicture != null)
                     {
@@ -268,7 +268,7 @@ namespace Lorlelor
 
                 // The finished background is kept as _HouseDrawing. Every tick redraws it under
                 // the scrolling strip, so it is built once per round.
-                DIHouse = new System.Windows.Media.DrawingImage(h.Drawing);
+                DIHouse = new System.Windows.Media.DrawingImage(sceneVisual.Drawing);
 
                 imgShow.Source = DIHouse;
 
@@ -343,7 +343,7 @@ namespace Lorlelor
                 }
             }
             #endregion
-            DrawingVisual h = new DrawingVisual();
+            DrawingVisual sceneVisual = new DrawingVisual();
             DisplayModels.SceneRecord sceneObj = new DisplayModels.SceneRecord();
 
             Int32 _SceneID = 0;
@@ -381,7 +381,7 @@ namespace Lorlelor
                 }
 
                 DrawingImage DIHouse;
-                using (DrawingContext dc = h.RenderOpen())
+                using (DrawingContext dc = sceneVisual.RenderOpen())
                 {
                     if (sceneObj.BackPicture != null)
                     {
@@ -483,7 +483,7 @@ namespace Lorlelor
 
                 }
 
-                DIHouse = new System.Windows.Media.DrawingImage(h.Drawing);
+                DIHouse = new System.Windows.Media.DrawingImage(sceneVisual.Drawing);
 
                 imgShow.Source = DIHouse;
                 _HouseDrawing = new DrawingVisual();
