@@ -66,7 +66,7 @@ namespace Lorlelor
         bool PageNumberFontItalic = false;
         int PageNumberAlign = 0;
 
-        MyDataBinding o = new MyDataBinding();
+        MyDataBinding binding = new MyDataBinding();
 
         public ucWinner()
         {
@@ -287,44 +287,44 @@ namespace Lorlelor
 
                 // Setting the Grid Style
 
-                o.GridRowHeight = oSet.RowHeight;
+                binding.GridRowHeight = oSet.RowHeight;
 
-                o.GridDataFontFamily = new FontFamily(oSet.GridDataFontName);
-                o.GridDataFontSize = oSet.GridDataFontSize;
-                o.GridDataFontWeight = (oSet.GridDataFontBold) ? FontWeights.Bold : FontWeights.Normal;
-                o.GridDataFontStyle = (oSet.GridDataFontItalic) ? FontStyles.Italic : FontStyles.Normal;
+                binding.GridDataFontFamily = new FontFamily(oSet.GridDataFontName);
+                binding.GridDataFontSize = oSet.GridDataFontSize;
+                binding.GridDataFontWeight = (oSet.GridDataFontBold) ? FontWeights.Bold : FontWeights.Normal;
+                binding.GridDataFontStyle = (oSet.GridDataFontItalic) ? FontStyles.Italic : FontStyles.Normal;
 
-                // The setters bind to o instead of holding fixed values. The styles can be filled
-                // only once, so later prints change their look by updating o through these
+                // The setters bind to binding instead of holding fixed values. The styles can be filled
+                // only once, so later prints change their look by updating binding through these
                 // bindings.
                 Setter sHeight = new Setter();
                 sHeight.Property = HeightProperty;
                 Binding bHeight = new Binding("GridRowHeight");
-                bHeight.Source = o;
+                bHeight.Source = binding;
                 sHeight.Value = bHeight;
 
                 Setter sFontFamily = new Setter();
                 sFontFamily.Property = FontFamilyProperty;
                 Binding bFontFamily = new Binding("GridDataFontFamily");
-                bFontFamily.Source = o;
+                bFontFamily.Source = binding;
                 sFontFamily.Value = bFontFamily;
 
                 Setter sFontSize = new Setter();
                 sFontSize.Property = FontSizeProperty;
                 Binding bFontSize = new Binding("GridDataFontSize");
-                bFontSize.Source = o;
+                bFontSize.Source = binding;
                 sFontSize.Value = bFontSize;
 
                 Setter sFontWeight = new Setter();
                 sFontWeight.Property = FontWeightProperty;
                 Binding bFontWeight = new Binding("GridDataFontWeight");
-                bFontWeight.Source = o;
+                bFontWeight.Source = binding;
                 sFontWeight.Value = bFontWeight;
 
                 Setter sFontStyle = new Setter();
                 sFontStyle.Property = FontStyleProperty;
                 Binding bFontStyle = new Binding("GridDataFontStyle");
-                bFontStyle.Source = o;
+                bFontStyle.Source = binding;
                 sFontStyle.Value = bFontStyle;
 
                 // The custom print styles are applied only when CustomGridPrint is set. Otherwise
