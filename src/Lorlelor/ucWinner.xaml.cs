@@ -241,16 +241,16 @@ namespace Lorlelor
             // Stays 0 when no scene is found for mSceneOrder, and the layout settings are then
             // read with id 0.
             int Index = 0;
-            Draws.DrawScene oxx = new Draws.DrawScene();
-            oxx.OpenSceneByGroup(mSceneOrder);
-            if (oxx.LoadScene())
+            Draws.DrawScene scene = new Draws.DrawScene();
+            scene.OpenSceneByGroup(mSceneOrder);
+            if (scene.LoadScene())
             {
-                Index = oxx.GetDrawIndex();
+                Index = scene.GetDrawIndex();
             }
             
             // The scene reader is closed on both paths, found or not.
-            oxx.CloseReader();
-            oxx = null;
+            scene.CloseReader();
+            scene = null;
 
             PrintSettings.ReportLayout oSet = new PrintSettings.ReportLayout();
             oSet.OpenReaderById(Index);
