@@ -85,20 +85,20 @@ namespace Lorlelor
             iColumn = 0;
 
             GridColumn g;   // 其它欄位
-            ColumnHeaders.ReportHeader x = new ColumnHeaders.ReportHeader();
-            x.SetTableName(strTableName);
-            x.OpenReader();
-            while (x.ReadHeader())
+            ColumnHeaders.ReportHeader header = new ColumnHeaders.ReportHeader();
+            header.SetTableName(strTableName);
+            header.OpenReader();
+            while (header.ReadHeader())
             {
                 g = new GridColumn();
-                g.Header = x.Header;
-                g.Width = x.ColumnWidth;
+                g.Header = header.Header;
+                g.Width = header.ColumnWidth;
                 // Field names run cVal0, cVal1, … in header order. The rows returned by LoadTable
                 // must expose fields with these exact names, or the columns stay empty.
                 g.FieldName = "cVal" + iColumn++;
                 gridData.Columns.Add(g);
             }
-            x.CloseReader();
+            header.CloseReader();
 
             // The grid always ends with this hidden 編號 column. exportWinnerHTable relies on it
             // being last and skips it, so keep it added after the header loop.
@@ -130,10 +130,10 @@ namespace Lorlelor
         /// </summary>
         private void DoLoadWinners()
         {
-            Database.TableRecord x = new Database.TableRecord();
-            x.SetTableName(CurTableName);
+            Database.TableRecord table = new Database.TableRecord();
+            table.SetTableName(CurTableName);
 
-            gridData.ItemsSource = x.LoadTable();
+            gridData.ItemsSource = table.LoadTable();
 
             // Column widths are fitted after the rows are bound, so they reflect the loaded data
             // rather than the header widths.
@@ -141,7 +141,7 @@ namespace Lorlelor
 
             gridData.ShowLoadingPanel = false;
 
-            x = null;
+            table = null;
         }
 
         private void gridData_Unloaded(object sender, RoutedEventArgs e)
@@ -492,10 +492,10 @@ namespace Lorlelor
                 dt.Rows.Add(r);
             }
 
-            ColumnHeaders.ReportHeader x = new ColumnHeaders.ReportHeader();
-            x.DeleteHeader();
-            x.SetTableName(CurHtmlTableName);
-            x.SaveRows(dt);
+            ColumnHeaders.ReportHeader header = new ColumnHeaders.ReportHeader();
+            header.DeleteHeader();
+            header.SetTableName(CurHtmlTableName);
+            header.SaveRows(dt);
         }
 
         private void HeaderText_Initialized(object sender, EventArgs e)
