@@ -236,7 +236,7 @@ namespace Lorlelor
             // 不列印統計資料(Auto bestfit column相關)
             tvData.PrintTotalSummary = false;
 
-            PrintableControlLink p = new PrintableControlLink(tvData, App.Title);
+            PrintableControlLink link = new PrintableControlLink(tvData, App.Title);
 
             // Stays 0 when no scene is found for mSceneOrder, and the layout settings are then
             // read with id 0.
@@ -359,32 +359,32 @@ namespace Lorlelor
                 
                 if (oSet.ShowHeader)
                 {
-                    p.PageHeaderTemplate = (DataTemplate)Resources["DataHeader"];
+                    link.PageHeaderTemplate = (DataTemplate)Resources["DataHeader"];
                 }
 
                 // One footer template holds both the footer text and the page number. Its item
                 // handlers collapse whichever of the two is turned off.
                 if (oSet.ShowFooter || oSet.ShowPageNumber)
                 {
-                    p.PageFooterTemplate = (DataTemplate)Resources["DataFooter"];
+                    link.PageFooterTemplate = (DataTemplate)Resources["DataFooter"];
                 }
 
                 // Orientation is set from the settings only when a settings row exists.
-                p.Landscape = oSet.LandScape;
+                link.Landscape = oSet.LandScape;
             }
             oSet.CloseReader();
             oSet = null;
 
             // Preview Window            
             DocumentPreviewWindow win = new DocumentPreviewWindow();
-            win.PreviewControl.DocumentSource = p;
+            win.PreviewControl.DocumentSource = link;
 
             // The paper size is set before CreateDocument, so the pages are laid out for A4.
-            p.PaperKind = PaperKind.A4;
-            p.CreateDocument(true);
+            link.PaperKind = PaperKind.A4;
+            link.CreateDocument(true);
 
             // Sets xlsx as the default format for exports started from the preview.
-            p.PrintingSystem.ExportOptions.PrintPreview.DefaultExportFormat = DevExpress.XtraPrinting.PrintingSystemCommand.ExportXlsx; // "xlsx"
+            link.PrintingSystem.ExportOptions.PrintPreview.DefaultExportFormat = DevExpress.XtraPrinting.PrintingSystemCommand.ExportXlsx; // "xlsx"
 
             win.Title = "檢視列印";
             win.WindowState = WindowState.Maximized;
@@ -392,7 +392,7 @@ namespace Lorlelor
             win.PreviewControl.CommandBarStyle = CommandBarStyle.Bars;
 
             // The preview copies the owner's resources, so owner is expected to be a MainWindow.
-            MainWindow m = owner as MainWindow;
+            MainWindow mainWindow = owner as MainWindow;
             win.Owner = owner;
 
             // remove some command-provider
@@ -450,7 +450,7 @@ namespace Lorlelor
             cp.Actions.Add(ra_thumbnail);
             cp.Actions.Add(l15);
 
-            win.Resources = m.Resources;
+            win.Resources = mainWindow.Resources;
 
             win.PreviewControl.FontSize = 12;
             win.PreviewControl.FontFamily = new FontFamily("Tahoma");
