@@ -432,8 +432,8 @@ namespace Lorlelor
             RemoveAction ra_find = new RemoveAction();
             ra_find.ElementName = "stbFind";
 
-            RemoveAction l15 = new RemoveAction();
-            l15.ElementName = "actionExportTo15";
+            RemoveAction ra_exportTo = new RemoveAction();
+            ra_exportTo.ElementName = "actionExportTo15";
             
             DocumentCommandProvider cp = new DocumentCommandProvider();
             cp.Actions.Add(ra_exportGrid);
@@ -448,7 +448,7 @@ namespace Lorlelor
             cp.Actions.Add(ra_pageoption);
             cp.Actions.Add(ra_reduce);
             cp.Actions.Add(ra_thumbnail);
-            cp.Actions.Add(l15);
+            cp.Actions.Add(ra_exportTo);
 
             win.Resources = mainWindow.Resources;
 
