@@ -41,14 +41,14 @@ namespace Lorlelor
         /// </summary>
         public void DoGetRollSpeed()
         {
-            SettingsRecord o = new SettingsRecord();
+            SettingsRecord settings = new SettingsRecord();
 
-            o.OpenReader();
-            o.ReadNextRow();
+            settings.OpenReader();
+            settings.ReadNextRow();
 
-            this.tbeSpeed.Value = (double)o.RollSpeed;
+            this.tbeSpeed.Value = (double)settings.RollSpeed;
 
-            o.CloseReader();
+            settings.CloseReader();
         }
 
         /// <summary>
@@ -57,15 +57,15 @@ namespace Lorlelor
         /// </summary>
         public void DoSaveRollSpeed()
         {
-            SettingsRecord o = new SettingsRecord();
+            SettingsRecord settings = new SettingsRecord();
 
-            o.OpenReader();
-            o.ReadNextRow();
+            settings.OpenReader();
+            settings.ReadNextRow();
 
-            o.RollSpeed = (int)this.tbeSpeed.Value;
+            settings.RollSpeed = (int)this.tbeSpeed.Value;
 
-            o.CloseReader();
-            o.SaveSettings();
+            settings.CloseReader();
+            settings.SaveSettings();
         }
     }
 }
