@@ -1449,7 +1449,7 @@ namespace Lorlelor
 			TM = null;
 			
 			DoGetWinnerHeaders(strNameTable);
-			gridData.ItemsSource = (DataTable)dtSceneWinner;
+			gridData.ItemsSource = dtSceneWinner;
 			tvData.BestFitColumns();
 			
 			DataTable dtName = new DataTable();

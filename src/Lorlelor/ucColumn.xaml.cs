@@ -88,7 +88,7 @@ namespace Lorlelor
             for (int i = 0; i < grid.Columns.Count; i++)
             {
                 var d = (ColumnInfo)grid.Columns[i].Tag;
-                d.ColumnName = ((object)grid.Columns[i].Header).ToString();
+                d.ColumnName = grid.Columns[i].Header.ToString();
                 d.Save();
             }
         }

@@ -46,7 +46,7 @@ namespace Lorlelor
             settings.OpenReader();
             settings.ReadNextRow();
 
-            this.tbeSpeed.Value = (double)settings.RollSpeed;
+            this.tbeSpeed.Value = settings.RollSpeed;
 
             settings.CloseReader();
         }
