@@ -69,27 +69,27 @@ namespace Lorlelor
         void LoadColumns(GridControl grid, int columnType)
         {
             grid.Columns.Clear();
-            var t = new ColumnInfo();
-            t.OpenReaderById(columnType);
-            while (t.ReadNext())
+            var columns = new ColumnInfo();
+            columns.OpenReaderById(columnType);
+            while (columns.ReadNext())
             {
                 GridColumn gc = new GridColumn();
-                gc.Header = t.ColumnName;
+                gc.Header = columns.ColumnName;
                 gc.Width = 50;     //GridColumnWidth
                 // 栏目记录保存在 Tag 中，保存时写回
-                gc.Tag = new ColumnInfo() { ColumnID = t.ColumnID, ColumnOrder = t.ColumnOrder, ColumnType = t.ColumnType, ColumnName = t.ColumnName };
+                gc.Tag = new ColumnInfo() { ColumnID = columns.ColumnID, ColumnOrder = columns.ColumnOrder, ColumnType = columns.ColumnType, ColumnName = columns.ColumnName };
                 grid.Columns.Add(gc);
             }
-            t.CloseReader();
+            columns.CloseReader();
         }
 
         void SaveColumns(GridControl grid)
         {
             for (int i = 0; i < grid.Columns.Count; i++)
             {
-                var d = (ColumnInfo)grid.Columns[i].Tag;
-                d.ColumnName = grid.Columns[i].Header.ToString();
-                d.Save();
+                var column = (ColumnInfo)grid.Columns[i].Tag;
+                column.ColumnName = grid.Columns[i].Header.ToString();
+                column.Save();
             }
         }
 
