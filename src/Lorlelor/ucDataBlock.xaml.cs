@@ -65,11 +65,11 @@ namespace Lorlelor
 
         private void OnEditValueChanged(object sender, EditValueChangedEventArgs e)
         {
-            var han = new RoutedEventArgs()
+            var args = new RoutedEventArgs()
             {
                 RoutedEvent = DataChangedEvent
             };
-            this.RaiseEvent(han);
+            this.RaiseEvent(args);
         }
 
         /// <summary>

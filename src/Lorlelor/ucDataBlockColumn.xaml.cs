@@ -69,11 +69,11 @@ namespace Lorlelor
         /// </summary>
         private void RaiseDataChanged(object sender,EditValueChangedEventArgs e)
         {
-            var han = new RoutedEventArgs()
+            var args = new RoutedEventArgs()
             {
                 RoutedEvent = DataChangedEvent
             };
-            this.RaiseEvent(han);
+            this.RaiseEvent(args);
         }
 
         private void cmdMoveUp_CanExecute(object sender, CanExecuteRoutedEventArgs e)
