@@ -132,32 +132,32 @@ namespace Lorlelor
         /// </summary>
         public void DoSaveDataBlock(int dataBlockID)
         {
-            var d = new DataBlock2();
-            d.IsNew = false;
-            d.DataBlockID = dataBlockID;
-            d.DataBlockName = txtDataBlockName.Text;
-            d.DataRows = (int)sptDataRows.Value;
-            d.RowInterval = (int)sptRowInterval.Value;
-            d.ColumnHeaderFontName = cmbColumnHeaderFontName.Text;
-            d.ColumnHeaderFontSize = (double)sptColumnHeaderFontSize.Value;
-            d.ColumnHeaderFontBold = chkColumnHeaderFontBold.IsChecked.Value;
-            d.ColumnHeaderFontItalic = chkColumnHeaderFontItalic.IsChecked.Value;
-            d.ColumnDataFontName = cmbColumnDataFontName.Text;
-            d.ColumnDataFontSize = (double)sptColumnDataFontSize.Value;
-            d.ColumnDataFontBold = chkColumnDataFontBold.IsChecked.Value;
-            d.ColumnDataFontItalic = chkColumnDataFontItalic.IsChecked.Value;
-            d.ShowSerial = chkShowSerial.IsChecked.Value;
-            d.SerialCenterHorizontal = chkSerialCenterHorizontal.IsChecked.Value;
-            d.StartSerial = (int)sptStartSerial.Value;
-            d.SerialFormatIndex = cmbSerialFormat.SelectedIndex;
-            d.SerialHeader = txtSerialHeader.Text;
-            d.SerialHeaderColor = pupSerialHeaderColor.Color.ToString();
-            d.SerialDataColor = pupSerialDataColor.Color.ToString();
-            d.SerialColumnLeft = (double)sptSerialColumnLeft.Value;
-            d.PreviewBackColor = pupPreviewBackColor.Color.ToString();
-            d.PreviewCustomerGroupID = GetSelectedId(cmbPreviewCustomerGroup);
-            d.PreviewHouseGroupID = GetSelectedId(cmbPreviewHouseGroup);
-            d.Save();
+            var block = new DataBlock2();
+            block.IsNew = false;
+            block.DataBlockID = dataBlockID;
+            block.DataBlockName = txtDataBlockName.Text;
+            block.DataRows = (int)sptDataRows.Value;
+            block.RowInterval = (int)sptRowInterval.Value;
+            block.ColumnHeaderFontName = cmbColumnHeaderFontName.Text;
+            block.ColumnHeaderFontSize = (double)sptColumnHeaderFontSize.Value;
+            block.ColumnHeaderFontBold = chkColumnHeaderFontBold.IsChecked.Value;
+            block.ColumnHeaderFontItalic = chkColumnHeaderFontItalic.IsChecked.Value;
+            block.ColumnDataFontName = cmbColumnDataFontName.Text;
+            block.ColumnDataFontSize = (double)sptColumnDataFontSize.Value;
+            block.ColumnDataFontBold = chkColumnDataFontBold.IsChecked.Value;
+            block.ColumnDataFontItalic = chkColumnDataFontItalic.IsChecked.Value;
+            block.ShowSerial = chkShowSerial.IsChecked.Value;
+            block.SerialCenterHorizontal = chkSerialCenterHorizontal.IsChecked.Value;
+            block.StartSerial = (int)sptStartSerial.Value;
+            block.SerialFormatIndex = cmbSerialFormat.SelectedIndex;
+            block.SerialHeader = txtSerialHeader.Text;
+            block.SerialHeaderColor = pupSerialHeaderColor.Color.ToString();
+            block.SerialDataColor = pupSerialDataColor.Color.ToString();
+            block.SerialColumnLeft = (double)sptSerialColumnLeft.Value;
+            block.PreviewBackColor = pupPreviewBackColor.Color.ToString();
+            block.PreviewCustomerGroupID = GetSelectedId(cmbPreviewCustomerGroup);
+            block.PreviewHouseGroupID = GetSelectedId(cmbPreviewHouseGroup);
+            block.Save();
         }
 
         /// <summary>
