@@ -58,9 +58,9 @@ namespace Lorlelor
 
         private void RaiseDataChanged()
         {
-            RoutedEventArgs _e = new RoutedEventArgs();
-            _e.RoutedEvent = DataChangedEvent;
-            this.RaiseEvent(_e);
+            RoutedEventArgs args = new RoutedEventArgs();
+            args.RoutedEvent = DataChangedEvent;
+            this.RaiseEvent(args);
         }
 
         private void cmdDelete_CanExecute(object sender, CanExecuteRoutedEventArgs e)

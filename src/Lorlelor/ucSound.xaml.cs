@@ -46,9 +46,9 @@ namespace Lorlelor
 
         private void viewSoundData_EditValueChanged(object sender, DevExpress.Xpf.Editors.EditValueChangedEventArgs e)
         {
-            RoutedEventArgs _e = new RoutedEventArgs();
-            _e.RoutedEvent = DataChangedEvent;
-            this.RaiseEvent(_e);
+            RoutedEventArgs args = new RoutedEventArgs();
+            args.RoutedEvent = DataChangedEvent;
+            this.RaiseEvent(args);
         }
 
 

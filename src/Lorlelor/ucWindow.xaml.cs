@@ -38,9 +38,9 @@ namespace Lorlelor
         /// </summary>
         private void OnValueChanged(object sender, DevExpress.Xpf.Editors.EditValueChangedEventArgs e)
         {
-            RoutedEventArgs _e = new RoutedEventArgs();
-            _e.RoutedEvent = DataChangedEvent;
-            this.RaiseEvent(_e);
+            RoutedEventArgs args = new RoutedEventArgs();
+            args.RoutedEvent = DataChangedEvent;
+            this.RaiseEvent(args);
         }
 
         public void DoGetWindow()
