@@ -98,22 +98,22 @@ namespace Lorlelor
 
             for (int i = 0; i < ShapeList.Count; i++)
             {
-                ShapeStorage.ShapeRecord tsShape2 = new ShapeStorage.ShapeRecord();
-                tsShape2.SetIsNew(true);
-                tsShape2.SceneID = sceneID;
+                ShapeStorage.ShapeRecord newShape = new ShapeStorage.ShapeRecord();
+                newShape.SetIsNew(true);
+                newShape.SceneID = sceneID;
                 // ShapeID is rebuilt from the list position, so the stored order always matches
                 // the grid order. For example, three rows are saved with IDs 1, 2 and 3.
-                tsShape2.ShapeID = i + 1;
-                tsShape2.ShapeType = ShapeList[i].ShapeType;
-                tsShape2.Width = ShapeList[i].Width;
-                tsShape2.Height = ShapeList[i].Height;
-                tsShape2.Color = ShapeList[i].Color;
-                tsShape2.BorderWidth = ShapeList[i].BorderWidth;
-                tsShape2.BorderColor = ShapeList[i].BorderColor;
-                tsShape2.Left = ShapeList[i].Left;
-                tsShape2.Top = ShapeList[i].Top;
-                tsShape2.Angle = ShapeList[i].Angle;
-                tsShape2.Save();
+                newShape.ShapeID = i + 1;
+                newShape.ShapeType = ShapeList[i].ShapeType;
+                newShape.Width = ShapeList[i].Width;
+                newShape.Height = ShapeList[i].Height;
+                newShape.Color = ShapeList[i].Color;
+                newShape.BorderWidth = ShapeList[i].BorderWidth;
+                newShape.BorderColor = ShapeList[i].BorderColor;
+                newShape.Left = ShapeList[i].Left;
+                newShape.Top = ShapeList[i].Top;
+                newShape.Angle = ShapeList[i].Angle;
+                newShape.Save();
             }
         }
 

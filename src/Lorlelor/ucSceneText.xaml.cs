@@ -94,25 +94,25 @@ namespace Lorlelor
 
             for (int i = 0; i < TextList.Count; i++)
             {
-                TextStorage.SceneText tsText2 = new TextStorage.SceneText();
-                tsText2.SetIsNew(true);
-                tsText2.SceneID = sceneID;
+                TextStorage.SceneText newText = new TextStorage.SceneText();
+                newText.SetIsNew(true);
+                newText.SceneID = sceneID;
                 // TextID is rebuilt from the list position, so the stored order matches the grid.
-                tsText2.TextID = i + 1;
-                tsText2.Content = TextList[i].Content;
-                tsText2.FontName = TextList[i].FontName;
-                tsText2.FontSize = TextList[i].FontSize;
-                tsText2.FontBold = TextList[i].FontBold;
-                tsText2.FontItalic = TextList[i].FontItalic;
-                tsText2.Color = TextList[i].Color;
-                tsText2.Angle = TextList[i].Angle;
-                tsText2.Left = TextList[i].Left;
-                tsText2.Top = TextList[i].Top;
-                tsText2.Direction = TextList[i].Direction;
+                newText.TextID = i + 1;
+                newText.Content = TextList[i].Content;
+                newText.FontName = TextList[i].FontName;
+                newText.FontSize = TextList[i].FontSize;
+                newText.FontBold = TextList[i].FontBold;
+                newText.FontItalic = TextList[i].FontItalic;
+                newText.Color = TextList[i].Color;
+                newText.Angle = TextList[i].Angle;
+                newText.Left = TextList[i].Left;
+                newText.Top = TextList[i].Top;
+                newText.Direction = TextList[i].Direction;
                 // The draw window paints texts with a wildcard on every draw (replacing the
                 // wildcards) and the others once on the background, so the flag is kept with the row.
-                tsText2.HasWildcard = App.DoWildcardExist(TextList[i].Content);
-                tsText2.Save();
+                newText.HasWildcard = App.DoWildcardExist(TextList[i].Content);
+                newText.Save();
             }
         }
 
