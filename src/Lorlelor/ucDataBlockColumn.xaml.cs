@@ -108,39 +108,39 @@ namespace Lorlelor
             DataBlockColumnList.Clear();
 
 
-            var dtable = new ColumnStorage.ColumnConfig();
-            dtable.QueryByBlock(dataBlockID);
-            while (dtable.ReadNext())
+            var blockColumns = new ColumnStorage.ColumnConfig();
+            blockColumns.QueryByBlock(dataBlockID);
+            while (blockColumns.ReadNext())
             {
                 string colName = "";
                 // The display name is looked up per row. If the catalogue entry is missing, the
                 // name is left empty.
-                var d = new ColumnModels.ColumnInfo();
-                d.OpenReaderByKey(dtable.ColumnID);
-                if (d.ReadNext())
+                var columnInfo = new ColumnModels.ColumnInfo();
+                columnInfo.OpenReaderByKey(blockColumns.ColumnID);
+                if (columnInfo.ReadNext())
                 {
-                    colName = d.ColumnName;
+                    colName = columnInfo.ColumnName;
                 }
-                d.CloseReader();
-                int idx = GetColumnIndexFromID(dtable.ColumnID);
+                columnInfo.CloseReader();
+                int idx = GetColumnIndexFromID(blockColumns.ColumnID);
                 DataBlockColumnList.Add(new DataBlockColumnData()
                 {
-                    ColumnID = dtable.ColumnID,
-                    ColumnOrder = dtable.ColumnOrder,
+                    ColumnID = blockColumns.ColumnID,
+                    ColumnOrder = blockColumns.ColumnOrder,
                     ColumnName = colName,
                     ColumnIndex = idx,
-                    ColumnType = dtable.ColumnType,
-                    ColumnTypeText = dtable.ColumnType == 0 ? "客户资料" : "楼盘资料",
-                    ColumnHeader = dtable.ColumnHeader,
-                    ColumnHeaderColor = dtable.ColumnHeaderColor,
-                    ColumnDataColor = dtable.ColumnDataColor,
-                    ReplaceString = dtable.ReplaceString,
-                    ReplaceFrom = dtable.ReplaceFrom,
-                    ColumnLeft = dtable.ColumnLeft,
-                    ColumnDataCenterHorizontal = dtable.ColumnDataCenterHorizontal
+                    ColumnType = blockColumns.ColumnType,
+                    ColumnTypeText = blockColumns.ColumnType == 0 ? "客户资料" : "楼盘资料",
+                    ColumnHeader = blockColumns.ColumnHeader,
+                    ColumnHeaderColor = blockColumns.ColumnHeaderColor,
+                    ColumnDataColor = blockColumns.ColumnDataColor,
+                    ReplaceString = blockColumns.ReplaceString,
+                    ReplaceFrom = blockColumns.ReplaceFrom,
+                    ColumnLeft = blockColumns.ColumnLeft,
+                    ColumnDataCenterHorizontal = blockColumns.ColumnDataCenterHorizontal
                 });
             }
-            dtable.CloseReader();
+            blockColumns.CloseReader();
 
             gridDataBlockColumn.RefreshData();
         }
@@ -148,17 +148,17 @@ namespace Lorlelor
         int GetColumnIndexFromID(int columnID)
         {
             int idx = 0;
-            var dtable = new ColumnModels.ColumnInfo();
-            dtable.OpenReaderByKey(columnID);
-            if (dtable.ReadNext())
+            var blockColumns = new ColumnModels.ColumnInfo();
+            blockColumns.OpenReaderByKey(columnID);
+            if (blockColumns.ReadNext())
             {
                 // ColumnOrder in the column catalogue is 1-based, so subtracting 1 gives the
                 // combo-box position of this column. This assumes the combo list holds the
                 // catalogue rows in ColumnOrder order. If the column is not found, this returns 0,
                 // which selects the first column.
-                idx = dtable.ColumnOrder - 1;
+                idx = blockColumns.ColumnOrder - 1;
             }
-            dtable.CloseReader();
+            blockColumns.CloseReader();
             return idx;
         }
 
@@ -347,51 +347,51 @@ namespace Lorlelor
 
         public void DoSaveSceneoDataBlockColumn(int dataBlockID)
         {
-            var dtable = new ColumnStorage.ColumnConfig();
+            var blockColumns = new ColumnStorage.ColumnConfig();
             // Saving replaces everything. All rows for the block are deleted and then one row is
             // inserted per list entry, in list order. Nothing here wraps these steps in a
             // transaction, so a failure partway through leaves only some of the rows in place.
-            dtable.DeleteByBlock(dataBlockID);
+            blockColumns.DeleteByBlock(dataBlockID);
 
             for (int i=0;i<DataBlockColumnList.Count;i++)
             {
-                var d = new ColumnStorage.ColumnConfig();
-                d.SetIsNew(true);
-                d.DataBlockID = dataBlockID;
-                d.ColumnID = DataBlockColumnList[i].ColumnID;
-                d.ColumnOrder = DataBlockColumnList[i].ColumnOrder;
-                d.ColumnType = DataBlockColumnList[i].ColumnType;
-                d.ColumnHeader = DataBlockColumnList[i].ColumnHeader;
-                d.ColumnHeaderColor = DataBlockColumnList[i].ColumnHeaderColor;
-                d.ColumnDataColor = DataBlockColumnList[i].ColumnDataColor;
-                d.ColumnLeft = DataBlockColumnList[i].ColumnLeft;
-                d.ColumnDataCenterHorizontal = DataBlockColumnList[i].ColumnDataCenterHorizontal;
-                d.ReplaceString = DataBlockColumnList[i].ReplaceString;
-                d.ReplaceFrom = DataBlockColumnList[i].ReplaceFrom;
-                d.Save();
+                var blockColumn = new ColumnStorage.ColumnConfig();
+                blockColumn.SetIsNew(true);
+                blockColumn.DataBlockID = dataBlockID;
+                blockColumn.ColumnID = DataBlockColumnList[i].ColumnID;
+                blockColumn.ColumnOrder = DataBlockColumnList[i].ColumnOrder;
+                blockColumn.ColumnType = DataBlockColumnList[i].ColumnType;
+                blockColumn.ColumnHeader = DataBlockColumnList[i].ColumnHeader;
+                blockColumn.ColumnHeaderColor = DataBlockColumnList[i].ColumnHeaderColor;
+                blockColumn.ColumnDataColor = DataBlockColumnList[i].ColumnDataColor;
+                blockColumn.ColumnLeft = DataBlockColumnList[i].ColumnLeft;
+                blockColumn.ColumnDataCenterHorizontal = DataBlockColumnList[i].ColumnDataCenterHorizontal;
+                blockColumn.ReplaceString = DataBlockColumnList[i].ReplaceString;
+                blockColumn.ReplaceFrom = DataBlockColumnList[i].ReplaceFrom;
+                blockColumn.Save();
             }
         }
 
         private void loadColumnList(object sender, RoutedEventArgs e)
         {
-            var t = new ColumnModels.ColumnInfo();
+            var columnInfo = new ColumnModels.ColumnInfo();
             // The selected index of the type combo doubles as the type key: 0 means customer
             // fields and 1 means house fields. Everything else in this class relies on that 0/1
             // meaning, including ColumnType and the drawing filter.
-            t.OpenReaderById(cmbColumnType.SelectedIndex);
+            columnInfo.OpenReaderById(cmbColumnType.SelectedIndex);
    
             cmbColumn.Items.Clear();
             cmbColumn.Text = "";
-            while (t.ReadNext())
+            while (columnInfo.ReadNext())
             {
                 var item = new ComboBoxEditItem()
                 {
-                    Content = t.ColumnName,
-                    Tag = t.ColumnID
+                    Content = columnInfo.ColumnName,
+                    Tag = columnInfo.ColumnID
                 };
                 cmbColumn.Items.Add(item);
             }
-            t.CloseReader();
+            columnInfo.CloseReader();
             // This selects the first column after every reload, so a type change always leaves
             // some column selected when the list is not empty.
             cmbColumn.SelectedIndex = 0;
