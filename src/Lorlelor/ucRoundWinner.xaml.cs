@@ -171,23 +171,23 @@ namespace Lorlelor {
             int blockCount = 0;
             int rowsPerBlock = 0;
             int serialFormatIndex = 0;
-            string serialHeader = ("序号");
+            string serialHeader = "序号";
             bool serialCenterHorizontal = false;
             bool showColumnHeader = true;
             string headerColor = "";
-            string headerFontName = ("微软雅黑");
+            string headerFontName = "微软雅黑";
             double headerFontSize = 12;
             bool headerFontBold = false;
             bool headerFontItalic = false;
             string dataColor = "";
-            string dataFontName = ("微软雅黑");
+            string dataFontName = "微软雅黑";
             double dataFontSize = 12;
             bool dataFontBold = false;
             bool dataFontItalic = false;
             bool showRoundTitle = true;
             string roundTitle = "";
             string titleColor = "";
-            string titleFontName = ("微软雅黑");
+            string titleFontName = "微软雅黑";
             double titleFontSize = 12;
             bool titleFontBold = false;
             bool titleFontItalic = false;
@@ -362,13 +362,13 @@ namespace Lorlelor {
             if (preview) {
                 int fieldCount = houseColumns.Count + customerColumns.Count;
                 if (showSerial) {
-                    winnerTable.Columns.Add(("字段0"), typeof(String));
+                    winnerTable.Columns.Add("字段0", typeof(String));
                     for (int i = 0; i < fieldCount; i++) {
-                        winnerTable.Columns.Add(("字段") + (i + 1).ToString(), typeof(String));
+                        winnerTable.Columns.Add("字段" + (i + 1).ToString(), typeof(String));
                     }
                 } else {
                     for (int i = 0; i < fieldCount; i++) {
-                        winnerTable.Columns.Add(("字段") + i.ToString(), typeof(String));
+                        winnerTable.Columns.Add("字段" + i.ToString(), typeof(String));
                     }
                 }
                 if (customerLoaded == false) {
@@ -451,7 +451,7 @@ namespace Lorlelor {
                 // Saved results live in a table named after the scene order, padded to three
                 // digits. For example, scene order 7 gives "表格007". Nothing is drawn when that
                 // table is missing.
-                String tableName = ("表格") + sceneOrder.ToString(("000"));
+                String tableName = "表格" + sceneOrder.ToString("000");
                 if (!App.DoTableExist(tableName)) {
                     return;
                 }
@@ -463,7 +463,7 @@ namespace Lorlelor {
                 }
                 // The live table's ID column is dropped so that the remaining columns line up with
                 // the configured display columns.
-                winnerTable.Columns.Remove(("ID"));
+                winnerTable.Columns.Remove("ID");
             }
             // One page holds dataRows times the scene's row count. If either is zero, the
             // page-count divisions below divide by zero.
@@ -521,7 +521,7 @@ namespace Lorlelor {
                         text = App.DoReplaceDrawGroupNumber(roundTitle, page + 1);
                         if (showRoundTitle) {
                             double titleLeft = 0;
-                            FormattedText titleText = new FormattedText(text, System.Globalization.CultureInfo.GetCultureInfo(("en-us")), FlowDirection.LeftToRight, new Typeface(titleFontName), titleFontSize, new SolidColorBrush((Color)ColorConverter.ConvertFromString(titleColor)));
+                            FormattedText titleText = new FormattedText(text, System.Globalization.CultureInfo.GetCultureInfo("en-us"), FlowDirection.LeftToRight, new Typeface(titleFontName), titleFontSize, new SolidColorBrush((Color)ColorConverter.ConvertFromString(titleColor)));
                             if (titleFontBold) {
                                 titleText.SetFontWeight(FontWeights.Bold);
                             }
@@ -550,7 +550,7 @@ namespace Lorlelor {
                                 for (int col = fromColumn; col <= toColumn; col++) {
                                     if (col <= winnerTable.Columns.Count) {
                                         text = showColumns[col - 1].Header;
-                                        FormattedText headerText = new FormattedText(text, System.Globalization.CultureInfo.GetCultureInfo(("en-us")), FlowDirection.LeftToRight, new Typeface(headerFontName), headerFontSize, new SolidColorBrush((Color)ColorConverter.ConvertFromString(headerColor)));
+                                        FormattedText headerText = new FormattedText(text, System.Globalization.CultureInfo.GetCultureInfo("en-us"), FlowDirection.LeftToRight, new Typeface(headerFontName), headerFontSize, new SolidColorBrush((Color)ColorConverter.ConvertFromString(headerColor)));
                                         if (headerFontBold) {
                                             headerText.SetFontWeight(FontWeights.Bold);
                                         }
@@ -585,7 +585,7 @@ namespace Lorlelor {
                                         // Live and preview cells are both read from field names
                                         // "字段" plus the zero-based column index, so the table's
                                         // columns must use that naming.
-                                        String fieldName = ("字段") + (col - 1).ToString();
+                                        String fieldName = "字段" + (col - 1).ToString();
                                         text = winnerTable.Rows[row + block * rowsPerBlock + page * pageSize][fieldName].ToString();
                                         if (showColumns[col - 1].ReplaceString.Length > 0 && showColumns[col - 1].ReplaceFrom > 0) {
                                             text = App.DoReplaceString(text, showColumns[col - 1].ReplaceString, showColumns[col - 1].ReplaceFrom);
@@ -600,11 +600,11 @@ namespace Lorlelor {
                                                 int length = text.Length;
                                                 if (length > 1) {
                                                     int pos = random.Next(length);
-                                                    text = text.Substring(0, pos) + ("#") + text.Substring(pos + 1, length - pos - 1);
+                                                    text = text.Substring(0, pos) + "#" + text.Substring(pos + 1, length - pos - 1);
                                                 }
                                             }
                                         }
-                                        FormattedText dataText = new FormattedText(text, System.Globalization.CultureInfo.GetCultureInfo(("en-us")), FlowDirection.LeftToRight, new Typeface(dataFontName), dataFontSize, new SolidColorBrush((Color)ColorConverter.ConvertFromString(dataColor)));
+                                        FormattedText dataText = new FormattedText(text, System.Globalization.CultureInfo.GetCultureInfo("en-us"), FlowDirection.LeftToRight, new Typeface(dataFontName), dataFontSize, new SolidColorBrush((Color)ColorConverter.ConvertFromString(dataColor)));
                                         if (dataFontBold) {
                                             dataText.SetFontWeight(FontWeights.Bold);
                                         }
