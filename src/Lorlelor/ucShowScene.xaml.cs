@@ -102,34 +102,34 @@ namespace Lorlelor
         //DoGetShowScene函数
         public void DoGetShowScene(int showSceneID)
         {
-            SceneRecord uc_ShowScene = new SceneRecord();
-            uc_ShowScene.QuerySceneById(showSceneID);
-            if (uc_ShowScene.LoadFromReader() == true)
+            SceneRecord showScene = new SceneRecord();
+            showScene.QuerySceneById(showSceneID);
+            if (showScene.LoadFromReader() == true)
             {
-                txtSceneName.Text = uc_ShowScene.SceneName;
-                txtSceneOrder.Text = uc_ShowScene.SceneOrder.ToString();
+                txtSceneName.Text = showScene.SceneName;
+                txtSceneOrder.Text = showScene.SceneOrder.ToString();
 
                 // Colour strings are those written by Color.ToString on save, such as "#FF0000FF".
                 // A string ColorConverter cannot parse throws. Each assignment here fires
                 // ValueChangedEvent, so loading a scene also raises DataChanged.
-                pupBackColor.Color = (Color)ColorConverter.ConvertFromString(uc_ShowScene.BackColor);
-                txtBackPicture.Text = uc_ShowScene.BackPictureFile;
+                pupBackColor.Color = (Color)ColorConverter.ConvertFromString(showScene.BackColor);
+                txtBackPicture.Text = showScene.BackPictureFile;
                 // A picture chosen for the scene shown before is not this scene's.
                 this.strPicture = "";
-                pupBackColor.Color = (Color)ColorConverter.ConvertFromString(uc_ShowScene.BackColor);
-                cmbBackMusic.SelectedIndex = GetMusicSelectIndex(uc_ShowScene.BackMusicID);
-                chkBackMusicLoop.IsChecked = uc_ShowScene.BackMusicLoop;
+                pupBackColor.Color = (Color)ColorConverter.ConvertFromString(showScene.BackColor);
+                cmbBackMusic.SelectedIndex = GetMusicSelectIndex(showScene.BackMusicID);
+                chkBackMusicLoop.IsChecked = showScene.BackMusicLoop;
 
-                sptShoeAreaTop.Value = uc_ShowScene.ShowAreaTop;
-                sptShoeAreaLeft.Value = uc_ShowScene.ShowAreaLeft;
-                sptShoeAreaHeight.Value = uc_ShowScene.ShowAreaHeight;
+                sptShoeAreaTop.Value = showScene.ShowAreaTop;
+                sptShoeAreaLeft.Value = showScene.ShowAreaLeft;
+                sptShoeAreaHeight.Value = showScene.ShowAreaHeight;
 
-                tbeSpeed.Value = (double)uc_ShowScene.ShowSpeed;
+                tbeSpeed.Value = (double)showScene.ShowSpeed;
 
             }
-            uc_ShowScene.CloseReader();
+            showScene.CloseReader();
 
-            uc_ShowScene = null;
+            showScene = null;
         }
 
         //GetMusicSelectIndex函数
@@ -152,31 +152,31 @@ namespace Lorlelor
         //DoSaveShowScene函数
         public void DoSaveShowScene(int showSceneID)
         {
-            SceneRecord uc_ShowScene = new SceneRecord();
-            uc_ShowScene.QuerySceneById(showSceneID);
+            SceneRecord showScene = new SceneRecord();
+            showScene.QuerySceneById(showSceneID);
             // If no scene has this ID, nothing is saved.
-            if (uc_ShowScene.LoadFromReader() == true)
+            if (showScene.LoadFromReader() == true)
             {
-                uc_ShowScene.SceneName = txtSceneName.Text;
-                uc_ShowScene.BackColor = pupBackColor.Color.ToString();
-                uc_ShowScene.BackPictureFile = txtBackPicture.Text;
+                showScene.SceneName = txtSceneName.Text;
+                showScene.BackColor = pupBackColor.Color.ToString();
+                showScene.BackPictureFile = txtBackPicture.Text;
 
-                uc_ShowScene.SetBackPictureFullPath(this.strPicture);
+                showScene.SetBackPictureFullPath(this.strPicture);
 
-                uc_ShowScene.BackMusicID = (int)((((cmbBackMusic.SelectedItem) as ComboBoxEditItem).Tag));
-                uc_ShowScene.BackMusicLoop = (bool)chkBackMusicLoop.IsChecked;
-                uc_ShowScene.ShowAreaTop = (int)sptShoeAreaTop.Value;
-                uc_ShowScene.ShowAreaLeft = (int)sptShoeAreaLeft.Value;
-                uc_ShowScene.ShowAreaHeight = (int)sptShoeAreaHeight.Value;
+                showScene.BackMusicID = (int)((((cmbBackMusic.SelectedItem) as ComboBoxEditItem).Tag));
+                showScene.BackMusicLoop = (bool)chkBackMusicLoop.IsChecked;
+                showScene.ShowAreaTop = (int)sptShoeAreaTop.Value;
+                showScene.ShowAreaLeft = (int)sptShoeAreaLeft.Value;
+                showScene.ShowAreaHeight = (int)sptShoeAreaHeight.Value;
 
                 // The cast drops any fraction, so a speed of 2.7 is stored as 2.
-                uc_ShowScene.ShowSpeed = (int)tbeSpeed.Value;
+                showScene.ShowSpeed = (int)tbeSpeed.Value;
 
-                uc_ShowScene.SaveScene();
+                showScene.SaveScene();
             }
-            uc_ShowScene.CloseReader();
+            showScene.CloseReader();
 
-            uc_ShowScene = null;
+            showScene = null;
         }
 
 
