@@ -124,7 +124,7 @@ namespace Lorlelor
                 sptShoeAreaLeft.Value = showScene.ShowAreaLeft;
                 sptShoeAreaHeight.Value = showScene.ShowAreaHeight;
 
-                tbeSpeed.Value = (double)showScene.ShowSpeed;
+                tbeSpeed.Value = showScene.ShowSpeed;
 
             }
             showScene.CloseReader();
@@ -140,7 +140,7 @@ namespace Lorlelor
             {
                 // Every item, the placeholder included, must carry an int Tag, or this cast
                 // throws.
-                if ((int)((((cmbBackMusic.Items[i] as ComboBoxEditItem).Tag))) == pMusicID)
+                if ((int)(cmbBackMusic.Items[i] as ComboBoxEditItem).Tag == pMusicID)
                 {
                     Result = i;
                     break;
@@ -163,7 +163,7 @@ namespace Lorlelor
 
                 showScene.SetBackPictureFullPath(this.strPicture);
 
-                showScene.BackMusicID = (int)((((cmbBackMusic.SelectedItem) as ComboBoxEditItem).Tag));
+                showScene.BackMusicID = (int)(cmbBackMusic.SelectedItem as ComboBoxEditItem).Tag;
                 showScene.BackMusicLoop = (bool)chkBackMusicLoop.IsChecked;
                 showScene.ShowAreaTop = (int)sptShoeAreaTop.Value;
                 showScene.ShowAreaLeft = (int)sptShoeAreaLeft.Value;
