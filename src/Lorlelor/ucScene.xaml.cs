@@ -21,7 +21,7 @@ namespace Lorlelor {
     /// <summary>
     /// ucScene
     /// </summary>
-    public partial class ucScene : System.Windows.Controls.UserControl, System.Windows.Markup.IComponentConnector {
+    public partial class ucScene : System.Windows.Controls.UserControl {
 
         /// <summary>
         /// Bubbling event, so a parent can listen for edits from any field in this control with one
