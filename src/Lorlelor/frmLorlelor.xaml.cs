@@ -1523,16 +1523,16 @@ namespace Lorlelor
 			        int TotalHeaderColumns = 0;
 			        int FromColumn = pipeline.FromColumn;
 			
-			        CustomerData.CustomerGroup DGC = new CustomerData.CustomerGroup();
-			        DGC.LoadById(pipeline.CustomerGroupID);
-			        if (!DGC.ReadNext())
+			        CustomerData.CustomerGroup group = new CustomerData.CustomerGroup();
+			        group.LoadById(pipeline.CustomerGroupID);
+			        if (!group.ReadNext())
 			        {
-			            DGC.CloseReader();
-			            DGC = null;
+			            group.CloseReader();
+			            group = null;
 			            continue;
 			        }
-			        DGC.CloseReader();
-			        DGC = null;
+			        group.CloseReader();
+			        group = null;
 			
 			        DataAccess.CustomerTable customers = new DataAccess.CustomerTable();
 			        // The column count excludes two columns of the customer table.
