@@ -1439,14 +1439,14 @@ namespace Lorlelor
 			
 			}
 			
-			Database.TableRecord TM = new Database.TableRecord();
-			TM.SetTableName(strScene);
+			Database.TableRecord table = new Database.TableRecord();
+			table.SetTableName(strScene);
 			if (ShowSerial)
-			    TM.SetColumnCount(intColumnTotal + 1);
+			    table.SetColumnCount(intColumnTotal + 1);
 			else
-			    TM.SetColumnCount(intColumnTotal);
-			TM.SaveTable(dtSceneWinner);
-			TM = null;
+			    table.SetColumnCount(intColumnTotal);
+			table.SaveTable(dtSceneWinner);
+			table = null;
 			
 			DoGetWinnerHeaders(strNameTable);
 			gridData.ItemsSource = dtSceneWinner;
@@ -1538,9 +1538,9 @@ namespace Lorlelor
 			        // The column count excludes two columns of the customer table.
 			        TotalHeaderColumns = customers.GetCustomerTable(pipeline.CustomerGroupID).Columns.Count - 2;
 			
-			        Database.TableRecord TM = new Database.TableRecord();
-			        TM.SetTableName(strTableName);
-			        DataTable dtData = TM.LoadTable();
+			        Database.TableRecord table = new Database.TableRecord();
+			        table.SetTableName(strTableName);
+			        DataTable dtData = table.LoadTable();
 			        // Subtracts one column, which leaves the ID column out of the count.
 			        TotalColumns = dtData.Columns.Count - 1;
 			        TotalWinners = dtData.Rows.Count;
