@@ -749,7 +749,7 @@ namespace Lorlelor
 
             DrawingVisual MyDrawingVisual = new DrawingVisual();
 
-            DisplayModels.SceneRecord obj = new DisplayModels.SceneRecord();
+            DisplayModels.SceneRecord sceneObj = new DisplayModels.SceneRecord();
             Draws.DrawScene rule = new Draws.DrawScene();
             DataBlockStore.DataBlockReader resultObj = new DataBlockStore.DataBlockReader();
             Double LastTextHeight = 0.0;
@@ -764,19 +764,19 @@ namespace Lorlelor
             Int32 iDataBlockID = 0;
             Int32 iSceneOrder = 0;
 
-            obj.QuerySceneById(iSceneId);
-            if (obj.LoadFromReader())
+            sceneObj.QuerySceneById(iSceneId);
+            if (sceneObj.LoadFromReader())
             {
-                iSceneID = obj.SceneID;
-                iSceneOrder = obj.SceneOrder;
+                iSceneID = sceneObj.SceneID;
+                iSceneOrder = sceneObj.SceneOrder;
             }
             else
             {
-                obj.CloseReader();
+                sceneObj.CloseReader();
                 return;
             }
-            obj.CloseReader();
-            obj = null;
+            sceneObj.CloseReader();
+            sceneObj = null;
 
             rule.OpenSceneById(iSceneID);
             // The group and winner counts are read but not used here. The rule record only has to
@@ -1051,7 +1051,7 @@ namespace Lorlelor
 
             DrawingVisual MyDrawingVisual = new DrawingVisual();
 
-            DisplayModels.SceneRecord obj = new DisplayModels.SceneRecord();
+            DisplayModels.SceneRecord sceneObj = new DisplayModels.SceneRecord();
             Draws.DrawScene rule = new Draws.DrawScene();
             DataBlockStore.DataBlockReader resultObj = new DataBlockStore.DataBlockReader();
             Double LastTextHeight = 0.0;
@@ -1062,18 +1062,18 @@ namespace Lorlelor
             Int32 iSceneID = 0;
             Int32 iDataBlockID = 0;
 
-            obj.QuerySceneById(iSceneId);
-            if (obj.LoadFromReader())
+            sceneObj.QuerySceneById(iSceneId);
+            if (sceneObj.LoadFromReader())
             {
-                iSceneID = obj.SceneID;
+                iSceneID = sceneObj.SceneID;
             }
             else
             {
-                obj.CloseReader();
+                sceneObj.CloseReader();
                 return;
             }
-            obj.CloseReader();
-            obj = null;
+            sceneObj.CloseReader();
+            sceneObj = null;
 
             rule.OpenSceneById(iSceneID);
             if (rule.LoadScene())
