@@ -1343,7 +1343,7 @@ namespace Lorlelor
             _ShowSceneMusicPlayer.Stop();
             _ShowSceneMusicPlayer.Close();
 
-            Draws.DrawScene obj = new Draws.DrawScene();
+            Draws.DrawScene drawScene = new Draws.DrawScene();
             Int32 iSceneId = 0;
 
             Int32 iNextSceneOrder = _BackupAutoShowSceneOrder + 1;
@@ -1360,12 +1360,12 @@ namespace Lorlelor
                 {
                     // When the next round has no table, playback wraps to round 1 so the loop
                     // never ends.
-                    obj.OpenSceneByGroup(1);
-                    if (obj.LoadScene())
+                    drawScene.OpenSceneByGroup(1);
+                    if (drawScene.LoadScene())
                     {
-                        iSceneId = obj.SceneID;
+                        iSceneId = drawScene.SceneID;
                     }
-                    obj.CloseReader();
+                    drawScene.CloseReader();
                     if (iSceneId > 0)
                     {
                         DoShowScene(iSceneId);
@@ -1374,30 +1374,30 @@ namespace Lorlelor
                 return;
             }
 
-            obj.OpenSceneByGroup(iNextSceneOrder);
-            if (obj.LoadScene())
+            drawScene.OpenSceneByGroup(iNextSceneOrder);
+            if (drawScene.LoadScene())
             {
-                iSceneId = obj.SceneID;
+                iSceneId = drawScene.SceneID;
             }
-            obj.CloseReader();
+            drawScene.CloseReader();
             if (iSceneId > 0)
             {
                 DoShowScene(iSceneId);
             }
             else //All scenes has been played, play from the 1st scene; Table results_house_001 must exist because results_house_??? exists
             {
-                obj.OpenSceneByGroup(1);
-                if (obj.LoadScene())
+                drawScene.OpenSceneByGroup(1);
+                if (drawScene.LoadScene())
                 {
-                    iSceneId = obj.SceneID;
+                    iSceneId = drawScene.SceneID;
                 }
-                obj.CloseReader();
+                drawScene.CloseReader();
                 if (iSceneId > 0)
                 {
                     DoShowScene(iSceneId);
                 }
             }
-            obj = null;
+            drawScene = null;
         }
 
         private void exitClick(object sender, ItemClickEventArgs e)
