@@ -429,7 +429,7 @@ namespace Lorlelor
             window.WindowState = System.Windows.WindowState.Maximized;
             window.ShowInTaskbar = false;
             window.PreviewControl.CommandBarStyle = DevExpress.Xpf.DocumentViewer.CommandBarStyle.Ribbon;
-            MainWindow w = (MainWindow)owner;
+            MainWindow mainWindow = (MainWindow)owner;
             window.Owner = owner;
             // Each RemoveAction hides the preview command with that name. All of them take effect
             // only once added to commandProvider below.
@@ -474,7 +474,7 @@ namespace Lorlelor
             commandProvider.Actions.Add(printToolremoveAction22);
             commandProvider.Actions.Add(printToolremoveAction25);
             // The preview shares the main window's resources, so it picks up the same styles.
-            window.Resources = w.Resources;
+            window.Resources = mainWindow.Resources;
             window.PreviewControl.FontSize = 12;
             window.PreviewControl.FontFamily = new System.Windows.Media.FontFamily("宋体,SimSun");
             window.PreviewControl.ShowPageMargins = false;

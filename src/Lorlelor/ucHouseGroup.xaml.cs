@@ -365,7 +365,7 @@ namespace Lorlelor
             window.WindowState = System.Windows.WindowState.Maximized;
             window.ShowInTaskbar = false;
             window.PreviewControl.CommandBarStyle = DevExpress.Xpf.DocumentViewer.CommandBarStyle.Ribbon;
-            MainWindow w = (MainWindow)owner;
+            MainWindow mainWindow = (MainWindow)owner;
             window.Owner = owner;
             DevExpress.Xpf.Bars.RemoveAction printToolremoveAction8 = new DevExpress.Xpf.Bars.RemoveAction();
             printToolremoveAction8.ElementName = "PrintSetup";//页面设置
@@ -407,7 +407,7 @@ namespace Lorlelor
             commandProvider.Actions.Add(printToolremoveAction21);
             commandProvider.Actions.Add(printToolremoveAction22);
             commandProvider.Actions.Add(printToolremoveAction25);
-            window.Resources = w.Resources;
+            window.Resources = mainWindow.Resources;
             window.PreviewControl.FontSize = 12;
             window.PreviewControl.FontFamily = new System.Windows.Media.FontFamily("宋体,SimSun");
             window.PreviewControl.ShowPageMargins = false;
