@@ -88,13 +88,13 @@ namespace Lorlelor
 
 			for (int i = 0; i < BlockList.Count; i++)
 			{
-				DataBlockReader obj = new DataBlockReader();
-				obj.SetIsNew(true);
-				obj.SceneID = sceneID;
-				obj.DataBlockID = BlockList[i].BlockID;
-				obj.Left = BlockList[i].Left;
-				obj.Top = BlockList[i].Top;
-				obj.Save();
+				DataBlockReader objSceneBlock = new DataBlockReader();
+				objSceneBlock.SetIsNew(true);
+				objSceneBlock.SceneID = sceneID;
+				objSceneBlock.DataBlockID = BlockList[i].BlockID;
+				objSceneBlock.Left = BlockList[i].Left;
+				objSceneBlock.Top = BlockList[i].Top;
+				objSceneBlock.Save();
 			}
 		}
 
@@ -138,16 +138,16 @@ namespace Lorlelor
 
 		private void GetAllDataBlocks()
 		{
-			DataBlock2 obj = new DataBlock2();
-			obj.OpenReader();
-			while (obj.ReadRecord())
+			DataBlock2 objBlock = new DataBlock2();
+			objBlock.OpenReader();
+			while (objBlock.ReadRecord())
 			{
 				ComboBoxEditItem item = new ComboBoxEditItem();
-				item.Tag = obj.DataBlockID;
-				item.Content = obj.DataBlockName;
+				item.Tag = objBlock.DataBlockID;
+				item.Content = objBlock.DataBlockName;
 				cmbDataBlock.Items.Add(item);
 			}
-			obj.CloseReader();
+			objBlock.CloseReader();
 		}
 
 		private void cmdAdd_Click(object sender, RoutedEventArgs e)
