@@ -49,7 +49,7 @@ namespace Lorlelor
         /// The sender and event arguments are ignored, so callers pass null. The bubbling
         /// DataChanged event tells the parent that the shapes have changed.
         /// </summary>
-        private void SubHandler(object sender, EditValueChangedEventArgs e)
+        private void RaiseDataChanged(object sender, EditValueChangedEventArgs e)
         {
             RoutedEventArgs newEventArgs = new RoutedEventArgs();
             newEventArgs.RoutedEvent = ucSceneShape.DataChangedEvent;
@@ -165,7 +165,7 @@ namespace Lorlelor
             this.gridShape.RefreshData();
             tvShape.FocusedRowHandle = ShapeList.Count - 1;
 
-            this.SubHandler(null, null);
+            this.RaiseDataChanged(null, null);
         }
 
         private void cmdDelete_Click(object sender, RoutedEventArgs e)
@@ -182,7 +182,7 @@ namespace Lorlelor
                 UpdateShapeID();
                 this.gridShape.RefreshData();
 
-                this.SubHandler(null, null);
+                this.RaiseDataChanged(null, null);
             }
         }
 
@@ -210,7 +210,7 @@ namespace Lorlelor
                 UpdateShapeID();
                 this.gridShape.RefreshData();
 
-                this.SubHandler(null, null);
+                this.RaiseDataChanged(null, null);
             }
         }
 
@@ -236,7 +236,7 @@ namespace Lorlelor
                 UpdateShapeID();
                 this.gridShape.RefreshData();
 
-                this.SubHandler(null, null);
+                this.RaiseDataChanged(null, null);
             }
         }
 
@@ -259,7 +259,7 @@ namespace Lorlelor
             });
             this.gridShape.RefreshData();
 
-            this.SubHandler(null, null);
+            this.RaiseDataChanged(null, null);
         }
 
         private void cmdApply_Click(object sender, RoutedEventArgs e)
@@ -281,7 +281,7 @@ namespace Lorlelor
 
             this.gridShape.RefreshData();
 
-            this.SubHandler(null, null);
+            this.RaiseDataChanged(null, null);
         }
 
         private void gridShape_CurrentItemChanged(object sender, DevExpress.Xpf.Grid.CurrentItemChangedEventArgs e)

@@ -48,7 +48,7 @@ namespace Lorlelor
         /// The sender and event arguments are ignored, so callers pass null. The bubbling
         /// DataChanged event tells the parent that the texts have changed.
         /// </summary>
-        private void SubHandler(object sender, EditValueChangedEventArgs e)
+        private void RaiseDataChanged(object sender, EditValueChangedEventArgs e)
         {
             RoutedEventArgs newEventArgs = new RoutedEventArgs();
             newEventArgs.RoutedEvent = ucSceneText.DataChangedEvent;
@@ -161,7 +161,7 @@ namespace Lorlelor
             this.gridText.RefreshData();
             tvText.FocusedRowHandle = TextList.Count - 1;
 
-            this.SubHandler(null, null);
+            this.RaiseDataChanged(null, null);
         }
 
         private void cmdDelete_Click(object sender, RoutedEventArgs e)
@@ -178,7 +178,7 @@ namespace Lorlelor
                 UpdateTextID();
                 this.gridText.RefreshData();
 
-                this.SubHandler(null, null);
+                this.RaiseDataChanged(null, null);
             }
         }
 
@@ -203,7 +203,7 @@ namespace Lorlelor
                 UpdateTextID();
                 this.gridText.RefreshData();
 
-                this.SubHandler(null, null);
+                this.RaiseDataChanged(null, null);
             }
         }
 
@@ -228,7 +228,7 @@ namespace Lorlelor
                 UpdateTextID();
                 this.gridText.RefreshData();
 
-                this.SubHandler(null, null);
+                this.RaiseDataChanged(null, null);
             }
         }
 
@@ -252,7 +252,7 @@ namespace Lorlelor
             });
             this.gridText.RefreshData();
 
-            this.SubHandler(null, null);
+            this.RaiseDataChanged(null, null);
         }
 
         private void cmdApply_Click(object sender, RoutedEventArgs e)
@@ -273,7 +273,7 @@ namespace Lorlelor
 
             this.gridText.RefreshData();
 
-            this.SubHandler(null, null);
+            this.RaiseDataChanged(null, null);
         }
 
         private void gridText_CurrentItemChanged(object sender, DevExpress.Xpf.Grid.CurrentItemChangedEventArgs e)
