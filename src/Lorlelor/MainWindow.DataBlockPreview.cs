@@ -33,7 +33,7 @@ namespace Lorlelor
             DrawingVisual drawingVisual = new DrawingVisual();
 
             SceneRecord db_DataBlock = new SceneRecord();
-            DataBlock2 db_CustomerGroup = new DataBlock2();
+            DataBlock db_CustomerGroup = new DataBlock();
             DrawScene customerGroup = new DrawScene();
             DataBlockReader dataBlock = new DataBlockReader();
 
@@ -368,7 +368,7 @@ namespace Lorlelor
             DrawingVisual drawingVisualSerial = new DrawingVisual();
             DrawingVisual drawingVisualColumn = new DrawingVisual();
 
-            DataBlock2 dataBlock = new DataBlock2();
+            DataBlock dataBlock = new DataBlock();
 
             dataBlock.OpenReaderByBlockId(DataBlockID);
 
@@ -433,7 +433,7 @@ namespace Lorlelor
         {
             // Adds a block with default layout values and adds it to the navigation list.
             int intDataBlockID = 0;
-            DataBlock2 dataBlock = new DataBlock2();
+            DataBlock dataBlock = new DataBlock();
 
 
             //Get Max DataBlockID
@@ -490,7 +490,7 @@ namespace Lorlelor
             // Deletes the block record, its columns and its data table, then updates the list.
             if (MessageBox.Show(Properties.Resources.myMessageDeleteDataBlock, App.Title, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
             {
-                DataBlock2 dataBlock = new DataBlock2();
+                DataBlock dataBlock = new DataBlock();
 
                 // Throws if nothing is selected in the list.
                 int intDataBlockID = (int)((NavBarItem)navGroupDataBlock.SelectedItem).Tag;
@@ -527,8 +527,8 @@ namespace Lorlelor
             int intSource_DataBlockID = (int)((NavBarItem)navGroupDataBlock.SelectedItem).Tag;
 
             int intDataBlockID = 0;
-            DataBlock2 dataBlock = new DataBlock2();
-            DataBlock2 dataBlock1 = null;
+            DataBlock dataBlock = new DataBlock();
+            DataBlock dataBlock1 = null;
             ColumnConfig dataBlockColumn = new ColumnConfig();
             ColumnConfig dataBlockColumn1 = null;
 
@@ -545,7 +545,7 @@ namespace Lorlelor
 
 
                 //Insert 
-                dataBlock1 = new DataBlock2();
+                dataBlock1 = new DataBlock();
                 dataBlock1.IsNew = true;
 
                 dataBlock1.DataBlockID = intDataBlockID;

@@ -9,7 +9,7 @@ namespace Lorlelor
         private void LoadDataBlockGroup()
         {
             ((System.Collections.ObjectModel.Collection<object>)navGroupDataBlock.Items).Clear();
-            DataBlockStore.DataBlock2 mclsParameterDataBlock = new DataBlockStore.DataBlock2();
+            DataBlockStore.DataBlock mclsParameterDataBlock = new DataBlockStore.DataBlock();
             mclsParameterDataBlock.OpenReader();
             // An empty store leaves the group with no items. The reader is closed after the loop.
             while (mclsParameterDataBlock.ReadRecord())

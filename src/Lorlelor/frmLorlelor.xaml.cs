@@ -560,7 +560,7 @@ namespace Lorlelor
 			#region 获取数据块的设置值
 			if (BlockList.Count > 0)
 			{
-			    DataBlockStore.DataBlock2 block = new DataBlockStore.DataBlock2();
+			    DataBlockStore.DataBlock block = new DataBlockStore.DataBlock();
 			    block.OpenReaderByBlockId(BlockList[0].BlockID);
 			    if (block.ReadRecord())
 			    {

@@ -812,7 +812,7 @@ namespace Lorlelor
             resultObj.CloseReader();
             resultObj = null;
 
-            DataBlockStore.DataBlock2 hCons = new DataBlockStore.DataBlock2();
+            DataBlockStore.DataBlock hCons = new DataBlockStore.DataBlock();
             hCons.OpenReaderByBlockId(iDataBlockID);
             if (hCons.ReadRecord())
             {
@@ -1107,7 +1107,7 @@ namespace Lorlelor
             resultObj.CloseReader();
             resultObj = null;
 
-            DataBlockStore.DataBlock2 hCons = new DataBlockStore.DataBlock2();
+            DataBlockStore.DataBlock hCons = new DataBlockStore.DataBlock();
             hCons.OpenReaderByBlockId(iDataBlockID);
             if (hCons.ReadRecord())
             {

@@ -97,7 +97,7 @@ namespace Lorlelor
 
         public void DoGetDataBlock(int dataBlockID)
         {
-            var dtable = new DataBlock2();
+            var dtable = new DataBlock();
             dtable.OpenReaderByBlockId(dataBlockID);
             if (dtable.ReadRecord())
             {
@@ -132,7 +132,7 @@ namespace Lorlelor
         /// </summary>
         public void DoSaveDataBlock(int dataBlockID)
         {
-            var block = new DataBlock2();
+            var block = new DataBlock();
             block.IsNew = false;
             block.DataBlockID = dataBlockID;
             block.DataBlockName = txtDataBlockName.Text;

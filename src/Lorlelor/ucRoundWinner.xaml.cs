@@ -257,7 +257,7 @@ namespace Lorlelor {
             blockReader = new DataBlockReader();
             sceneRowCount = blockReader.DoGetDataRowCount(mintSceneID);
             blockReader = null;
-            DataBlock2 dataBlock = new DataBlock2();
+            DataBlock dataBlock = new DataBlock();
             dataBlock.OpenReaderByBlockId(dataBlockId);
             if (!dataBlock.ReadRecord()) {
                 dataBlock.CloseReader();

@@ -138,7 +138,7 @@ namespace Lorlelor
 
 		private void GetAllDataBlocks()
 		{
-			DataBlock2 objBlock = new DataBlock2();
+			DataBlock objBlock = new DataBlock();
 			objBlock.OpenReader();
 			while (objBlock.ReadRecord())
 			{
@@ -254,7 +254,7 @@ namespace Lorlelor
 			{
 				for (int i = 0; i < BlockList.Count; i++)
 				{
-					DataBlock2 objBlock = new DataBlock2();
+					DataBlock objBlock = new DataBlock();
 					objBlock.OpenReaderByBlockId(BlockList[i].BlockID);
 					if (objBlock.ReadRecord())
 					{

@@ -8,7 +8,7 @@ namespace DataBlockStore
 /// One stored layout row of AT_DataBlock. Save writes it, OpenReader/OpenReaderByBlockId with
 /// ReadRecord load it, and DeleteById removes it, all on the shared App.Connection.
 /// </summary>
-class DataBlock2
+class DataBlock
 {
     private bool mboClear;
 
@@ -43,7 +43,7 @@ class DataBlock2
 
     private SQLiteDataReader mobjDataReader;
 
-    public DataBlock2()
+    public DataBlock()
     {
         mstrDataBlockName = "";
         mintDataRows = 1;
