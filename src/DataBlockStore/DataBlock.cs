@@ -183,7 +183,7 @@ class DataBlock
     
     /// <summary>
     /// Saves the current field values as one row. When IsNew is true a new row is inserted with the
-    /// DataBlockID already set, so the caller must pick the ID first, for example ReadFirstId() +
+    /// DataBlockID already set, so the caller must pick the ID first, for example ReadMaxId() +
     /// 1. Otherwise the row with that DataBlockID is overwritten. Returns true on every path that
     /// ends without an exception.
     /// </summary>
@@ -469,12 +469,12 @@ class DataBlock
 
 
     /// <summary>
-    /// Despite its name, this returns the highest DataBlockID, not the first one. It returns 0 when
+    /// Returns the highest DataBlockID. It returns 0 when
     /// the table is empty, because MAX gives NULL then. For example, if the stored IDs are 1, 3 and
     /// 7, it returns 7. This method also reuses mobjDataReader, so it must not be called while a
     /// read from OpenReader is still running.
     /// </summary>
-    public int ReadFirstId()
+    public int ReadMaxId()
     {
         int intMaxDataID = 0;
         int intOrdinal = 0;

@@ -437,8 +437,8 @@ namespace Lorlelor
 
 
             //Get Max DataBlockID
-            intDataBlockID = dataBlock.ReadFirstId();
-            // The new id is one more than the value ReadFirstId returns, so this relies on that
+            intDataBlockID = dataBlock.ReadMaxId();
+            // The new id is one more than the value ReadMaxId returns, so this relies on that
             // value being the highest existing id.
             dataBlock.CloseReader();
 
@@ -539,7 +539,7 @@ namespace Lorlelor
             if (dataBlock.ReadRecord())
             {
                 //Get Max DataBlockID
-                intDataBlockID = dataBlock.ReadFirstId();
+                intDataBlockID = dataBlock.ReadMaxId();
 
                 intDataBlockID++;
 
