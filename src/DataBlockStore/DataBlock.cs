@@ -10,7 +10,7 @@ namespace DataBlockStore
 /// </summary>
 class DataBlock
 {
-    private bool mboClear;
+    private bool mboIsNew;
 
     private int mintDataBlockID;
     private string mstrDataBlockName;
@@ -57,8 +57,8 @@ class DataBlock
 
     public bool IsNew
     {
-        get { return mboClear; }
-        set { mboClear = value; }
+        get { return mboIsNew; }
+        set { mboIsNew = value; }
     }
     public int DataBlockID
     {
@@ -190,7 +190,7 @@ class DataBlock
     public bool Save()
     {
         string strSQLCommandText;
-        if (mboClear)
+        if (mboIsNew)
         {
             // "0=1" matches no row, so Fill yields only the column schema. This gives an empty
             // table that the new row can be added to.
@@ -323,7 +323,7 @@ class DataBlock
         objDataAdapter.Fill(d);
         System.Data.DataTable t = d.Tables[0];
         System.Data.DataRow r;
-        if (mboClear)
+        if (mboIsNew)
         {
             r = t.NewRow();
             t.Rows.Add(r);

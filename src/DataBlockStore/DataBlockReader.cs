@@ -9,7 +9,7 @@ namespace DataBlockStore
 /// </summary>
 class DataBlockReader
 {
-    private bool mboClear;
+    private bool mboIsNew;
 
     private int mintSceneID;
     private int mintDataBlockID;
@@ -23,7 +23,7 @@ class DataBlockReader
     /// </summary>
     public void SetIsNew(bool value)
     {
-        mboClear = value;
+        mboIsNew = value;
     }
 
     /// <summary>
@@ -68,7 +68,7 @@ class DataBlockReader
     public bool Save()
     {
         SQLiteCommand objSelectCommand = new SQLiteCommand(App.Connection);
-        if (mboClear)
+        if (mboIsNew)
         {
             objSelectCommand.CommandText = "SELECT * FROM AT_SceneDataBlock WHERE 0=1";
         }
@@ -100,7 +100,7 @@ class DataBlockReader
         objDataAdapter.Fill(ds);
         System.Data.DataTable dt = ds.Tables[0];
         System.Data.DataRow r;
-        if (mboClear)
+        if (mboIsNew)
         {
             r = dt.NewRow();
             dt.Rows.Add(r);
