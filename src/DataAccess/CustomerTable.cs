@@ -149,7 +149,7 @@ namespace DataAccess {
                 tr.Commit();
             }
             // Runs after the commit, so the trimming happens outside the transaction.
-            DeleteRows();
+            TrimColumnValues();
         }
 
         /// <summary>
@@ -330,7 +330,7 @@ namespace DataAccess {
         /// Removes leading and trailing spaces from every column value in all Customer rows, not
         /// only the rows just saved. It runs one UPDATE per column.
         /// </summary>
-        public void DeleteRows() {
+        public void TrimColumnValues() {
             string SQLstr="";
             string strCol = "";
             for (int i = 0; i < this._NumberOfColumn; i++) {
