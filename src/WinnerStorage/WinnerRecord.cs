@@ -59,7 +59,7 @@ namespace WinnerStorage
 		/// Returns the highest ID, not the number of rows, so gaps in the IDs make it larger than
 		/// the count. An empty table returns 0.
 		/// </summary>
-		public int CountRows()
+		public int QueryMaxId()
 		{
 			int nMax=0;
 			int i;
@@ -99,7 +99,7 @@ namespace WinnerStorage
 			return DT;
 		}
 		/// <summary>
-		/// This uses the reader last opened by CountRows, which has already been closed, so some
+		/// This uses the reader last opened by QueryMaxId, which has already been closed, so some
 		/// other code must assign TableReader before this is called.
 		/// </summary>
 		public bool ReadRow()
