@@ -58,7 +58,7 @@ namespace Database
         /// Besides counting, this leaves the reader field pointing at a closed reader, so
         /// ReadNextRow must not be called until another reader is assigned.
         /// </summary>
-        public int QueryWinnerId()
+        public int CountRows()
         {
             int result = 0;
             int ordinal = 0;

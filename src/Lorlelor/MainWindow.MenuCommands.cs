@@ -530,7 +530,7 @@ namespace Lorlelor
                 WinnerTable.SetTableName(TableName);
                 // The last table counts as complete when its winner id reaches the scene's
                 // TotalWinners.
-                if (WinnerTable.QueryWinnerId() >= TotalWinners)
+                if (WinnerTable.CountRows() >= TotalWinners)
                 {
                     EngineStatus = 1;
                 }

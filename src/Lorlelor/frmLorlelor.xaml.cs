@@ -1201,7 +1201,7 @@ namespace Lorlelor
 			
 			    Database.TableRecord table = new Database.TableRecord();
 			    table.SetTableName(strTable);
-			    int intWinnerID = table.QueryWinnerId();
+			    int intWinnerID = table.CountRows();
 			    if (intWinnerID > 0)
 			        InnerDrawStart = intWinnerID;
 			    else
