@@ -355,9 +355,9 @@ namespace ShapeStorage
 		/// 删除图形
 		/// </summary>
 		/// <returns>1:成功 失败:other</returns>
-		public int CreateTable()
+		public int DeleteAll()
 		{
-			// Despite the name, this creates no table; it deletes every shape from every scene and
+			// Deletes every shape from every scene and
 			// returns the number of rows removed.
 			string lstrSql = "DELETE FROM shape";
 
