@@ -695,7 +695,7 @@ namespace Lorlelor
             PrintSettings.ReportLayout Layout = new PrintSettings.ReportLayout();
             // The new template id is the scalar read plus one, following the same pattern as rule
             // groups.
-            intNewPrintTemplateID = Layout.QueryIntScalar();
+            intNewPrintTemplateID = Layout.QueryMaxId();
             Layout.CloseReader();
 
             intNewPrintTemplateID++;

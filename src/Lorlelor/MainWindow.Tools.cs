@@ -41,7 +41,7 @@ namespace Lorlelor
 			{
 				// The new id is one more than the scalar returned by the reader, e.g. a scalar of
 				// 7 gives id 8.
-				intMaxHeader = objTemplateD.QueryIntScalar() + 1;
+				intMaxHeader = objTemplateD.QueryMaxId() + 1;
 
 				objTemplate = new ReportLayout();
 				objTemplate.SetIsNew(true);

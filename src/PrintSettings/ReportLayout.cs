@@ -430,7 +430,7 @@ namespace PrintSettings
         /// over no rows is NULL. Example: with ids 1, 4 and 7 it returns 7, so a caller adding 1
         /// would get 8 for the next id.
         /// </summary>
-        public int QueryIntScalar()
+        public int QueryMaxId()
         {
             int ord, nCount = 0;
             // The alias gives the result column a fixed name for GetOrdinal to look up below.
@@ -457,7 +457,7 @@ namespace PrintSettings
         }
 
         /// <summary>
-        /// _Reader must have been set by an earlier Open call or QueryIntScalar. Calling this first
+        /// _Reader must have been set by an earlier Open call or QueryMaxId. Calling this first
         /// throws on null. Calling it on a reader that is already closed does nothing.
         /// </summary>
         public void CloseReader()
