@@ -17,14 +17,14 @@ namespace PrintSettings
         /// True means SaveToDatabase inserts a new row. False means it edits the row whose id is in
         /// _Sexternal.
         /// </summary>
-        Boolean _GridShow;
+        Boolean _IsNew;
         public Boolean GetIsNew()
         {
-            return this._GridShow;
+            return this._IsNew;
         }
         public void SetIsNew(Boolean b)
         {
-            this._GridShow = b;
+            this._IsNew = b;
         }
 
         /// <summary>
@@ -96,7 +96,7 @@ namespace PrintSettings
             // SQL, so the query returns no rows. Fill still builds a table with every GridExternal
             // column, and the new row is added to it. Otherwise the one existing row for the
             // current id is loaded so it can be changed in place.
-            if (this._GridShow)
+            if (this._IsNew)
                 SQL = "SELECT * FROM GridExternal WHERE EmptyField=NULL";
             else
                 SQL = "SELECT * FROM GridExternal WHERE Sexternal=" + this._Sexternal.ToString();
@@ -231,7 +231,7 @@ namespace PrintSettings
             DataTable DT = ds.Tables[0];
             
             DataRow DR;
-            if (this._GridShow)
+            if (this._IsNew)
             {
                 // The row has to be in the table before Update runs, or the adapter has nothing to
                 // insert. Only new rows get their Sexternal set here. An existing row keeps the id
