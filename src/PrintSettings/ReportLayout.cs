@@ -432,7 +432,7 @@ namespace PrintSettings
         /// </summary>
         public int QueryMaxId()
         {
-            int ord, nCount = 0;
+            int ord, nMax = 0;
             // The alias gives the result column a fixed name for GetOrdinal to look up below.
             String SQL = "SELECT max(Sexternal) as MaxSexternal FROM GridExternal";
             SQLiteCommand cmd = new SQLiteCommand(App.Connection);
@@ -446,14 +446,14 @@ namespace PrintSettings
                 // Without this check, GetInt32 would throw on an empty table, where MAX returns
                 // NULL.
                 if (!(this._Reader.IsDBNull(ord)))
-                    nCount = this._Reader.GetInt32(ord);
+                    nMax = this._Reader.GetInt32(ord);
             }
 
             // The reader is closed before returning, so a later CloseReader finds it already
             // closed and does nothing.
             this._Reader.Close();
 
-            return nCount;
+            return nMax;
         }
 
         /// <summary>
