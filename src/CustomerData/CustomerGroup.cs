@@ -80,7 +80,7 @@ namespace CustomerData
         /// 从数据表tb_customer_group中把栏位CustomerGroupID的最大值检索出来
         /// </summary>
         /// <returns>最大的CustomerGroupID值，没有分类时为0</returns>
-        public int CountGroups()
+        public int QueryMaxId()
         {
             int customerGroupID = 0;
             int ordinal = 0;

@@ -341,7 +341,7 @@ private void OnNewCustomerGroupClick(object sender, ItemClickEventArgs e)
 {
 int groupID = 0;
 CustomerGroup customerGroup = new CustomerGroup();
-groupID = customerGroup.CountGroups();
+groupID = customerGroup.QueryMaxId();
 customerGroup.CloseReader();
 groupID++;
 customerGroup.SetIsNew(true);
