@@ -13,7 +13,7 @@ namespace WinnerStorage
 		private string TableValue;
 		private int WinnerIDValue;
 		private int ColumnCountValue;
-		private string[] WidthValues;
+		private string[] ColumnValues;
 
 		private System.Data.SQLite.SQLiteDataReader TableReader;	//Reader for Table
 		
@@ -45,15 +45,15 @@ namespace WinnerStorage
 		}
 		public void SetColumnCount(int value)
 		{
-			// Changing the count also clears any width values already set.
-			ColumnCountValue = value; WidthValues = new string[value];
+			// Changing the count also clears any column values already set.
+			ColumnCountValue = value; ColumnValues = new string[value];
 		}
 
 		public void SetColumnValue(int index, string value)
 		{
 			// Indexes at or above the column count are ignored. Negative indexes still throw.
 			if (index < ColumnCountValue)
-				WidthValues[index] = value;
+				ColumnValues[index] = value;
 		}
 		/// <summary>
 		/// Returns the highest ID, not the number of rows, so gaps in the IDs make it larger than
@@ -105,7 +105,7 @@ namespace WinnerStorage
 		public bool ReadRow()
 		{
 			int i=0;
-			WidthValues = new string[ColumnCountValue];
+			ColumnValues = new string[ColumnCountValue];
         
 			if (TableReader.Read())
 			{	
@@ -116,7 +116,7 @@ namespace WinnerStorage
 				{
 					i = TableReader.GetOrdinal("Column"+j.ToString());
 					// GetString throws on a null cell.
-					WidthValues[j] = TableReader.GetString(i);
+					ColumnValues[j] = TableReader.GetString(i);
 				}
 
 				return true;
