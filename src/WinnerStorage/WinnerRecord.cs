@@ -9,7 +9,7 @@ namespace WinnerStorage
 	/// </summary>
 	internal class WinnerRecord
 	{
-		private bool CreatenewTable; 
+		private bool IsActiveValue; 
 		private string TableValue;
 		private int WinnerIDValue;
 		private int ColumnCountValue;
@@ -20,11 +20,11 @@ namespace WinnerStorage
 		//Properties
 		public bool IsActive()
 		{
-			return CreatenewTable;
+			return IsActiveValue;
 		}
 		public void SetIsActive(bool value)
 		{
-			CreatenewTable = value;
+			IsActiveValue = value;
 		}
 		public string GetTableName()
 		{
