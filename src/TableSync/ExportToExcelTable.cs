@@ -6,7 +6,7 @@ namespace TableSync
 	/// <summary>
 	/// Writes the chosen export columns, one Description per row, to the ExportToExcel table.
 	/// </summary>
-	internal class SchemaUpdater
+	internal class ExportToExcelTable
 	{
 		public void SyncTable(DataTable DT)
 		{
