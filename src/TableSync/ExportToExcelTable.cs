@@ -8,7 +8,7 @@ namespace TableSync
 	/// </summary>
 	internal class ExportToExcelTable
 	{
-		public void SyncTable(DataTable DT)
+		public void SaveTable(DataTable DT)
 		{
 			string query="";
 			query = "SELECT * FROM ExportToExcel";
@@ -40,7 +40,7 @@ namespace TableSync
 		/// <summary>
 		/// Deletes every row in ExportToExcel.
 		/// </summary>
-		public void RunMaintenance()
+		public void DeleteAll()
 		{
 			string query = "Delete from ExportToExcel";
 			SQLiteCommand	Command = new SQLiteCommand(Lorlelor.App.Connection);  
