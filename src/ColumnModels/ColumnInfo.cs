@@ -8,21 +8,21 @@ namespace ColumnModels
 
     internal class ColumnInfo
     {
-        private bool isPersisted;
+        private bool isNew;
         private int columnId;
         private int columnOrder;
         private string columnName;
         private int columnType;
         private SQLiteDataReader reader;
 
-        public bool GetIsPersisted()
+        public bool GetIsNew()
         {
-            return this.isPersisted;
+            return this.isNew;
         }
 
-        public void SetIsPersisted(bool e)
+        public void SetIsNew(bool value)
         {
-            this.isPersisted = e;
+            this.isNew = value;
         }
 
         public int ColumnID
@@ -95,7 +95,7 @@ namespace ColumnModels
             // When the flag is true, the row is appended and Update runs InsertCommand; when
             // false, the existing row is loaded by columnId and edited, so Update runs
             // UpdateCommand.
-            if (this.isPersisted)
+            if (this.isNew)
             {
                 e = StringTable.Get(81362);
             }
@@ -122,7 +122,7 @@ namespace ColumnModels
             z.Fill(o);
             DataTable s = o.Tables[0];
             DataRow x;
-            if (this.isPersisted)
+            if (this.isNew)
             {
                 x = s.NewRow();
                 s.Rows.Add(x);

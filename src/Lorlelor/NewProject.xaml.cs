@@ -436,7 +436,7 @@ namespace Lorlelor
             {
                 ColumnInfo setDefaultCustomerColumn = new ColumnInfo();
                 // The record is marked as persisted before Save, as that type expects.
-                setDefaultCustomerColumn.SetIsPersisted(true);
+                setDefaultCustomerColumn.SetIsNew(true);
                 setDefaultCustomerColumn.ColumnID = columnID++;
                 setDefaultCustomerColumn.ColumnOrder = idxNum + 1;
                 setDefaultCustomerColumn.ColumnType = 0;
@@ -455,7 +455,7 @@ namespace Lorlelor
             for (int idxNum = 0; idxNum < columnNum; idxNum++)
             {
                 ColumnInfo setDefaultCustomerColumn = new ColumnInfo();
-                setDefaultCustomerColumn.SetIsPersisted(true);
+                setDefaultCustomerColumn.SetIsNew(true);
                 setDefaultCustomerColumn.ColumnID = columnID++;
                 setDefaultCustomerColumn.ColumnOrder = idxNum + 1;
                 setDefaultCustomerColumn.ColumnType = 1;
