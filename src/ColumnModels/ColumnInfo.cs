@@ -73,20 +73,20 @@ namespace ColumnModels
             }
         }
 
-        public void OpenReaderById(int e)
+        public void OpenReaderById(int columnType)
         {
-            string o = StringTable.Get(81194) + e.ToString() + StringTable.Get(12380);
-            SQLiteCommand s = new SQLiteCommand(Lorlelor.App.Connection);
-            s.CommandText = o;
-            this.reader = s.ExecuteReader();
+            string sql = StringTable.Get(81194) + columnType.ToString() + StringTable.Get(12380);
+            SQLiteCommand command = new SQLiteCommand(Lorlelor.App.Connection);
+            command.CommandText = sql;
+            this.reader = command.ExecuteReader();
         }
 
-        public void OpenReaderByKey(int e)
+        public void OpenReaderByKey(int columnId)
         {
-            string o = StringTable.Get(81280) + e.ToString();
-            SQLiteCommand s = new SQLiteCommand(Lorlelor.App.Connection);
-            s.CommandText = o;
-            this.reader = s.ExecuteReader();
+            string sql = StringTable.Get(81280) + columnId.ToString();
+            SQLiteCommand command = new SQLiteCommand(Lorlelor.App.Connection);
+            command.CommandText = sql;
+            this.reader = command.ExecuteReader();
         }
 
         public bool Save()
