@@ -91,54 +91,54 @@ namespace ColumnModels
 
         public bool Save()
         {
-            string e = "";
+            string sql = "";
             // When the flag is true, the row is appended and Update runs InsertCommand; when
             // false, the existing row is loaded by columnId and edited, so Update runs
             // UpdateCommand.
             if (this.isNew)
             {
-                e = StringTable.Get(81362);
+                sql = StringTable.Get(81362);
             }
             else
             {
-                e = StringTable.Get(81280) + this.columnId.ToString();
+                sql = StringTable.Get(81280) + this.columnId.ToString();
             }
             // The select only supplies the table schema and the row to edit. The id is an int, so
             // concatenating it yields only digits and possibly a minus sign.
-            SQLiteDataAdapter z = new SQLiteDataAdapter(new SQLiteCommand(Lorlelor.App.Connection) { CommandText = e });
+            SQLiteDataAdapter adapter = new SQLiteDataAdapter(new SQLiteCommand(Lorlelor.App.Connection) { CommandText = sql });
             // Insert and update bind the same four source columns that the assignments below fill.
             // The name parameter is sized 50.
-            z.InsertCommand = new SQLiteCommand((StringTable.Get(81412)), Lorlelor.App.Connection);
-            z.InsertCommand.Parameters.Add(StringTable.Get(10834), System.Data.DbType.Int32, 4, StringTable.Get(10856));
-            z.InsertCommand.Parameters.Add(StringTable.Get(10876), System.Data.DbType.Int32, 4, StringTable.Get(10904));
-            z.InsertCommand.Parameters.Add(StringTable.Get(81672), System.Data.DbType.String, 50, StringTable.Get(81698));
-            z.InsertCommand.Parameters.Add(StringTable.Get(10930), System.Data.DbType.Int32, 4, StringTable.Get(10956));
-            z.UpdateCommand = new SQLiteCommand((StringTable.Get(81722)), Lorlelor.App.Connection);
-            z.UpdateCommand.Parameters.Add(StringTable.Get(10834), System.Data.DbType.Int32, 4, StringTable.Get(10856));
-            z.UpdateCommand.Parameters.Add(StringTable.Get(10876), System.Data.DbType.Int32, 4, StringTable.Get(10904));
-            z.UpdateCommand.Parameters.Add(StringTable.Get(81672), System.Data.DbType.String, 50, StringTable.Get(81698));
-            z.UpdateCommand.Parameters.Add(StringTable.Get(10930), System.Data.DbType.Int32, 4, StringTable.Get(10956));
-            DataSet o = new DataSet((StringTable.Get(81962)));
-            z.Fill(o);
-            DataTable s = o.Tables[0];
-            DataRow x;
+            adapter.InsertCommand = new SQLiteCommand((StringTable.Get(81412)), Lorlelor.App.Connection);
+            adapter.InsertCommand.Parameters.Add(StringTable.Get(10834), System.Data.DbType.Int32, 4, StringTable.Get(10856));
+            adapter.InsertCommand.Parameters.Add(StringTable.Get(10876), System.Data.DbType.Int32, 4, StringTable.Get(10904));
+            adapter.InsertCommand.Parameters.Add(StringTable.Get(81672), System.Data.DbType.String, 50, StringTable.Get(81698));
+            adapter.InsertCommand.Parameters.Add(StringTable.Get(10930), System.Data.DbType.Int32, 4, StringTable.Get(10956));
+            adapter.UpdateCommand = new SQLiteCommand((StringTable.Get(81722)), Lorlelor.App.Connection);
+            adapter.UpdateCommand.Parameters.Add(StringTable.Get(10834), System.Data.DbType.Int32, 4, StringTable.Get(10856));
+            adapter.UpdateCommand.Parameters.Add(StringTable.Get(10876), System.Data.DbType.Int32, 4, StringTable.Get(10904));
+            adapter.UpdateCommand.Parameters.Add(StringTable.Get(81672), System.Data.DbType.String, 50, StringTable.Get(81698));
+            adapter.UpdateCommand.Parameters.Add(StringTable.Get(10930), System.Data.DbType.Int32, 4, StringTable.Get(10956));
+            DataSet dataSet = new DataSet((StringTable.Get(81962)));
+            adapter.Fill(dataSet);
+            DataTable table = dataSet.Tables[0];
+            DataRow row;
             if (this.isNew)
             {
-                x = s.NewRow();
-                s.Rows.Add(x);
+                row = table.NewRow();
+                table.Rows.Add(row);
             }
             else
             {
                 // This requires a row for columnId. If none exists, Rows[0] throws instead of
                 // creating the row.
-                x = s.Rows[0];
+                row = table.Rows[0];
             }
-            x[StringTable.Get(10856)] = this.columnId;
-            x[StringTable.Get(10904)] = this.columnOrder;
-            x[StringTable.Get(81698)] = this.columnName;
-            x[StringTable.Get(10956)] = this.columnType;
+            row[StringTable.Get(10856)] = this.columnId;
+            row[StringTable.Get(10904)] = this.columnOrder;
+            row[StringTable.Get(81698)] = this.columnName;
+            row[StringTable.Get(10956)] = this.columnType;
             // Always returns true. Failures surface only as exceptions from Fill or Update.
-            z.Update(o);
+            adapter.Update(dataSet);
             return true;
         }
 
