@@ -148,19 +148,19 @@ namespace ColumnModels
         /// </summary>
         public bool ReadNext()
         {
-            int e = 0;
+            int ordinal = 0;
             if (this.reader.Read())
             {
                 // Columns are looked up by name, so their order in the query does not matter. A
                 // NULL value throws in GetInt32 or GetString.
-                e = this.reader.GetOrdinal(StringTable.Get(10856));
-                this.columnId = this.reader.GetInt32(e);
-                e = this.reader.GetOrdinal(StringTable.Get(81698));
-                this.columnName = this.reader.GetString(e);
-                e = this.reader.GetOrdinal(StringTable.Get(10956));
-                this.columnType = this.reader.GetInt32(e);
-                e = this.reader.GetOrdinal(StringTable.Get(10904));
-                this.ColumnOrder = this.reader.GetInt32(e);
+                ordinal = this.reader.GetOrdinal(StringTable.Get(10856));
+                this.columnId = this.reader.GetInt32(ordinal);
+                ordinal = this.reader.GetOrdinal(StringTable.Get(81698));
+                this.columnName = this.reader.GetString(ordinal);
+                ordinal = this.reader.GetOrdinal(StringTable.Get(10956));
+                this.columnType = this.reader.GetInt32(ordinal);
+                ordinal = this.reader.GetOrdinal(StringTable.Get(10904));
+                this.ColumnOrder = this.reader.GetInt32(ordinal);
                 return true;
             }
             return false;
@@ -177,22 +177,22 @@ namespace ColumnModels
             }
         }
 
-        public int QueryScalar(int e)
+        public int QueryScalar(int id)
         {
-            DbCommand o = new SQLiteCommand(Lorlelor.App.Connection);
-            o.CommandText = (StringTable.Get(81982)) + e.ToString();
+            DbCommand command = new SQLiteCommand(Lorlelor.App.Connection);
+            command.CommandText = (StringTable.Get(81982)) + id.ToString();
             // No row makes ExecuteScalar return null, which converts to 0. A NULL column value
             // (DBNull) makes Convert.ToInt32 throw InvalidCastException.
-            return Convert.ToInt32(o.ExecuteScalar());
+            return Convert.ToInt32(command.ExecuteScalar());
         }
 
         public int ExecuteUpdate()
         {
-            string e = StringTable.Get(82100);
-            DbCommand o = new SQLiteCommand(Lorlelor.App.Connection);
-            o.CommandText = e;
+            string sql = StringTable.Get(82100);
+            DbCommand command = new SQLiteCommand(Lorlelor.App.Connection);
+            command.CommandText = sql;
             // Returns the number of rows affected.
-            return o.ExecuteNonQuery();
+            return command.ExecuteNonQuery();
         }
 
         public ColumnInfo()
