@@ -73,7 +73,7 @@ namespace ColumnModels
             }
         }
 
-        public void OpenReaderById(int columnType)
+        public void OpenReaderByType(int columnType)
         {
             string sql = StringTable.Get(81194) + columnType.ToString() + StringTable.Get(12380);
             SQLiteCommand command = new SQLiteCommand(Lorlelor.App.Connection);
@@ -143,7 +143,7 @@ namespace ColumnModels
         }
 
         /// <summary>
-        /// Requires a prior OpenReaderById or OpenReaderByKey call, or the null reader throws here.
+        /// Requires a prior OpenReaderByType or OpenReaderByKey call, or the null reader throws here.
         /// Returns false once rows run out and leaves the fields holding the last row read.
         /// </summary>
         public bool ReadNext()

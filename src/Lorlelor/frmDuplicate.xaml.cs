@@ -59,7 +59,7 @@ namespace Lorlelor
                     else
                     {
                         ColumnInfo customerColumnSetting = new ColumnInfo();
-                        customerColumnSetting.OpenReaderById(0);
+                        customerColumnSetting.OpenReaderByType(0);
                         while (customerColumnSetting.ReadNext())
                         {
                             // The stored key index is zero-based but ColumnOrder is one-based, so
@@ -86,7 +86,7 @@ namespace Lorlelor
                     else
                     {
                         ColumnInfo houseColumnSetting = new ColumnInfo();
-                        houseColumnSetting.OpenReaderById(1);
+                        houseColumnSetting.OpenReaderByType(1);
                         while (houseColumnSetting.ReadNext())
                         {
                             if (houseColumnSetting.ColumnOrder == houseKeyColumnIndex + 1)

@@ -49,7 +49,7 @@ namespace Lorlelor
         {
             this.gridData.Columns.Clear();
             ColumnInfo houseColumnSetting = new ColumnInfo();
-            houseColumnSetting.OpenReaderById(columnType);
+            houseColumnSetting.OpenReaderByType(columnType);
             while (houseColumnSetting.ReadNext())
             {
                 GridColumn gridColumn = new GridColumn();

@@ -70,7 +70,7 @@ namespace Lorlelor
         {
             grid.Columns.Clear();
             var columns = new ColumnInfo();
-            columns.OpenReaderById(columnType);
+            columns.OpenReaderByType(columnType);
             while (columns.ReadNext())
             {
                 GridColumn gc = new GridColumn();

@@ -70,7 +70,7 @@ namespace Lorlelor
             
             DevExpress.Xpf.Grid.GridColumn col;
             ColumnInfo columnInfo = new ColumnInfo();
-            columnInfo.OpenReaderById(0);
+            columnInfo.OpenReaderByType(0);
             while (columnInfo.ReadNext())
             {
                 col = new DevExpress.Xpf.Grid.GridColumn();

@@ -378,7 +378,7 @@ namespace Lorlelor
             // The selected index of the type combo doubles as the type key: 0 means customer
             // fields and 1 means house fields. Everything else in this class relies on that 0/1
             // meaning, including ColumnType and the drawing filter.
-            columnInfo.OpenReaderById(cmbColumnType.SelectedIndex);
+            columnInfo.OpenReaderByType(cmbColumnType.SelectedIndex);
    
             cmbColumn.Items.Clear();
             cmbColumn.Text = "";

@@ -55,7 +55,7 @@ namespace Lorlelor
             DevExpress.Xpf.Grid.GridColumn col;
             ColumnInfo columnInfo = new ColumnInfo();
             // 1是房屋的栏位
-            columnInfo.OpenReaderById(1);
+            columnInfo.OpenReaderByType(1);
             while (columnInfo.ReadNext())
             {
                 col = new DevExpress.Xpf.Grid.GridColumn();

@@ -266,7 +266,7 @@ namespace Lorlelor
         private int doGetColumnID(string columnName, int columnID)
         {
             ColumnInfo columnInfo = new ColumnInfo();
-            columnInfo.OpenReaderById(0);
+            columnInfo.OpenReaderByType(0);
             while (columnInfo.ReadNext())
             {
                 if (columnInfo.ColumnName == columnName)
