@@ -128,7 +128,7 @@ namespace RuleConfig
             else
                 szSQL = Localization2.StringTable.kiC3SpZwr3(35370) + ruleId.ToString();
 
-            SQLiteDataAdapter Adapter = new SQLiteDataAdapter(new SQLiteCommand(Lorlelor.App.Connection) { CommandText = (string)szSQL });
+            SQLiteDataAdapter Adapter = new SQLiteDataAdapter(new SQLiteCommand(Lorlelor.App.Connection) { CommandText = szSQL });
 
             // The insert binds eight parameters and the update binds the same eight plus the id,
             // so a column added to one command has to be added to the other.
@@ -155,7 +155,7 @@ namespace RuleConfig
             Adapter.UpdateCommand.Parameters.Add(Localization2.StringTable.kiC3SpZwr3(36202), DbType.Int32, 4, Localization2.StringTable.kiC3SpZwr3(36228));
             Adapter.UpdateCommand.Parameters.Add(Localization2.StringTable.kiC3SpZwr3(36252), DbType.Int32, 4, Localization2.StringTable.kiC3SpZwr3(36274));
 
-            DataSet Data = new DataSet((string)Localization2.StringTable.kiC3SpZwr3(36764));
+            DataSet Data = new DataSet(Localization2.StringTable.kiC3SpZwr3(36764));
             Adapter.Fill(Data);
             DataTable Table = Data.Tables[0];
 

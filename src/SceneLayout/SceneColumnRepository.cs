@@ -78,7 +78,7 @@ namespace SceneLayout
 
             // The select query decides which rows the adapter loads and therefore which row the
             // update below writes back.
-            SQLiteDataAdapter Adapter = new SQLiteDataAdapter(new SQLiteCommand(Lorlelor.App.Connection) { CommandText = (string)szSQL });
+            SQLiteDataAdapter Adapter = new SQLiteDataAdapter(new SQLiteCommand(Lorlelor.App.Connection) { CommandText = szSQL });
 
             // Insert and update bind the same three parameters to the same source columns, so a
             // column rename must change both commands.
@@ -92,7 +92,7 @@ namespace SceneLayout
             Adapter.UpdateCommand.Parameters.Add(Localization2.StringTable.kiC3SpZwr3(10876), DbType.Int32, 4, Localization2.StringTable.kiC3SpZwr3(10904));
             Adapter.UpdateCommand.Parameters.Add(Localization2.StringTable.kiC3SpZwr3(10980), DbType.Int32, 4, Localization2.StringTable.kiC3SpZwr3(11006));
 
-            DataSet Data = new DataSet((string)Localization2.StringTable.kiC3SpZwr3(35060));
+            DataSet Data = new DataSet(Localization2.StringTable.kiC3SpZwr3(35060));
             Adapter.Fill(Data);
             DataTable Table = Data.Tables[0];
 
