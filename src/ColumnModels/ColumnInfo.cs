@@ -108,17 +108,17 @@ namespace ColumnModels
             SQLiteDataAdapter adapter = new SQLiteDataAdapter(new SQLiteCommand(Lorlelor.App.Connection) { CommandText = sql });
             // Insert and update bind the same four source columns that the assignments below fill.
             // The name parameter is sized 50.
-            adapter.InsertCommand = new SQLiteCommand((StringTable.Get(81412)), Lorlelor.App.Connection);
+            adapter.InsertCommand = new SQLiteCommand(StringTable.Get(81412), Lorlelor.App.Connection);
             adapter.InsertCommand.Parameters.Add(StringTable.Get(10834), System.Data.DbType.Int32, 4, StringTable.Get(10856));
             adapter.InsertCommand.Parameters.Add(StringTable.Get(10876), System.Data.DbType.Int32, 4, StringTable.Get(10904));
             adapter.InsertCommand.Parameters.Add(StringTable.Get(81672), System.Data.DbType.String, 50, StringTable.Get(81698));
             adapter.InsertCommand.Parameters.Add(StringTable.Get(10930), System.Data.DbType.Int32, 4, StringTable.Get(10956));
-            adapter.UpdateCommand = new SQLiteCommand((StringTable.Get(81722)), Lorlelor.App.Connection);
+            adapter.UpdateCommand = new SQLiteCommand(StringTable.Get(81722), Lorlelor.App.Connection);
             adapter.UpdateCommand.Parameters.Add(StringTable.Get(10834), System.Data.DbType.Int32, 4, StringTable.Get(10856));
             adapter.UpdateCommand.Parameters.Add(StringTable.Get(10876), System.Data.DbType.Int32, 4, StringTable.Get(10904));
             adapter.UpdateCommand.Parameters.Add(StringTable.Get(81672), System.Data.DbType.String, 50, StringTable.Get(81698));
             adapter.UpdateCommand.Parameters.Add(StringTable.Get(10930), System.Data.DbType.Int32, 4, StringTable.Get(10956));
-            DataSet dataSet = new DataSet((StringTable.Get(81962)));
+            DataSet dataSet = new DataSet(StringTable.Get(81962));
             adapter.Fill(dataSet);
             DataTable table = dataSet.Tables[0];
             DataRow row;
@@ -180,7 +180,7 @@ namespace ColumnModels
         public int QueryScalar(int id)
         {
             DbCommand command = new SQLiteCommand(Lorlelor.App.Connection);
-            command.CommandText = (StringTable.Get(81982)) + id.ToString();
+            command.CommandText = StringTable.Get(81982) + id.ToString();
             // No row makes ExecuteScalar return null, which converts to 0. A NULL column value
             // (DBNull) makes Convert.ToInt32 throw InvalidCastException.
             return Convert.ToInt32(command.ExecuteScalar());
