@@ -35,7 +35,7 @@ namespace Lorlelor
             SceneRecord db_DataBlock = new SceneRecord();
             DataBlock db_CustomerGroup = new DataBlock();
             DrawScene customerGroup = new DrawScene();
-            DataBlockReader dataBlock = new DataBlockReader();
+            SceneDataBlock dataBlock = new SceneDataBlock();
 
             double headerHeight = 0;
             double dataHeight = 0;
@@ -501,7 +501,7 @@ namespace Lorlelor
 
                 dataBlockColumn.DeleteByBlock(intDataBlockID);
 
-                DataBlockReader dbData_DataBlock = new DataBlockReader();
+                SceneDataBlock dbData_DataBlock = new SceneDataBlock();
 
                 dbData_DataBlock.DeleteTable(intDataBlockID);
 

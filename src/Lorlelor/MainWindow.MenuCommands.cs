@@ -184,11 +184,11 @@ namespace Lorlelor
 
 
                 //DataBlock
-                DataBlockStore.DataBlockReader SourceBlock = new DataBlockStore.DataBlockReader();
+                DataBlockStore.SceneDataBlock SourceBlock = new DataBlockStore.SceneDataBlock();
                 SourceBlock.OpenBySceneId(intCurrentSceneID);
                 while (SourceBlock.ReadNext())
                 {
-                    DataBlockStore.DataBlockReader NewBlock = new DataBlockStore.DataBlockReader();
+                    DataBlockStore.SceneDataBlock NewBlock = new DataBlockStore.SceneDataBlock();
                     NewBlock.SetIsNew(true);
                     // Only the position and block id are copied. The block's content stays shared
                     // through DataBlockID.

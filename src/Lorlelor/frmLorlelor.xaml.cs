@@ -541,7 +541,7 @@ namespace Lorlelor
 			BlockList.Clear();
 				
 			#region 查询指定场景的数据块
-			DataBlockStore.DataBlockReader blocks = new DataBlockStore.DataBlockReader();
+			DataBlockStore.SceneDataBlock blocks = new DataBlockStore.SceneDataBlock();
 			blocks.OpenBySceneId(sceneID);
 			while (blocks.ReadNext())
 			{

@@ -751,7 +751,7 @@ namespace Lorlelor
 
             DisplayModels.SceneRecord sceneObj = new DisplayModels.SceneRecord();
             Draws.DrawScene rule = new Draws.DrawScene();
-            DataBlockStore.DataBlockReader resultObj = new DataBlockStore.DataBlockReader();
+            DataBlockStore.SceneDataBlock resultObj = new DataBlockStore.SceneDataBlock();
             Double LastTextHeight = 0.0;
             double LastOffset = 0.0;
             List<CustomerColumn> ListCustomerColumn = new List<CustomerColumn>();
@@ -1053,7 +1053,7 @@ namespace Lorlelor
 
             DisplayModels.SceneRecord sceneObj = new DisplayModels.SceneRecord();
             Draws.DrawScene rule = new Draws.DrawScene();
-            DataBlockStore.DataBlockReader resultObj = new DataBlockStore.DataBlockReader();
+            DataBlockStore.SceneDataBlock resultObj = new DataBlockStore.SceneDataBlock();
             Double LastTextHeight = 0.0;
             double LastOffset = 0.0;
             List<CustomerColumn> ListCustomerColumn = new List<CustomerColumn>();

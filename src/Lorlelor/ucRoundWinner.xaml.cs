@@ -243,7 +243,7 @@ namespace Lorlelor {
             totalWinners = scene.TotalWinners;
             scene.CloseReader();
             scene = null;
-            DataBlockReader blockReader = new DataBlockReader();
+            SceneDataBlock blockReader = new SceneDataBlock();
             blockReader.OpenBySceneId(this.mintSceneID);
             if (!blockReader.ReadNext()) {
                 blockReader.CloseReader();
@@ -254,7 +254,7 @@ namespace Lorlelor {
             blockReader.CloseReader();
             blockReader = null;
             // A second reader is created to get the row count after the first one has been closed.
-            blockReader = new DataBlockReader();
+            blockReader = new SceneDataBlock();
             sceneRowCount = blockReader.DoGetDataRowCount(mintSceneID);
             blockReader = null;
             DataBlock dataBlock = new DataBlock();

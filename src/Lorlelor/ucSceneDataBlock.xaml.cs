@@ -81,14 +81,14 @@ namespace Lorlelor
 		public void DoSaveSceneDataBlock(int sceneID)
 		{
 
-			DataBlockReader objSetting = new DataBlockReader();
+			SceneDataBlock objSetting = new SceneDataBlock();
 			// Saving replaces the scene's rows outright: existing ones are deleted, then the list
 			// is inserted in order. An empty list leaves the scene with no blocks.
 			objSetting.DoDeleteBySceneID(sceneID);
 
 			for (int i = 0; i < BlockList.Count; i++)
 			{
-				DataBlockReader objSceneBlock = new DataBlockReader();
+				SceneDataBlock objSceneBlock = new SceneDataBlock();
 				objSceneBlock.SetIsNew(true);
 				objSceneBlock.SceneID = sceneID;
 				objSceneBlock.DataBlockID = BlockList[i].BlockID;
@@ -104,7 +104,7 @@ namespace Lorlelor
 			// The list is static and shared by every instance, so loading a scene replaces what
 			// any other panel shows.
 			BlockList.Clear();
-			DataBlockReader objSetting = new DataBlockReader();
+			SceneDataBlock objSetting = new SceneDataBlock();
 			objSetting.OpenBySceneId(sceneID);
 			while (objSetting.ReadNext())
 			{

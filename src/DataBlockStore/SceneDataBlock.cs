@@ -7,7 +7,7 @@ namespace DataBlockStore
 /// <summary>
 /// 场景中数据块的位置 (AT_SceneDataBlock)
 /// </summary>
-class DataBlockReader
+class SceneDataBlock
 {
     private bool mboIsNew;
 
