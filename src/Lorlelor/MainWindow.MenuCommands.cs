@@ -632,7 +632,7 @@ namespace Lorlelor
         {
             int intNewRuleGroupID = 0;
 
-            RuleConfig.RuleGroupReader RuleGroup = new RuleConfig.RuleGroupReader();
+            RuleConfig.RuleGroup RuleGroup = new RuleConfig.RuleGroup();
             // The new rule group id is the current maximum plus one. The same object is reused for
             // the insert after its reader is closed.
             intNewRuleGroupID = RuleGroup.QueryMaxId();
@@ -661,7 +661,7 @@ namespace Lorlelor
         {
             if (MessageBox.Show("确认要删除当前选中的已有规定吗?", App.Title, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
             {
-                RuleConfig.RuleGroupReader RuleGroup = new RuleConfig.RuleGroupReader();
+                RuleConfig.RuleGroup RuleGroup = new RuleConfig.RuleGroup();
                 // Assumes a rule item is selected. The cast fails otherwise.
                 int RuleGroupID = (int)((FrameworkContentElement)navGroupRule.SelectedItem).Tag;
 

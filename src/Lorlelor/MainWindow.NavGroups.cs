@@ -71,7 +71,7 @@ namespace Lorlelor
         private void LoadRuleGroup()
         {
             ((System.Collections.ObjectModel.Collection<object>)navGroupRule.Items).Clear();
-            RuleConfig.RuleGroupReader mclsParameterRuleGroup = new RuleConfig.RuleGroupReader();
+            RuleConfig.RuleGroup mclsParameterRuleGroup = new RuleConfig.RuleGroup();
             mclsParameterRuleGroup.OpenAllReader();
             while (mclsParameterRuleGroup.ReadNext())
             {

@@ -133,7 +133,7 @@ namespace Lorlelor
 			// FillSetup writes.
 			migration.DeleteAllRules();
 
-			RuleGroupReader objSetup = new RuleGroupReader();
+			RuleGroup objSetup = new RuleGroup();
 			objSetup.FillSetup();
 
 			// The rule nav items are cleared after the reset, so the old entries are not left

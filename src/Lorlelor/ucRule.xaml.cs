@@ -71,7 +71,7 @@ namespace Lorlelor
 
         public void DoGetRuleGroup(int ruleGroupID)
         {
-            RuleGroupReader ruleGroup = new RuleGroupReader();
+            RuleGroup ruleGroup = new RuleGroup();
 
             ruleGroup.LoadById(ruleGroupID);
 
@@ -125,7 +125,7 @@ namespace Lorlelor
 
         public void DoSaveRuleGroup(int ruleGroupID)
         {
-            RuleGroupReader ruleGroup = new RuleGroupReader();
+            RuleGroup ruleGroup = new RuleGroup();
 
             ruleGroup.LoadById(ruleGroupID);
 

@@ -245,7 +245,7 @@ namespace Lorlelor {
         private void LoadRuleGroups() {
             cmbRuleGroup.Items.Clear();
             cmbRuleGroup.Items.Add(CreateNoneItem());
-            RuleGroupReader ruleGroup = new RuleGroupReader();
+            RuleGroup ruleGroup = new RuleGroup();
             ruleGroup.OpenAllReader();
             while (ruleGroup.ReadNext()) {
                 cmbRuleGroup.Items.Add(CreateItem(ruleGroup.RuleGroupName, ruleGroup.RuleGroupID));

@@ -6,12 +6,12 @@ namespace RuleConfig
     /// <summary>
     /// 常用规定的分类，每个分类的规定保存在RuleRepository中
     /// </summary>
-    class RuleGroupReader
+    class RuleGroup
     {
         private bool _isAdd; //是否添加新的分类；false是修改原有分类
         private int _ruleGroupID;//当前的分类ID编号
         private string _ruleGroupName;//分类的名称
-        public RuleGroupReader()
+        public RuleGroup()
         {
             this._ruleGroupName = String.Empty;
         }
