@@ -77,7 +77,7 @@ namespace HouseData
                 for (int i = 0; i < _houseColumnCount; i++)
                 {
                     ordinal = _reader.GetOrdinal("C" + i.ToString());
-                    // GetString throws on a NULL cell; ResetFields turns NULLs into empty strings
+                    // GetString throws on a NULL cell; BlankNullFields turns NULLs into empty strings
                     // so that this read succeeds.
                     _houseInfo[i] = _reader.GetString(ordinal);
                 }
@@ -150,7 +150,7 @@ namespace HouseData
                 trans.Commit();
             }
             // Runs after the commit, so NULLs written by this save are blanked too.
-            ResetFields();
+            BlankNullFields();
         }
         public int DeleteHouse(int houseID)
         {
@@ -221,7 +221,7 @@ namespace HouseData
         /// Issues one UPDATE per column; with a field count of 3 that is three statements, for C0,
         /// C1 and C2.
         /// </summary>
-        public void ResetFields()
+        public void BlankNullFields()
         {
             string str5 = "";
             string D = "";
