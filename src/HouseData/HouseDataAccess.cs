@@ -223,17 +223,17 @@ namespace HouseData
         /// </summary>
         public void BlankNullFields()
         {
-            string str5 = "";
-            string D = "";
+            string sql = "";
+            string column = "";
             for (int i = 0; i < _houseColumnCount; i++)
             {
-                D = "C" + i.ToString();
+                column = "C" + i.ToString();
                 // The empty string is written only where the cell is NULL, so existing values are
                 // left alone.
-                str5 = "UPDATE tb_house_basic SET " + D + " = '' where " + D + " is null";
+                sql = "UPDATE tb_house_basic SET " + column + " = '' where " + column + " is null";
 
                 DbCommand com = new SQLiteCommand(Lorlelor.App.Connection);
-                com.CommandText = str5;
+                com.CommandText = sql;
                 com.ExecuteNonQuery();
             }
         }
