@@ -187,15 +187,15 @@ namespace ShapeStorage
 			lrAdapter.Fill(lrSet);
 			// Tables[0] always exists after Fill because Fill creates the table even when no row
 			// matches.
-			DataTable tlt = lrSet.Tables[0];
+			DataTable lrTable = lrSet.Tables[0];
 			DataRow lrRow;
 			if (mbOfNew == true)
 			{
-				lrRow = tlt.NewRow();
-				tlt.Rows.Add(lrRow);
+				lrRow = lrTable.NewRow();
+				lrTable.Rows.Add(lrRow);
 			}
 			else
-				lrRow = tlt.Rows[0];
+				lrRow = lrTable.Rows[0];
 
 			lrRow["id"] = mnID;
 			lrRow["parentid"] = mnParentSceneID;

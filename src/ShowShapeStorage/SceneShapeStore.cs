@@ -164,15 +164,15 @@ namespace ShowShapeStorage
 
 			DataSet lrSet = new DataSet("showshape");
 			lrAdapter.Fill(lrSet);
-			DataTable tlt = lrSet.Tables[0];
+			DataTable lrTable = lrSet.Tables[0];
 			DataRow lrRow;
 			if (mbOfNew == true)
 			{
-				lrRow = tlt.NewRow();
-				tlt.Rows.Add(lrRow);
+				lrRow = lrTable.NewRow();
+				lrTable.Rows.Add(lrRow);
 			}
 			else
-				lrRow = tlt.Rows[0];
+				lrRow = lrTable.Rows[0];
 
 			lrRow["id"] = mnID;
 			lrRow["parentid"] = mnParentSceneID;

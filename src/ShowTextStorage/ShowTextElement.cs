@@ -185,15 +185,15 @@ namespace ShowTextStorage
 
 			DataSet lrSet = new DataSet("showtext");
 			lrAdapter.Fill(lrSet);
-			DataTable tlt = lrSet.Tables[0];
+			DataTable lrTable = lrSet.Tables[0];
 			DataRow lrRow;
 			if (mbOfNew == true)
 			{
-				lrRow = tlt.NewRow();
-				tlt.Rows.Add(lrRow);
+				lrRow = lrTable.NewRow();
+				lrTable.Rows.Add(lrRow);
 			}
 			else
-				lrRow = tlt.Rows[0];
+				lrRow = lrTable.Rows[0];
 
 			lrRow["id"] = mnID;
 			lrRow["parentid"] = mnParentSceneID;
