@@ -319,20 +319,20 @@ class DataBlock
 
         // Fill leaves the rows it loads unchanged. Only the row added in the insert branch, or the
         // row edited below, is marked, so Update sends exactly one INSERT or one UPDATE.
-        System.Data.DataSet d = new System.Data.DataSet("P_DataBlock");
-        objDataAdapter.Fill(d);
-        System.Data.DataTable t = d.Tables[0];
+        System.Data.DataSet ds = new System.Data.DataSet("P_DataBlock");
+        objDataAdapter.Fill(ds);
+        System.Data.DataTable dt = ds.Tables[0];
         System.Data.DataRow r;
         if (mboIsNew)
         {
-            r = t.NewRow();
-            t.Rows.Add(r);
+            r = dt.NewRow();
+            dt.Rows.Add(r);
         }
         else
         {
             // This needs an existing row with this DataBlockID. If none exists, Rows[0] throws
             // before anything is written.
-            r = t.Rows[0];
+            r = dt.Rows[0];
         }
         r["DataBlockID"] = mintDataBlockID;
         r["DataBlockName"] = mstrDataBlockName;
@@ -358,7 +358,7 @@ class DataBlock
         r["PreviewBackColor"] = mstrPreviewBackColor;
         r["PreviewCustomerGroupID"] = mintPreviewCustomerGroupID;
         r["PreviewHouseGroupID"] = mintPreviewHouseGroupID;
-        objDataAdapter.Update(d);
+        objDataAdapter.Update(ds);
 
         return true;
     }
