@@ -312,7 +312,7 @@ namespace DataAccess {
         /// frequent first, counting only customers after StartID. Because NULL values are not
         /// counted by COUNT, a NULL group gets a Total of 0.
         /// </summary>
-        public DataTable QueryByName(string FieldName, int StartID) {
+        public DataTable CountByField(string FieldName, int StartID) {
             string SQLstr = 
                 "SELECT " + FieldName + 
                 ", COUNT(" + FieldName + 

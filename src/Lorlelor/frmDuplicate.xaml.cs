@@ -137,7 +137,7 @@ namespace Lorlelor
             if (this.activeWindow == ActiveWindow.Customer)
             {
                 CustomerTable customerTable = new CustomerTable();
-                result = customerTable.QueryByName(App.KeyColumnFieldNameCustomer, this.intGroupID);
+                result = customerTable.CountByField(App.KeyColumnFieldNameCustomer, this.intGroupID);
                 this.gridData.ItemsSource = result;
             }
             if (this.activeWindow == ActiveWindow.House)
