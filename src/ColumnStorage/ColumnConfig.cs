@@ -38,9 +38,9 @@ namespace ColumnStorage
         {
             return isNew;
         }
-        public void SetIsNew(bool e)
+        public void SetIsNew(bool value)
         {
-            isNew = e;
+            isNew = value;
         }
         public int DataBlockID
         {

@@ -25,9 +25,9 @@ namespace RollModels
       }
 
       [MethodImpl(MethodImplOptions.NoInlining)] 
-      public void SetIsNew(bool e) 
+      public void SetIsNew(bool value) 
       {  
-         isNew = e;  
+         isNew = value;  
       }
     private string password;
     private double backWidth;
