@@ -190,7 +190,7 @@ namespace Lorlelor
                 if (!PipelineList[tvPipeline.FocusedRowHandle].IsNew)
                 {
                     PipelineRecord theTable = new PipelineRecord();
-                    theTable.ExecuteById(PipelineList[tvPipeline.FocusedRowHandle].PipelineID);
+                    theTable.DeleteById(PipelineList[tvPipeline.FocusedRowHandle].PipelineID);
                 }
                 PipelineList.RemoveAt(tvPipeline.FocusedRowHandle);
                 gridPipeline.RefreshData();

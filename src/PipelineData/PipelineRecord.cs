@@ -197,7 +197,7 @@ namespace PipelineData
         /// <summary>
         /// Returns the number of rows the command affected.
         /// </summary>
-        public int ExecuteById(int pipelineID)
+        public int DeleteById(int pipelineID)
         {
             string deleteString = StringTable.kiC3SpZwr3(18332) + pipelineID.ToString();
             DbCommand myCommand = new SQLiteCommand(App.Connection);
