@@ -99,8 +99,8 @@ namespace DataAccess {
         /// </summary>
         public void SaveTable(int id, DataTable dtb) {
             string SQLCommand = "";
-            string Insert1 = "";
-            string Insert2 = "";
+            string InsertColumns = "";
+            string InsertParams = "";
             SQLCommand = "SELECT * FROM Customer WHERE CustomerID=" + id.ToString();
             SQLiteDataAdapter DA = new SQLiteDataAdapter(new SQLiteCommand(Lorlelor.App.Connection) { CommandText = SQLCommand });
 
@@ -110,11 +110,11 @@ namespace DataAccess {
             // With 2 columns this builds ",ColumnValue0,ColumnValue1" and
             // ",@ColumnValue0,@ColumnValue1".
             for (int i = 0; i < this._NumberOfColumn; i++) {
-                Insert1 = Insert1 + ",ColumnValue" + i.ToString();
-                Insert2 = Insert2 + ",@ColumnValue" + i.ToString();
+                InsertColumns = InsertColumns + ",ColumnValue" + i.ToString();
+                InsertParams = InsertParams + ",@ColumnValue" + i.ToString();
             }
 
-            DA.InsertCommand = new SQLiteCommand("INSERT INTO Customer (CustomerID" + Insert1 +") VALUES (@CustomerID" + Insert2 +")", Lorlelor.App.Connection);
+            DA.InsertCommand = new SQLiteCommand("INSERT INTO Customer (CustomerID" + InsertColumns +") VALUES (@CustomerID" + InsertParams +")", Lorlelor.App.Connection);
             DA.InsertCommand.Parameters.Add(opID);
             for (int i = 0; i < this._NumberOfColumn; i++) {
                 // Each parameter is bound to the dtb column of the same name, so dtb must use the
