@@ -99,8 +99,8 @@ namespace HouseData
         public void SaveTable(int houseID,DataTable transformedTable)
         {
             string queryString = "";
-            string s1 = "";
-            string s2 = "";
+            string columnList = "";
+            string paramList = "";
             queryString = "SELECT* FROM tb_house_basic where  houseid =" + houseID.ToString();
             // The select only gives the adapter a command; this method never fills from it, and
             // the rows to write come from transformedTable.
@@ -110,25 +110,25 @@ namespace HouseData
             // both send this houseID whatever the row holds.
             selectParameterHouseID.Value = houseID;//必须有这个houseid作为参数，否则执行修改指令的时候出错。
 
-            // With a field count of 2, s1 becomes ",C0,C1" and s2 becomes ",@C0,@C1".
+            // With a field count of 2, columnList becomes ",C0,C1" and paramList ",@C0,@C1".
             for (int i = 0; i < _houseColumnCount; i++)
             {
-                s1 = s1 + ",C" + i.ToString();
-                s2 = s2 + ",@C" + i.ToString();             
+                columnList = columnList + ",C" + i.ToString();
+                paramList = paramList + ",@C" + i.ToString();             
             }
             
-            sqLiteDataAdapter.InsertCommand = new SQLiteCommand("insert into tb_house_basic (houseid" + s1 + ") values(@houseid" + s2 + ")", Lorlelor.App.Connection);
+            sqLiteDataAdapter.InsertCommand = new SQLiteCommand("insert into tb_house_basic (houseid" + columnList + ") values(@houseid" + paramList + ")", Lorlelor.App.Connection);
             sqLiteDataAdapter.InsertCommand.Parameters.Add(selectParameterHouseID);
             for (int i = 0; i < _houseColumnCount; i++) 
                 sqLiteDataAdapter.InsertCommand.Parameters.Add("@C" + i.ToString(), DbType.String, 255, "C" + i.ToString());/// 设置添加的参数名，数据类型，长度
-            s1 = "";
+            columnList = "";
             for (int i = 0; i < _houseColumnCount; i++)
             {
-                s1 = s1 + ",C" + i.ToString()+"=@C" + i.ToString();
+                columnList = columnList + ",C" + i.ToString()+"=@C" + i.ToString();
 
             }
             // The update matches rows by houseid and writes houseid back as well.
-            sqLiteDataAdapter.UpdateCommand = new SQLiteCommand("update tb_house_basic set houseid=@houseid"+s1+" where houseid=@houseid", Lorlelor.App.Connection);
+            sqLiteDataAdapter.UpdateCommand = new SQLiteCommand("update tb_house_basic set houseid=@houseid"+columnList+" where houseid=@houseid", Lorlelor.App.Connection);
             // Two parameters named @houseid are added here, one mapped to the row's houseid column
             // and one holding the fixed houseID.
             sqLiteDataAdapter.UpdateCommand.Parameters.Add("@houseid", DbType.Int32, 4, "houseid");
@@ -206,12 +206,12 @@ namespace HouseData
         /// </summary>
         public DataTable FetchTableByName(string tableName, int appID)
         {
-            string s1 = "select * from "+tableName;
+            string sql = "select * from "+tableName;
             // The left join keeps rows of tableName that have no matching room, with the room
             // columns empty.
-            s1 += " left join tb_house_basic on "+tableName+".houseid = tb_house_basic.houseid where appid = " + appID.ToString() + " or "+tableName+".appidadd=" + tableName + ".appid";
+            sql += " left join tb_house_basic on "+tableName+".houseid = tb_house_basic.houseid where appid = " + appID.ToString() + " or "+tableName+".appidadd=" + tableName + ".appid";
 
-            SQLiteDataAdapter sqLiteDataAdapter = new SQLiteDataAdapter(new SQLiteCommand(Lorlelor.App.Connection) { CommandText = s1 });
+            SQLiteDataAdapter sqLiteDataAdapter = new SQLiteDataAdapter(new SQLiteCommand(Lorlelor.App.Connection) { CommandText = sql });
             DataTable dTable = new DataTable("tb_house_basic");
             sqLiteDataAdapter.Fill(dTable);
 
