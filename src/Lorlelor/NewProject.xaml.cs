@@ -435,7 +435,7 @@ namespace Lorlelor
             for(int idxNum = 0;idxNum < columnNum; idxNum++)
             {
                 ColumnInfo setDefaultCustomerColumn = new ColumnInfo();
-                // The record is marked as persisted before Save, as that type expects.
+                // The record is marked as new, so Save inserts it.
                 setDefaultCustomerColumn.SetIsNew(true);
                 setDefaultCustomerColumn.ColumnID = columnID++;
                 setDefaultCustomerColumn.ColumnOrder = idxNum + 1;
