@@ -9,6 +9,7 @@ using System.Runtime.CompilerServices;
 using System.Data.SQLite;
 using System.Xml;
 using ColumnModels;
+using DataBlockStore;
 
 namespace Lorlelor
 {
@@ -385,7 +386,7 @@ namespace Lorlelor
             objColumnConfig.OpenReaderByKey(columnID);
             if (objColumnConfig.ReadNext())
             {
-                result = (objColumnConfig.ColumnType == 0 ? clmPre : "C") + (objColumnConfig.ColumnOrder - 1).ToString();
+                result = (objColumnConfig.ColumnType == (int)CustomerHouseColumn.Customer ? clmPre : "C") + (objColumnConfig.ColumnOrder - 1).ToString();
             }
             objColumnConfig.CloseReader();
             objColumnConfig = null;

@@ -195,7 +195,7 @@ namespace Lorlelor
 
 
                         //Customer Columns
-                        if (dataBlockColumn.ColumnType == 0)
+                        if (dataBlockColumn.ColumnType == (int)CustomerHouseColumn.Customer)
                         {
                             customerColumns.Add(new CustomerColumn
                             {
@@ -215,7 +215,7 @@ namespace Lorlelor
 
 
                         //house Columns
-                        if (dataBlockColumn.ColumnType == 1)
+                        if (dataBlockColumn.ColumnType == (int)CustomerHouseColumn.House)
                         {
                             houseColumns.Add(new HouseColumn
                             {

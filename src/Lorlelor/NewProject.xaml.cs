@@ -15,6 +15,7 @@ using RollModels;
 using ColumnModels;
 using Audio;
 using SoundModels;
+using DataBlockStore;
 
 namespace Lorlelor
 {
@@ -439,7 +440,7 @@ namespace Lorlelor
                 setDefaultCustomerColumn.SetIsNew(true);
                 setDefaultCustomerColumn.ColumnID = columnID++;
                 setDefaultCustomerColumn.ColumnOrder = idxNum + 1;
-                setDefaultCustomerColumn.ColumnType = 0;
+                setDefaultCustomerColumn.ColumnType = (int)CustomerHouseColumn.Customer;
                 GridColumn gridColumn = newProjectPage2.gridCustomer.Columns.ElementAtOrDefault(idxNum);
                 // The header is cast to object so that ToString works on any header content. A
                 // null header would throw here and abort the remaining defaults.
@@ -458,7 +459,7 @@ namespace Lorlelor
                 setDefaultCustomerColumn.SetIsNew(true);
                 setDefaultCustomerColumn.ColumnID = columnID++;
                 setDefaultCustomerColumn.ColumnOrder = idxNum + 1;
-                setDefaultCustomerColumn.ColumnType = 1;
+                setDefaultCustomerColumn.ColumnType = (int)CustomerHouseColumn.House;
                 GridColumn gridColumn = newProjectPage2.gridHouse.Columns.ElementAtOrDefault(idxNum);
                 setDefaultCustomerColumn.ColumnName = ((object)gridColumn.Header).ToString();
                 setDefaultCustomerColumn.Save();

@@ -8,6 +8,7 @@ using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
 using HouseData;
 using RollModels;
+using DataBlockStore;
 
 namespace Lorlelor
 {
@@ -59,7 +60,7 @@ namespace Lorlelor
                     else
                     {
                         ColumnInfo customerColumnSetting = new ColumnInfo();
-                        customerColumnSetting.OpenReaderByType(0);
+                        customerColumnSetting.OpenReaderByType((int)CustomerHouseColumn.Customer);
                         while (customerColumnSetting.ReadNext())
                         {
                             // The stored key index is zero-based but ColumnOrder is one-based, so
@@ -86,7 +87,7 @@ namespace Lorlelor
                     else
                     {
                         ColumnInfo houseColumnSetting = new ColumnInfo();
-                        houseColumnSetting.OpenReaderByType(1);
+                        houseColumnSetting.OpenReaderByType((int)CustomerHouseColumn.House);
                         while (houseColumnSetting.ReadNext())
                         {
                             if (houseColumnSetting.ColumnOrder == houseKeyColumnIndex + 1)
