@@ -21,6 +21,7 @@ using System.Drawing.Printing;
 using DevExpress.XtraPrinting;
 using DevExpress.Xpf.Grid;
 using System.Windows.Controls;
+using DataBlockStore;
 
 namespace Lorlelor
 {
@@ -776,7 +777,7 @@ namespace Lorlelor
 			                dc.DrawText(ft, new Point(BlockList[j].Left + column.ColumnLeft, BlockList[j].Top));
 			                HeaderHeight = ft.Height;
 			
-			                if (column.ColumnType == 1)
+			                if (column.ColumnType == (int)CustomerHouseColumn.House)
 			                {
 			                    HouseColumnList.Add(new HouseColumn()
 			                    {
@@ -794,7 +795,7 @@ namespace Lorlelor
 			                        ColumnHeader = column.ColumnHeader
 			                    });
 			                }
-			                if (column.ColumnType == 0)
+			                if (column.ColumnType == (int)CustomerHouseColumn.Customer)
 			                {
 			                    CustomerColumnList.Add(new CustomerColumn()
 			                    {

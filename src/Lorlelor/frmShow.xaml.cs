@@ -7,6 +7,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
+using DataBlockStore;
 
 namespace Lorlelor
 {
@@ -874,7 +875,7 @@ namespace Lorlelor
                         }
                         dc.DrawText(ftextColumn, new Point(cCons.ColumnLeft, 0));
                         LastTextHeight = ftextColumn.Height;
-                        if (cCons.ColumnType == 0)
+                        if (cCons.ColumnType == (int)CustomerHouseColumn.Customer)
                         {
                             ListCustomerColumn.Add(new CustomerColumn()
                             {
@@ -891,7 +892,7 @@ namespace Lorlelor
                                 ReplaceString = cCons.ReplaceString
                             });
                         }
-                        if (cCons.ColumnType == 1)
+                        if (cCons.ColumnType == (int)CustomerHouseColumn.House)
                         {
                             ListHouseColumn.Add(new HouseColumn()
                             {
@@ -1162,7 +1163,7 @@ namespace Lorlelor
                         }
                         dc.DrawText(ftextColumn, new Point(cCons.ColumnLeft, 0));
                         LastTextHeight = ftextColumn.Height;
-                        if (cCons.ColumnType == 0)
+                        if (cCons.ColumnType == (int)CustomerHouseColumn.Customer)
                         {
                             ListCustomerColumn.Add(new CustomerColumn()
                             {
@@ -1179,7 +1180,7 @@ namespace Lorlelor
                                 ReplaceString = cCons.ReplaceString
                             });
                         }
-                        if (cCons.ColumnType == 1)
+                        if (cCons.ColumnType == (int)CustomerHouseColumn.House)
                         {
                             ListHouseColumn.Add(new HouseColumn()
                             {

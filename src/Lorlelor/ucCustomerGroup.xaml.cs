@@ -20,6 +20,7 @@ using System.Drawing.Imaging;
 using ColumnModels;
 using CustomerData;
 using DataAccess;
+using DataBlockStore;
 
 namespace Lorlelor
 {
@@ -70,7 +71,7 @@ namespace Lorlelor
             
             DevExpress.Xpf.Grid.GridColumn col;
             ColumnInfo columnInfo = new ColumnInfo();
-            columnInfo.OpenReaderByType(0);
+            columnInfo.OpenReaderByType((int)CustomerHouseColumn.Customer);
             while (columnInfo.ReadNext())
             {
                 col = new DevExpress.Xpf.Grid.GridColumn();

@@ -10,6 +10,7 @@ using System.ComponentModel;
 using System.Data.SQLite;
 using DevExpress.Xpf.Editors;
 using System.Windows.Threading;
+using DataBlockStore;
 
 
 
@@ -130,7 +131,7 @@ namespace Lorlelor
                     ColumnName = colName,
                     ColumnIndex = idx,
                     ColumnType = blockColumns.ColumnType,
-                    ColumnTypeText = blockColumns.ColumnType == 0 ? "客户资料" : "楼盘资料",
+                    ColumnTypeText = blockColumns.ColumnType == (int)CustomerHouseColumn.Customer ? "客户资料" : "楼盘资料",
                     ColumnHeader = blockColumns.ColumnHeader,
                     ColumnHeaderColor = blockColumns.ColumnHeaderColor,
                     ColumnDataColor = blockColumns.ColumnDataColor,
@@ -433,7 +434,7 @@ namespace Lorlelor
                 customerColumnList.Clear();
                 for (int i=0;i< DataBlockColumnList.Count;i++)
                 {
-                    if(DataBlockColumnList[i].ColumnType ==0 )
+                    if(DataBlockColumnList[i].ColumnType ==(int)CustomerHouseColumn.Customer )
                     {
                         customerColumnList.Add(new CustomerColumn()
                         {
@@ -502,7 +503,7 @@ namespace Lorlelor
                     houseColumnList.Clear();
                     for (int i = 0; i < DataBlockColumnList.Count; i++)
                     {
-                        if (DataBlockColumnList[i].ColumnType == 1)
+                        if (DataBlockColumnList[i].ColumnType == (int)CustomerHouseColumn.House)
                         {
                             houseColumnList.Add(new HouseColumn()
                             {

@@ -8,6 +8,7 @@ using DevExpress.Xpf.Printing;
 using ColumnModels;
 using HouseGroupData;
 using HouseData;
+using DataBlockStore;
 
 namespace Lorlelor
 {
@@ -55,7 +56,7 @@ namespace Lorlelor
             DevExpress.Xpf.Grid.GridColumn col;
             ColumnInfo columnInfo = new ColumnInfo();
             // 1是房屋的栏位
-            columnInfo.OpenReaderByType(1);
+            columnInfo.OpenReaderByType((int)CustomerHouseColumn.House);
             while (columnInfo.ReadNext())
             {
                 col = new DevExpress.Xpf.Grid.GridColumn();

@@ -274,7 +274,7 @@ namespace Lorlelor {
             ColumnConfig columnConfig = new ColumnConfig();
             columnConfig.QueryByBlock(dataBlockId);
             while (columnConfig.ReadNext()) {
-                if (columnConfig.ColumnType == 1) {
+                if (columnConfig.ColumnType == (int)CustomerHouseColumn.House) {
                     houseColumns.Add(new HouseColumn {
                         FieldName = App.DoGetColumnFieldName(columnConfig.ColumnID),
                         ReplaceFrom = columnConfig.ReplaceFrom,
@@ -283,7 +283,7 @@ namespace Lorlelor {
                         ColumnDataCenterHorizontal = columnConfig.ColumnDataCenterHorizontal
                     });
                 }
-                if (columnConfig.ColumnType == 0) {
+                if (columnConfig.ColumnType == (int)CustomerHouseColumn.Customer) {
                     customerColumns.Add(new CustomerColumn {
                         FieldName = App.DoGetColumnFieldName(columnConfig.ColumnID),
                         ReplaceFrom = columnConfig.ReplaceFrom,

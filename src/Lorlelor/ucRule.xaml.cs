@@ -4,6 +4,7 @@ using System.Data;
 using System.Windows;
 using ColumnModels;
 using RuleConfig;
+using DataBlockStore;
 
 namespace Lorlelor
 {
@@ -266,7 +267,7 @@ namespace Lorlelor
         private int doGetColumnID(string columnName, int columnID)
         {
             ColumnInfo columnInfo = new ColumnInfo();
-            columnInfo.OpenReaderByType(0);
+            columnInfo.OpenReaderByType((int)CustomerHouseColumn.Customer);
             while (columnInfo.ReadNext())
             {
                 if (columnInfo.ColumnName == columnName)
