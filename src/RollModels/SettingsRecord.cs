@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using System.Data.SQLite;
 using System.Data;
 using Lorlelor;
@@ -18,13 +17,11 @@ namespace RollModels
       /// </summary>
       private bool isNew;
 
-      [MethodImpl(MethodImplOptions.NoInlining)] 
       public bool GetIsNew() 
       {  
           return isNew;  
       }
 
-      [MethodImpl(MethodImplOptions.NoInlining)] 
       public void SetIsNew(bool value) 
       {  
          isNew = value;  
@@ -53,114 +50,82 @@ namespace RollModels
 
     public string Password
     {
-       [MethodImpl(MethodImplOptions.NoInlining)]  
        get { return password; }  
-       [MethodImpl(MethodImplOptions.NoInlining)]  
        set { password = value; }  
     }
     public double BackWidth
     {
-       [MethodImpl(MethodImplOptions.NoInlining)]  
        get { return backWidth; }  
-       [MethodImpl(MethodImplOptions.NoInlining)]  
        set { backWidth = value; }  
     }
     public double BackHeight
     {
-       [MethodImpl(MethodImplOptions.NoInlining)]  
        get { return backHeight; }  
-       [MethodImpl(MethodImplOptions.NoInlining)]  
        set { backHeight = value; }  
     }
     public double BackLeft
     {
-       [MethodImpl(MethodImplOptions.NoInlining)]  
        get { return backLeft; }  
-       [MethodImpl(MethodImplOptions.NoInlining)]  
        set { backLeft = value; }  
     }
     public double BackTop
     {
-       [MethodImpl(MethodImplOptions.NoInlining)]  
        get { return backTop; }  
-       [MethodImpl(MethodImplOptions.NoInlining)]  
        set { backTop = value; }  
     }
     public bool FullScreen
     {
-       [MethodImpl(MethodImplOptions.NoInlining)]  
        get { return fullScreen; }  
-       [MethodImpl(MethodImplOptions.NoInlining)]  
        set { fullScreen = value; }  
     }
     public int CustomerKeyColumnIndex
     {
-       [MethodImpl(MethodImplOptions.NoInlining)]  
        get { return customerKeyColumnIndex; }  
-       [MethodImpl(MethodImplOptions.NoInlining)]  
        set { customerKeyColumnIndex = value; }  
     }
     public int HouseKeyColumnIndex
     {
-       [MethodImpl(MethodImplOptions.NoInlining)]  
        get { return houseKeyColumnIndex; }  
-       [MethodImpl(MethodImplOptions.NoInlining)]  
        set { houseKeyColumnIndex = value; }  
     }
     public int CustomerColumnCount
     {
-       [MethodImpl(MethodImplOptions.NoInlining)]  
        get { return customerColumnCount; }  
-       [MethodImpl(MethodImplOptions.NoInlining)]  
        set { customerColumnCount = value; }  
     }
     public int HouseColumnCount
     {
-       [MethodImpl(MethodImplOptions.NoInlining)]  
        get { return houseColumnCount; }  
-       [MethodImpl(MethodImplOptions.NoInlining)]  
        set { houseColumnCount = value; }  
     }
     public bool UseHouseData
     {
-       [MethodImpl(MethodImplOptions.NoInlining)]  
        get { return useHouseData; }  
-       [MethodImpl(MethodImplOptions.NoInlining)]  
        set { useHouseData = value; }  
     }
     public int RollSpeed
     {
-       [MethodImpl(MethodImplOptions.NoInlining)]  
        get { return rollSpeed; }  
-       [MethodImpl(MethodImplOptions.NoInlining)]  
        set { rollSpeed = value; }  
     }
     public int StartKey
     {
-       [MethodImpl(MethodImplOptions.NoInlining)]  
        get { return startKey; }  
-       [MethodImpl(MethodImplOptions.NoInlining)]  
        set { startKey = value; }  
     }
     public int StopKey
     {
-       [MethodImpl(MethodImplOptions.NoInlining)]  
        get { return stopKey; }  
-       [MethodImpl(MethodImplOptions.NoInlining)]  
        set { stopKey = value; }  
     }
     public bool RemoveDuplicateCustomer
     {
-       [MethodImpl(MethodImplOptions.NoInlining)]  
        get { return removeDuplicateCustomer; }  
-       [MethodImpl(MethodImplOptions.NoInlining)]  
        set { removeDuplicateCustomer = value; }  
     }
     public bool RemoveDuplicateHouse
     {
-       [MethodImpl(MethodImplOptions.NoInlining)]  
        get { return removeDuplicateHouse; }  
-       [MethodImpl(MethodImplOptions.NoInlining)]  
        set { removeDuplicateHouse = value; }  
     }
 
@@ -168,7 +133,6 @@ namespace RollModels
     /// The command is created on the shared App.Connection, and the reader stays open until
     /// CloseReader, so the caller must close it.
     /// </summary>
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public void OpenReader() 
     {  
        string sql = StringTable.kiC3SpZwr3(25472);
@@ -182,7 +146,6 @@ namespace RollModels
     /// result and leaves the fields as they were. An empty table therefore keeps the constructor
     /// defaults.
     /// </summary>
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public bool ReadNextRow() 
     {
        int ordinal = 0;
@@ -232,7 +195,6 @@ namespace RollModels
     /// The table is loaded first so the adapter can build a row of the right shape; the assignments
     /// then mark that row changed before Update.
     /// </summary>
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public bool SaveSettings() 
     {
        string sql = StringTable.kiC3SpZwr3(25472);
@@ -331,7 +293,6 @@ namespace RollModels
        return true;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public void CloseReader() 
     {  
        // Calling this twice does nothing the second time because a reader that is already closed
@@ -346,7 +307,6 @@ namespace RollModels
     /// These defaults hold until ReadNextRow or a setter replaces them. As .NET key codes, 13 is
     /// Enter and 32 is Space. Numeric fields not listed here start at zero and flags start false.
     /// </summary>
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public SettingsRecord() 
     {  
        password = "";  
