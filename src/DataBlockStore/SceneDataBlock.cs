@@ -200,7 +200,7 @@ class SceneDataBlock
     /// <summary>
     /// 删除所有场景中指定的数据块
     /// </summary>
-    public int DeleteTable(int intDataBlockID)
+    public int DeleteByDataBlockID(int intDataBlockID)
     {
         string strSQLCommandText = "DELETE FROM AT_SceneDataBlock WHERE DataBlockID=@DataBlockID";
         SQLiteCommand objCommand = new SQLiteCommand(App.Connection);

@@ -503,7 +503,7 @@ namespace Lorlelor
 
                 SceneDataBlock dbData_DataBlock = new SceneDataBlock();
 
-                dbData_DataBlock.DeleteTable(intDataBlockID);
+                dbData_DataBlock.DeleteByDataBlockID(intDataBlockID);
 
                 //Remove from Display categories
                 navGroupDataBlock.Items.Remove(navGroupDataBlock.SelectedItem);
