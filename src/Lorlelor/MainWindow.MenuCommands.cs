@@ -670,7 +670,7 @@ namespace Lorlelor
                 RuleGroup.DeleteById(RuleGroupID);
 
                 RuleConfig.RuleRepository Rules = new RuleConfig.RuleRepository();
-                Rules.DeleteRule(RuleGroupID);
+                Rules.DeleteRulesByGroup(RuleGroupID);
 
                 navGroupRule.Items.Remove(navGroupRule.SelectedItem);
 

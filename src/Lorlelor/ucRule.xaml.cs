@@ -149,7 +149,7 @@ namespace Lorlelor
 
             RuleRepository rules = new RuleRepository();
             // 与MainWindow.DeleteRuleClick一样，按分类ID删除规定
-            rules.DeleteRule(ruleGroupID);
+            rules.DeleteRulesByGroup(ruleGroupID);
 
             for (int i = 0; i < filterList.Count; i++)
             {

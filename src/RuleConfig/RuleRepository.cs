@@ -233,9 +233,9 @@ namespace RuleConfig
             if (!reader.IsClosed)
                 reader.Close();
         }
-        public int DeleteRule(int RuleID)
+        public int DeleteRulesByGroup(int RuleGroupID)
         {
-            string szSQL = Localization2.StringTable.kiC3SpZwr3(36780) + RuleID.ToString();
+            string szSQL = Localization2.StringTable.kiC3SpZwr3(36780) + RuleGroupID.ToString();
             SQLiteCommand Command = new SQLiteCommand(Lorlelor.App.Connection);
             Command.CommandText = szSQL;
             return Command.ExecuteNonQuery();
