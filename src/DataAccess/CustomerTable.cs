@@ -223,7 +223,7 @@ namespace DataAccess {
                 string ColumnLabel = "";
                 int ParamIndex = 0;
                 RuleConfig.RuleRepository MyFilterRuleList = new RuleConfig.RuleRepository();
-                MyFilterRuleList.OpenRuleReaderByRange(Filterid, 0);
+                MyFilterRuleList.OpenRuleReaderByGroup(Filterid, 0);
                 while (MyFilterRuleList.ReadNextRule()) {
                     ColumnModels.ColumnInfo MyColumn = new ColumnModels.ColumnInfo();
                     // A rule whose column cannot be found adds no condition.

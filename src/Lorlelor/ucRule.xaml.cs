@@ -89,7 +89,7 @@ namespace Lorlelor
             filterList.Clear();
 
             RuleRepository rules = new RuleRepository();
-            rules.OpenRuleReaderByRange(ruleGroupID, 0);
+            rules.OpenRuleReaderByGroup(ruleGroupID, 0);
             while (rules.ReadNextRule())
             {
                 Filter filter = new Filter();
@@ -108,7 +108,7 @@ namespace Lorlelor
             preDefList.Clear();
 
             RuleRepository rules = new RuleRepository();
-            rules.OpenRuleReaderByRange(ruleGroupID, 1);
+            rules.OpenRuleReaderByGroup(ruleGroupID, 1);
             while (rules.ReadNextRule())
             {
                 ColumnPreset preDef = new ColumnPreset();

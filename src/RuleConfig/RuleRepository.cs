@@ -94,12 +94,12 @@ namespace RuleConfig
         }
 
         /// <summary>
-        /// Opens a reader over the rules of one filter set and one group; the ids are written
-        /// straight into the query text.
+        /// Opens a reader over the rules of one rule group with one action (0 filters, 1 preset
+        /// winners); the values are written straight into the query text.
         /// </summary>
-        public void OpenRuleReaderByRange(int FilterSetID, int GroupID)
+        public void OpenRuleReaderByGroup(int RuleGroupID, int Action)
         {
-            string szSQL = Localization2.StringTable.kiC3SpZwr3(35216) + FilterSetID.ToString() + Localization2.StringTable.kiC3SpZwr3(35300) + GroupID.ToString() + Localization2.StringTable.kiC3SpZwr3(35328);
+            string szSQL = Localization2.StringTable.kiC3SpZwr3(35216) + RuleGroupID.ToString() + Localization2.StringTable.kiC3SpZwr3(35300) + Action.ToString() + Localization2.StringTable.kiC3SpZwr3(35328);
             SQLiteCommand Command = new SQLiteCommand(Lorlelor.App.Connection);
             Command.CommandText = szSQL;
 
