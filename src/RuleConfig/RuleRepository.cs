@@ -107,9 +107,9 @@ namespace RuleConfig
             // the next open.
             reader = Command.ExecuteReader();
         }
-        public void OpenRuleReader(int FilterSetID)
+        public void OpenRuleReader(int RuleID)
         {
-            string szSQL = Localization2.StringTable.kiC3SpZwr3(35370) + FilterSetID.ToString();
+            string szSQL = Localization2.StringTable.kiC3SpZwr3(35370) + RuleID.ToString();
             SQLiteCommand Command = new SQLiteCommand(Lorlelor.App.Connection);
             Command.CommandText = szSQL;
 
