@@ -91,7 +91,7 @@ namespace HouseGroupData
         /// 从数据表tb_house_group中把栏位KeyColumn的最大值检索出来
         /// </summary>
         /// <returns>最大的KeyColumn值</returns>
-        public int ReadKeyValue()
+        public int QueryMaxKeyColumn()
         {
             int keyColumn = 0;
             int ordinal = 0;
