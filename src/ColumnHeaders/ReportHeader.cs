@@ -183,7 +183,7 @@ namespace ColumnHeaders
         /// <summary>
         /// Deletes every row in the caption table and returns the number removed.
         /// </summary>
-        public int DeleteHeader()
+        public int DeleteAll()
         {
             // ?? binds looser than +, so it applies to the joined string, which is never null.
             string deleteSql = "DELETE FROM " + tableName ?? "";

@@ -493,7 +493,7 @@ namespace Lorlelor
             }
 
             ColumnHeaders.ReportHeader header = new ColumnHeaders.ReportHeader();
-            header.DeleteHeader();
+            header.DeleteAll();
             header.SetTableName(CurHtmlTableName);
             header.SaveRows(dt);
         }
