@@ -39,7 +39,7 @@ namespace Draws
         string backPicturePath;
         BitmapImage backPicture;
         /// <summary>
-        /// Set by OpenReader, OpenSceneById, OpenSceneByGroup, QueryCount and QueryNextId. Each
+        /// Set by OpenReader, OpenSceneById, OpenSceneByOrder, QueryCount and QueryNextId. Each
         /// call replaces the earlier reader without closing it, so a QueryCount or QueryNextId call
         /// made while scenes are being read ends the scene read.
         /// </summary>
@@ -643,11 +643,11 @@ namespace Draws
         }
 
         // LOAD THE SCENE PROPERTIES RECORD
-        public void OpenSceneByGroup(int id)
+        public void OpenSceneByOrder(int order)
         {
             string sql;
             SQLiteCommand command;
-            sql = StringTable.kiC3SpZwr3(40992) + id.ToString();
+            sql = StringTable.kiC3SpZwr3(40992) + order.ToString();
             command = new SQLiteCommand(App.Connection);
             command.CommandText = sql;
             reader = command.ExecuteReader();

@@ -119,7 +119,7 @@ namespace Lorlelor
 
             // The saved copy is reopened using its order value. The id actually stored is then
             // read back on the next lines, and every child row below uses that id.
-            NewScene.OpenSceneByGroup(intNewSceneOrder);
+            NewScene.OpenSceneByOrder(intNewSceneOrder);
 
 
 
@@ -518,7 +518,7 @@ namespace Lorlelor
             {
                 // Only the last scene and its table are checked. After the loop, TableName still
                 // holds the last name checked, for example "Winner12" when N is 12.
-                Scene.OpenSceneByGroup(TotalScene);
+                Scene.OpenSceneByOrder(TotalScene);
 
                 if (Scene.LoadScene())
                 {

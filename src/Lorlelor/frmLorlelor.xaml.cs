@@ -395,7 +395,7 @@ namespace Lorlelor
 			dtHouse = null;
 			blnDrawCached = false;
 			Draws.DrawScene scene = new Draws.DrawScene();
-			scene.OpenSceneByGroup(_SceneOrder);
+			scene.OpenSceneByOrder(_SceneOrder);
 			
 			if (scene.LoadScene())
 			{
@@ -1319,7 +1319,7 @@ namespace Lorlelor
 			bool result = true;
 			
 			Draws.DrawScene scene = new Draws.DrawScene();
-			scene.OpenSceneByGroup(CurrentScene);
+			scene.OpenSceneByOrder(CurrentScene);
 			if (scene.LoadScene())
 			    if (scene.CustomerGroupID < 1)
 			        result = false;
@@ -2419,7 +2419,7 @@ namespace Lorlelor
 			{
 			    int intSceneID = 0;
 			    Draws.DrawScene scene = new Draws.DrawScene();
-			    scene.OpenSceneByGroup(i);
+			    scene.OpenSceneByOrder(i);
 			    if (scene.LoadScene())
 			        intSceneID = scene.SceneID;
 			    scene.CloseReader();

@@ -1361,7 +1361,7 @@ namespace Lorlelor
                 {
                     // When the next round has no table, playback wraps to round 1 so the loop
                     // never ends.
-                    drawScene.OpenSceneByGroup(1);
+                    drawScene.OpenSceneByOrder(1);
                     if (drawScene.LoadScene())
                     {
                         iSceneId = drawScene.SceneID;
@@ -1375,7 +1375,7 @@ namespace Lorlelor
                 return;
             }
 
-            drawScene.OpenSceneByGroup(iNextSceneOrder);
+            drawScene.OpenSceneByOrder(iNextSceneOrder);
             if (drawScene.LoadScene())
             {
                 iSceneId = drawScene.SceneID;
@@ -1387,7 +1387,7 @@ namespace Lorlelor
             }
             else //All scenes has been played, play from the 1st scene; Table results_house_001 must exist because results_house_??? exists
             {
-                drawScene.OpenSceneByGroup(1);
+                drawScene.OpenSceneByOrder(1);
                 if (drawScene.LoadScene())
                 {
                     iSceneId = drawScene.SceneID;

@@ -242,7 +242,7 @@ namespace Lorlelor
             // read with id 0.
             int Index = 0;
             Draws.DrawScene scene = new Draws.DrawScene();
-            scene.OpenSceneByGroup(mSceneOrder);
+            scene.OpenSceneByOrder(mSceneOrder);
             if (scene.LoadScene())
             {
                 Index = scene.GetDrawIndex();
