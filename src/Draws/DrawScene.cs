@@ -32,7 +32,7 @@ namespace Draws
         int drawQuantity;
         int customerGroupId;
         int ruleGroupId;
-        int drawIndex;
+        int printTemplateId;
         int houseGroupId;
         bool noWinner;
         string backPictureFile;
@@ -290,14 +290,14 @@ namespace Draws
         /// <summary>
         /// Saved and loaded like the other columns; nothing in this class reads it.
         /// </summary>
-        public int GetDrawIndex()
+        public int GetPrintTemplateID()
         {
-            return drawIndex;
+            return printTemplateId;
         }
 
-        public void SetDrawIndex(int value)
+        public void SetPrintTemplateID(int value)
         {
-            drawIndex = value;
+            printTemplateId = value;
         }
 
         public string BackPictureFile
@@ -430,7 +430,7 @@ namespace Draws
                 ordinal = reader.GetOrdinal(StringTable.kiC3SpZwr3(35996));
                 ruleGroupId = reader.GetInt32(ordinal);
                 ordinal = reader.GetOrdinal(StringTable.kiC3SpZwr3(21050));
-                drawIndex = reader.GetInt32(ordinal);
+                printTemplateId = reader.GetInt32(ordinal);
                 ordinal = reader.GetOrdinal(StringTable.kiC3SpZwr3(38034));
                 noWinner = (reader.GetInt32(ordinal) == 1);
                 ordinal = reader.GetOrdinal(StringTable.kiC3SpZwr3(38054));
@@ -599,7 +599,7 @@ namespace Draws
             row[StringTable.kiC3SpZwr3(3374)] = customerGroupId;
             row[StringTable.kiC3SpZwr3(15786)] = houseGroupId;
             row[StringTable.kiC3SpZwr3(35996)] = ruleGroupId;
-            row[StringTable.kiC3SpZwr3(21050)] = drawIndex;
+            row[StringTable.kiC3SpZwr3(21050)] = printTemplateId;
             row[StringTable.kiC3SpZwr3(38034)] = noWinner ? 1 : 0;
 
             // Only this call touches the database. The inserts or updates run outside any

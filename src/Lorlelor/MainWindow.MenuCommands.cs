@@ -104,9 +104,9 @@ namespace Lorlelor
                 NewScene.TotalWinners = CurrentScene.TotalWinners;
                 NewScene.RuleGroupID = CurrentScene.RuleGroupID;
 
-                // The draw index is copied too, so the copy starts from the same draw position as
+                // The print template is copied too, so the copy prints with the same layout as
                 // the source.
-                NewScene.SetDrawIndex(CurrentScene.GetDrawIndex());
+                NewScene.SetPrintTemplateID(CurrentScene.GetPrintTemplateID());
 
                 NewScene.SaveScene();
             }

@@ -405,7 +405,7 @@ namespace Lorlelor
 			    strSceneName = scene.SceneName;
 			    CustomerGroupID = scene.CustomerGroupID;
 			    RuleGroupID = scene.RuleGroupID;
-			    DrawIndex = scene.GetDrawIndex();
+			    DrawIndex = scene.GetPrintTemplateID();
 			    SceneComplete = false;
 			
 			    if (!mblnContinue)

@@ -142,7 +142,7 @@ namespace Lorlelor {
                 // -1 is stored rather than the "none" ID 0.
                 scene.HouseGroupID = cmbHouseGroup.SelectedIndex < 0 ? -1 : GetSelectedId(cmbHouseGroup);
                 scene.RuleGroupID = GetSelectedId(cmbRuleGroup);
-                scene.SetDrawIndex(GetSelectedId(cmbPrintTemplate));
+                scene.SetPrintTemplateID(GetSelectedId(cmbPrintTemplate));
                 // IsChecked is nullable; .Value expects each loop box to hold true or false.
                 scene.BackMusicLoop = chkBackMusicLoop.IsChecked.Value;
                 scene.RollSoundLoop = chkRollSoundLoop.IsChecked.Value;
@@ -183,7 +183,7 @@ namespace Lorlelor {
                 cmbCustomerGroup.SelectedIndex = FindItemIndex(cmbCustomerGroup, scene.CustomerGroupID, -1);
                 cmbHouseGroup.SelectedIndex = FindItemIndex(cmbHouseGroup, scene.HouseGroupID, -1);
                 cmbRuleGroup.SelectedIndex = FindItemIndex(cmbRuleGroup, scene.RuleGroupID, 0);
-                cmbPrintTemplate.SelectedIndex = FindItemIndex(cmbPrintTemplate, scene.GetDrawIndex(), 0);
+                cmbPrintTemplate.SelectedIndex = FindItemIndex(cmbPrintTemplate, scene.GetPrintTemplateID(), 0);
             }
             scene.CloseReader();
         }

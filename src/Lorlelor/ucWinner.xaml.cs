@@ -245,7 +245,7 @@ namespace Lorlelor
             scene.OpenSceneByOrder(mSceneOrder);
             if (scene.LoadScene())
             {
-                Index = scene.GetDrawIndex();
+                Index = scene.GetPrintTemplateID();
             }
             
             // The scene reader is closed on both paths, found or not.
