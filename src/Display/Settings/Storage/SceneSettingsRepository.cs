@@ -279,16 +279,16 @@ namespace Display.Settings.Storage
         #region SQLite Database
         public bool SaveSettings()
         {
-            string command;
+            string sql;
             // The flag decides insert versus update. "WHERE 1 = 2" matches no row, so Fill still
             // yields the table's columns with an empty row set to which the new row is added.
             if (mIsNew)
-                command = "SELECT SceneID,EnableRoundWinner,ShowMode,ShowLeft,ShowTop,ShowWidth,ShowHeight,AnimationSpeed,BlockCount,BlockSpacing,FromColumn,ToColumn,RowSpacing,ShowColumnHeader,ColumnHeaderColor,ColumnHeaderFontName,ColumnHeaderFontSize,ColumnHeaderFontBold,ColumnHeaderFontItalic,ColumnDataColor,ColumnDataFontName,ColumnDataFontSize,ColumnDataFontBold,ColumnDataFontItalic,ShowRoundTitle,RoundTitle,RoundTitleColor,RoundTitleFontName,RoundTitleFontSize,RoundTitleFontBold,RoundTitleFontItalic,BorderColor,BorderWidth,BorderPadding,BorderCornerRadius FROM 题目界面布局表 WHERE 1 = 2";
+                sql = "SELECT SceneID,EnableRoundWinner,ShowMode,ShowLeft,ShowTop,ShowWidth,ShowHeight,AnimationSpeed,BlockCount,BlockSpacing,FromColumn,ToColumn,RowSpacing,ShowColumnHeader,ColumnHeaderColor,ColumnHeaderFontName,ColumnHeaderFontSize,ColumnHeaderFontBold,ColumnHeaderFontItalic,ColumnDataColor,ColumnDataFontName,ColumnDataFontSize,ColumnDataFontBold,ColumnDataFontItalic,ShowRoundTitle,RoundTitle,RoundTitleColor,RoundTitleFontName,RoundTitleFontSize,RoundTitleFontBold,RoundTitleFontItalic,BorderColor,BorderWidth,BorderPadding,BorderCornerRadius FROM 题目界面布局表 WHERE 1 = 2";
             else
-                command = "SELECT SceneID,EnableRoundWinner,ShowMode,ShowLeft,ShowTop,ShowWidth,ShowHeight,AnimationSpeed,BlockCount,BlockSpacing,FromColumn,ToColumn,RowSpacing,ShowColumnHeader,ColumnHeaderColor,ColumnHeaderFontName,ColumnHeaderFontSize,ColumnHeaderFontBold,ColumnHeaderFontItalic,ColumnDataColor,ColumnDataFontName,ColumnDataFontSize,ColumnDataFontBold,ColumnDataFontItalic,ShowRoundTitle,RoundTitle,RoundTitleColor,RoundTitleFontName,RoundTitleFontSize,RoundTitleFontBold,RoundTitleFontItalic,BorderColor,BorderWidth,BorderPadding,BorderCornerRadius FROM 题目界面布局表 WHERE SceneID = " + mSceneID.ToString();
+                sql = "SELECT SceneID,EnableRoundWinner,ShowMode,ShowLeft,ShowTop,ShowWidth,ShowHeight,AnimationSpeed,BlockCount,BlockSpacing,FromColumn,ToColumn,RowSpacing,ShowColumnHeader,ColumnHeaderColor,ColumnHeaderFontName,ColumnHeaderFontSize,ColumnHeaderFontBold,ColumnHeaderFontItalic,ColumnDataColor,ColumnDataFontName,ColumnDataFontSize,ColumnDataFontBold,ColumnDataFontItalic,ShowRoundTitle,RoundTitle,RoundTitleColor,RoundTitleFontName,RoundTitleFontSize,RoundTitleFontBold,RoundTitleFontItalic,BorderColor,BorderWidth,BorderPadding,BorderCornerRadius FROM 题目界面布局表 WHERE SceneID = " + mSceneID.ToString();
             // The adapter and all commands share App.Connection. This class neither opens nor
             // closes it, so the owner of that connection controls its lifetime.
-            SQLiteDataAdapter adapter = new SQLiteDataAdapter(new SQLiteCommand(App.Connection) { CommandText = command });
+            SQLiteDataAdapter adapter = new SQLiteDataAdapter(new SQLiteCommand(App.Connection) { CommandText = sql });
             adapter.InsertCommand = new SQLiteCommand("INSERT INTO 题目界面布局表(SceneID,EnableRoundWinner,ShowMode,ShowLeft,ShowTop,ShowWidth,ShowHeight,AnimationSpeed,BlockCount,BlockSpacing,FromColumn,ToColumn,RowSpacing,ShowColumnHeader,ColumnHeaderColor,ColumnHeaderFontName,ColumnHeaderFontSize,ColumnHeaderFontBold,ColumnHeaderFontItalic,ColumnDataColor,ColumnDataFontName,ColumnDataFontSize,ColumnDataFontBold,ColumnDataFontItalic,ShowRoundTitle,RoundTitle,RoundTitleColor,RoundTitleFontName,RoundTitleFontSize,RoundTitleFontBold,RoundTitleFontItalic,BorderColor,BorderWidth,BorderPadding,BorderCornerRadius) VALUES(@SceneID,@EnableRoundWinner,@ShowMode,@ShowLeft,@ShowTop,@ShowWidth,@ShowHeight,@AnimationSpeed,@BlockCount,@BlockSpacing,@FromColumn,@ToColumn,@RowSpacing,@ShowColumnHeader,@ColumnHeaderColor,@ColumnHeaderFontName,@ColumnHeaderFontSize,@ColumnHeaderFontBold,@ColumnHeaderFontItalic,@ColumnDataColor,@ColumnDataFontName,@ColumnDataFontSize,@ColumnDataFontBold,@ColumnDataFontItalic,@ShowRoundTitle,@RoundTitle,@RoundTitleColor,@RoundTitleFontName,@RoundTitleFontSize,@RoundTitleFontBold,@RoundTitleFontItalic,@BorderColor,@BorderWidth,@BorderPadding,@BorderCornerRadius)", App.Connection);
             // Each parameter is bound to a source column of the same name, and at Update time the
             // adapter fills it from that column of the changed DataRow. Booleans are sent as Int32
@@ -437,10 +437,10 @@ namespace Display.Settings.Storage
         /// </summary>
         public void QueryById(int SceneID)
         {
-            string command;
-            command = "SELECT SceneID,EnableRoundWinner,ShowMode,ShowLeft,ShowTop,ShowWidth,ShowHeight,AnimationSpeed,BlockCount,BlockSpacing,FromColumn,ToColumn,RowSpacing,ShowColumnHeader,ColumnHeaderColor,ColumnHeaderFontName,ColumnHeaderFontSize,ColumnHeaderFontBold,ColumnHeaderFontItalic,ColumnDataColor,ColumnDataFontName,ColumnDataFontSize,ColumnDataFontBold,ColumnDataFontItalic,ShowRoundTitle,RoundTitle,RoundTitleColor,RoundTitleFontName,RoundTitleFontSize,RoundTitleFontBold,RoundTitleFontItalic FROM 题目界面布局表 WHERE SceneID = " + SceneID.ToString();
+            string sql;
+            sql = "SELECT SceneID,EnableRoundWinner,ShowMode,ShowLeft,ShowTop,ShowWidth,ShowHeight,AnimationSpeed,BlockCount,BlockSpacing,FromColumn,ToColumn,RowSpacing,ShowColumnHeader,ColumnHeaderColor,ColumnHeaderFontName,ColumnHeaderFontSize,ColumnHeaderFontBold,ColumnHeaderFontItalic,ColumnDataColor,ColumnDataFontName,ColumnDataFontSize,ColumnDataFontBold,ColumnDataFontItalic,ShowRoundTitle,RoundTitle,RoundTitleColor,RoundTitleFontName,RoundTitleFontSize,RoundTitleFontBold,RoundTitleFontItalic FROM 题目界面布局表 WHERE SceneID = " + SceneID.ToString();
             SQLiteCommand sqlCommand = new SQLiteCommand(App.Connection);
-            sqlCommand.CommandText = command;
+            sqlCommand.CommandText = sql;
             // ExecuteReader needs App.Connection to be open already.
             result = sqlCommand.ExecuteReader();
         }
@@ -574,8 +574,8 @@ namespace Display.Settings.Storage
         /// </summary>
         public int DeleteById(int SceneID)
         {
-            string command = "DELETE FROM 题目界面布局表 WHERE SceneID = " + SceneID.ToString();
-            return new SQLiteCommand(App.Connection) { CommandText = command }.ExecuteNonQuery();
+            string sql = "DELETE FROM 题目界面布局表 WHERE SceneID = " + SceneID.ToString();
+            return new SQLiteCommand(App.Connection) { CommandText = sql }.ExecuteNonQuery();
         }
         #endregion
 
