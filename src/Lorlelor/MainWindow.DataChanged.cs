@@ -57,20 +57,20 @@ namespace Lorlelor
         }
 
         /// <summary>
-        /// These three handlers are not wired up in the code shown here. Like the rest, they only
-        /// mark the window as having unsaved edits.
+        /// These three handlers serve the scene page's shape, data block and scene panels. Like the
+        /// rest, they only mark the window as having unsaved edits.
         /// </summary>
-        private void OnFieldEdited(object sender, RoutedEventArgs e)
+        private void OnSceneShapeChanged(object sender, RoutedEventArgs e)
         {
             mblnDataChanged = true;
         }
 
-        private void OnValueEdited(object sender, RoutedEventArgs e)
+        private void OnSceneDataBlockChanged(object sender, RoutedEventArgs e)
         {
             mblnDataChanged = true;
         }
 
-        private void OnItemEdited(object sender, RoutedEventArgs e)
+        private void OnSceneChanged(object sender, RoutedEventArgs e)
         {
             mblnDataChanged = true;
         }

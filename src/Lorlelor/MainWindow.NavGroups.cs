@@ -516,9 +516,9 @@ namespace Lorlelor
 
             // Change handlers are attached only after every panel has loaded, so the initial load
             // does not mark the data as changed.
-            userControlSceneOption.DataChanged += new System.Windows.RoutedEventHandler(OnItemEdited);
-            userControlSceneDataBlock.DataChanged += new System.Windows.RoutedEventHandler(OnValueEdited);
-            userControlSceneShape.DataChanged += new System.Windows.RoutedEventHandler(OnFieldEdited);
+            userControlSceneOption.DataChanged += new System.Windows.RoutedEventHandler(OnSceneChanged);
+            userControlSceneDataBlock.DataChanged += new System.Windows.RoutedEventHandler(OnSceneDataBlockChanged);
+            userControlSceneShape.DataChanged += new System.Windows.RoutedEventHandler(OnSceneShapeChanged);
             userControlSceneText.DataChanged += new System.Windows.RoutedEventHandler(OnSceneTextChanged);
             userControlRoundWinnerShow.DataChanged += new System.Windows.RoutedEventHandler(OnRoundWinnerShowChanged);
 
