@@ -24,15 +24,13 @@ namespace Lorlelor
         /// </summary>
         private void SavePrintTemplate()
         {
-            // For print templates, pageIndex holds the template ID taken from the selected nav
-            // item's Tag.
-            int PrintTemplateID = pageIndex;
+            // PrintTemplateId holds the template ID taken from the selected nav item's Tag.
             // The template editor is expected to be the first dock item. A different layout makes
             // this cast throw InvalidCastException.
             ucPrintTemplate ucPrint = (ucPrintTemplate)((LayoutPanel)dgMain.Items.ElementAt(0)).Control;
 
             //保存打印模板名称
-            ucPrint.DoSavePrintTemplate(PrintTemplateID);
+            ucPrint.DoSavePrintTemplate(PrintTemplateId);
 
             //修改导航栏和Tabs显示的打印模板名称
             dgMain.Items.ElementAt(0).Caption = ucPrint.txtPrintTemplateName.Text;
@@ -184,8 +182,8 @@ namespace Lorlelor
             {
                 var frm = new frmLoadingIndicator { Owner = this };
                 frm.Show();
-                pageIndex = (int)navGroupPrintTemplate.SelectedItem.Tag;
-                ShowPrintTemplate(pageIndex);
+                PrintTemplateId = (int)navGroupPrintTemplate.SelectedItem.Tag;
+                ShowPrintTemplate(PrintTemplateId);
                 frm.Close();
             }
 

@@ -190,7 +190,7 @@ namespace Lorlelor {
         /// <summary>
         /// Ids of the items currently open in each view.
         /// </summary>
-        private int SceneId, HouseGroupId, CustomerGroupId, RuleGroupId, pageIndex, DataBlockId, ShowSceneId;
+        private int SceneId, HouseGroupId, CustomerGroupId, RuleGroupId, PrintTemplateId, DataBlockId, ShowSceneId;
 
         /// <summary>
         /// 根据规则是否可见,显示或隐藏与规则相关的菜单项和导航组
