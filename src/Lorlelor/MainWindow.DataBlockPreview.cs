@@ -640,12 +640,12 @@ namespace Lorlelor
             // window.
             if (currentWindow == ActiveWindow.Customer)
             {
-                frm.columnType = 0;
+                frm.columnType = (int)CustomerHouseColumn.Customer;
             }
 
             if (currentWindow == ActiveWindow.House)
             {
-                frm.columnType = 1;
+                frm.columnType = (int)CustomerHouseColumn.House;
             }
 
 
@@ -691,12 +691,12 @@ namespace Lorlelor
 
             if (currentWindow == ActiveWindow.Customer)
             {
-                frm.columnType = 0;
+                frm.columnType = (int)CustomerHouseColumn.Customer;
             }
 
             if (currentWindow == ActiveWindow.House)
             {
-                frm.columnType = 1;
+                frm.columnType = (int)CustomerHouseColumn.House;
             }
 
 
