@@ -28,11 +28,11 @@ namespace Lorlelor
         /// settings (groups and winner count), data block id, then block layout. Any lookup that
         /// finds no row closes its reader and returns, leaving previewBitmap unchanged.
         /// </summary>
-        private void RenderDataBlockBitmap(int DataBlockID)
+        private void RenderDataBlockBitmap(int showSceneID)
         {
             DrawingVisual drawingVisual = new DrawingVisual();
 
-            SceneRecord db_DataBlock = new SceneRecord();
+            SceneRecord showScene = new SceneRecord();
             DataBlock db_CustomerGroup = new DataBlock();
             DrawScene customerGroup = new DrawScene();
             SceneDataBlock dataBlock = new SceneDataBlock();
@@ -59,21 +59,21 @@ namespace Lorlelor
             int intTotalWinners = 0;
 
             //Get SceneID
-            db_DataBlock.QuerySceneById(DataBlockID);
+            showScene.QuerySceneById(showSceneID);
 
             // The scene reader is closed on both the found and not-found paths before the next
             // query opens its own reader.
-            if (db_DataBlock.LoadFromReader())
+            if (showScene.LoadFromReader())
             {
-                intSceneID = db_DataBlock.SceneID;
+                intSceneID = showScene.SceneID;
             }
             else
             {
-                db_DataBlock.CloseReader();
+                showScene.CloseReader();
                 return;
             }
 
-            db_DataBlock.CloseReader();
+            showScene.CloseReader();
 
 
             //Get CustomerGroupID
