@@ -34,7 +34,7 @@ namespace Lorlelor
 
             SceneRecord showScene = new SceneRecord();
             DataBlock db_CustomerGroup = new DataBlock();
-            DrawScene customerGroup = new DrawScene();
+            DrawScene drawScene = new DrawScene();
             SceneDataBlock dataBlock = new SceneDataBlock();
 
             double headerHeight = 0;
@@ -77,23 +77,23 @@ namespace Lorlelor
 
 
             //Get CustomerGroupID
-            customerGroup.OpenSceneById(intSceneID);
+            drawScene.OpenSceneById(intSceneID);
 
-            if (customerGroup.LoadScene())
+            if (drawScene.LoadScene())
             {
-                intCustomerGroupID = customerGroup.CustomerGroupID;
-                intHouseGroupID = customerGroup.HouseGroupID;
+                intCustomerGroupID = drawScene.CustomerGroupID;
+                intHouseGroupID = drawScene.HouseGroupID;
                 // TotalWinners sets both how many serial rows are drawn and how many customer and
                 // house rows are fetched below.
-                intTotalWinners = customerGroup.TotalWinners;
+                intTotalWinners = drawScene.TotalWinners;
             }
             else
             {
-                customerGroup.CloseReader();
+                drawScene.CloseReader();
                 return;
             }
 
-            customerGroup.CloseReader();
+            drawScene.CloseReader();
 
 
             dataBlock.OpenBySceneId(intSceneID);
