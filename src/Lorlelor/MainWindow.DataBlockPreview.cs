@@ -33,7 +33,7 @@ namespace Lorlelor
             DrawingVisual drawingVisual = new DrawingVisual();
 
             SceneRecord showScene = new SceneRecord();
-            DataBlock db_CustomerGroup = new DataBlock();
+            DataBlock blockLayout = new DataBlock();
             DrawScene drawScene = new DrawScene();
             SceneDataBlock dataBlock = new SceneDataBlock();
 
@@ -111,31 +111,31 @@ namespace Lorlelor
             dataBlock.CloseReader();
 
 
-            db_CustomerGroup.OpenReaderByBlockId(intDataBlockID);
+            blockLayout.OpenReaderByBlockId(intDataBlockID);
 
             // Drawing happens only inside this branch, so with no layout row nothing is rendered
             // and the reader is still closed after the branch.
-            if (db_CustomerGroup.ReadRecord())
+            if (blockLayout.ReadRecord())
             {
                 using (DrawingContext drawingContext = drawingVisual.RenderOpen())
                 {
                     //Serial
-                    if (db_CustomerGroup.ShowSerial)
+                    if (blockLayout.ShowSerial)
                     {
                         double dblTmpX = 0;
                         // The serial header uses the column header font settings but its own
                         // colour; ColorConverter throws if the stored colour string does not
                         // parse.
-                        FormattedText serial = new FormattedText(db_CustomerGroup.SerialHeader, CultureInfo.GetCultureInfo(Properties.Resources.myDefaultCulture), FlowDirection.LeftToRight, new Typeface(db_CustomerGroup.ColumnHeaderFontName), db_CustomerGroup.ColumnHeaderFontSize, new SolidColorBrush((Color)ColorConverter.ConvertFromString(db_CustomerGroup.SerialHeaderColor)));
-                        if (db_CustomerGroup.ColumnHeaderFontBold)
+                        FormattedText serial = new FormattedText(blockLayout.SerialHeader, CultureInfo.GetCultureInfo(Properties.Resources.myDefaultCulture), FlowDirection.LeftToRight, new Typeface(blockLayout.ColumnHeaderFontName), blockLayout.ColumnHeaderFontSize, new SolidColorBrush((Color)ColorConverter.ConvertFromString(blockLayout.SerialHeaderColor)));
+                        if (blockLayout.ColumnHeaderFontBold)
                         {
                             serial.SetFontWeight(FontWeights.Bold);
                         }
-                        if (db_CustomerGroup.ColumnHeaderFontItalic)
+                        if (blockLayout.ColumnHeaderFontItalic)
                         {
                             serial.SetFontStyle(FontStyles.Italic);
                         }
-                        drawingContext.DrawText(serial, new Point(db_CustomerGroup.SerialColumnLeft, 0));
+                        drawingContext.DrawText(serial, new Point(blockLayout.SerialColumnLeft, 0));
                         // headerHeight first comes from the serial header and is then overwritten
                         // by each column header, so data rows start below whichever header was
                         // measured last.
@@ -147,25 +147,25 @@ namespace Lorlelor
                         {
                             // Serials are numbered from 1; the display text comes from the stored
                             // format index.
-                            serial = new FormattedText(App.DoParseSerial(i + 1, db_CustomerGroup.SerialFormatIndex), CultureInfo.GetCultureInfo(Properties.Resources.myDefaultCulture), FlowDirection.LeftToRight, new Typeface(db_CustomerGroup.ColumnDataFontName), db_CustomerGroup.ColumnDataFontSize, new SolidColorBrush((Color)ColorConverter.ConvertFromString(db_CustomerGroup.SerialDataColor)));
-                            if (db_CustomerGroup.ColumnDataFontBold)
+                            serial = new FormattedText(App.DoParseSerial(i + 1, blockLayout.SerialFormatIndex), CultureInfo.GetCultureInfo(Properties.Resources.myDefaultCulture), FlowDirection.LeftToRight, new Typeface(blockLayout.ColumnDataFontName), blockLayout.ColumnDataFontSize, new SolidColorBrush((Color)ColorConverter.ConvertFromString(blockLayout.SerialDataColor)));
+                            if (blockLayout.ColumnDataFontBold)
                             {
                                 serial.SetFontWeight(FontWeights.Bold);
                             }
-                            if (db_CustomerGroup.ColumnDataFontItalic)
+                            if (blockLayout.ColumnDataFontItalic)
                             {
                                 serial.SetFontStyle(FontStyles.Italic);
                             }
 
                             double dblRemainingSpaceToFill = 0;
-                            if (db_CustomerGroup.SerialCenterHorizontal)
+                            if (blockLayout.SerialCenterHorizontal)
                                 dblRemainingSpaceToFill = (dblTmpX - serial.Width) / 2;
 
                             dataHeight = serial.Height;
                             // Row i is drawn at headerHeight + (i + 1) * RowInterval + i *
                             // dataHeight, so a gap always precedes the first row. Example: header
                             // 20, interval 6, data height 18 puts row 0 at 26 and row 1 at 50.
-                            drawingContext.DrawText(serial, new Point(db_CustomerGroup.SerialColumnLeft + dblRemainingSpaceToFill, headerHeight + (i + 1) * db_CustomerGroup.RowInterval + (i * dataHeight)));
+                            drawingContext.DrawText(serial, new Point(blockLayout.SerialColumnLeft + dblRemainingSpaceToFill, headerHeight + (i + 1) * blockLayout.RowInterval + (i * dataHeight)));
                         }
                     }
 
@@ -177,16 +177,16 @@ namespace Lorlelor
                     // its header at the top edge of the image.
                     ColumnConfig dataBlockColumn = new ColumnConfig();
 
-                    dataBlockColumn.QueryByBlock(db_CustomerGroup.DataBlockID);
+                    dataBlockColumn.QueryByBlock(blockLayout.DataBlockID);
 
                     while (dataBlockColumn.ReadNext())
                     {
-                        FormattedText columnHeader = new FormattedText(dataBlockColumn.ColumnHeader, CultureInfo.GetCultureInfo(Properties.Resources.myDefaultCulture), FlowDirection.LeftToRight, new Typeface(db_CustomerGroup.ColumnHeaderFontName), db_CustomerGroup.ColumnHeaderFontSize, new SolidColorBrush((Color)ColorConverter.ConvertFromString(dataBlockColumn.ColumnHeaderColor)));
-                        if (db_CustomerGroup.ColumnHeaderFontBold)
+                        FormattedText columnHeader = new FormattedText(dataBlockColumn.ColumnHeader, CultureInfo.GetCultureInfo(Properties.Resources.myDefaultCulture), FlowDirection.LeftToRight, new Typeface(blockLayout.ColumnHeaderFontName), blockLayout.ColumnHeaderFontSize, new SolidColorBrush((Color)ColorConverter.ConvertFromString(dataBlockColumn.ColumnHeaderColor)));
+                        if (blockLayout.ColumnHeaderFontBold)
                         {
                             columnHeader.SetFontWeight(FontWeights.Bold);
                         }
-                        if (db_CustomerGroup.ColumnHeaderFontItalic)
+                        if (blockLayout.ColumnHeaderFontItalic)
                         {
                             columnHeader.SetFontStyle(FontStyles.Italic);
                         }
@@ -201,10 +201,10 @@ namespace Lorlelor
                             {
                                 FieldName = App.DoGetColumnFieldName(dataBlockColumn.ColumnID),
                                 DataColor = dataBlockColumn.ColumnDataColor,
-                                DataFontBold = db_CustomerGroup.ColumnDataFontBold,
-                                DataFontItalic = db_CustomerGroup.ColumnDataFontItalic,
-                                DataFontName = db_CustomerGroup.ColumnDataFontName,
-                                DataFontSize = db_CustomerGroup.ColumnDataFontSize,
+                                DataFontBold = blockLayout.ColumnDataFontBold,
+                                DataFontItalic = blockLayout.ColumnDataFontItalic,
+                                DataFontName = blockLayout.ColumnDataFontName,
+                                DataFontSize = blockLayout.ColumnDataFontSize,
                                 Left = dataBlockColumn.ColumnLeft,
                                 ColumnDataCenterHorizontal = dataBlockColumn.ColumnDataCenterHorizontal,
                                 ColumnHeaderWidth = columnHeader.Width,
@@ -221,10 +221,10 @@ namespace Lorlelor
                             {
                                 FieldName = App.DoGetColumnFieldName(dataBlockColumn.ColumnID),
                                 DataColor = dataBlockColumn.ColumnDataColor,
-                                DataFontBold = db_CustomerGroup.ColumnDataFontBold,
-                                DataFontItalic = db_CustomerGroup.ColumnDataFontItalic,
-                                DataFontName = db_CustomerGroup.ColumnDataFontName,
-                                DataFontSize = db_CustomerGroup.ColumnDataFontSize,
+                                DataFontBold = blockLayout.ColumnDataFontBold,
+                                DataFontItalic = blockLayout.ColumnDataFontItalic,
+                                DataFontName = blockLayout.ColumnDataFontName,
+                                DataFontSize = blockLayout.ColumnDataFontSize,
                                 Left = dataBlockColumn.ColumnLeft,
                                 ColumnDataCenterHorizontal = dataBlockColumn.ColumnDataCenterHorizontal,
                                 ColumnHeaderWidth = columnHeader.Width,
@@ -284,7 +284,7 @@ namespace Lorlelor
                             // Customer rows use the same row pitch as the serial column so the
                             // columns line up row for row. dataHeight is taken from the last text
                             // measured, so mixed font sizes can drift.
-                            drawingContext.DrawText(data, new Point(customerColumns[j].Left + dblRemainingSpaceToFill, headerHeight + (i + 1) * db_CustomerGroup.RowInterval + (i * dataHeight)));
+                            drawingContext.DrawText(data, new Point(customerColumns[j].Left + dblRemainingSpaceToFill, headerHeight + (i + 1) * blockLayout.RowInterval + (i * dataHeight)));
                         }
                     }
 
@@ -334,7 +334,7 @@ namespace Lorlelor
                                 dataHeight = data.Height;
                                 // House rows use the same row formula, so house and customer row i
                                 // share one baseline.
-                                drawingContext.DrawText(data, new Point(houseColumns[j].Left + dblRemainingSpaceToFill, headerHeight + (i + 1) * db_CustomerGroup.RowInterval + (i * dataHeight)));
+                                drawingContext.DrawText(data, new Point(houseColumns[j].Left + dblRemainingSpaceToFill, headerHeight + (i + 1) * blockLayout.RowInterval + (i * dataHeight)));
                             }
                         }
                     }
@@ -351,7 +351,7 @@ namespace Lorlelor
                 previewBitmap.Render(drawingVisual);
             }
 
-            db_CustomerGroup.CloseReader();
+            blockLayout.CloseReader();
         }
         #endregion Desktop
 
