@@ -295,10 +295,10 @@ namespace Lorlelor
                     {
                         if (!blnFirstGetHouseData)
                         {
-                            HouseDataAccess dbData_Customer = new HouseDataAccess();
+                            HouseDataAccess houseData = new HouseDataAccess();
                             // Unlike the customer query, the house query passes false as its third
                             // argument.
-                            dt_House = dbData_Customer.FetchHouseTable(intHouseGroupID, intTotalWinners, false);
+                            dt_House = houseData.FetchHouseTable(intHouseGroupID, intTotalWinners, false);
 
                             blnFirstGetHouseData = true;
                         }
