@@ -167,10 +167,10 @@ namespace Lorlelor
 
 			// Only the extension decides the export format; any extension other than .xlsx or .xls
 			// exports nothing, with no message.
-			string filePath=Path.GetExtension(strFileName);
-			filePath=filePath.ToLower();
+			string extension=Path.GetExtension(strFileName);
+			extension=extension.ToLower();
 
-			if (filePath == ".xlsx")
+			if (extension == ".xlsx")
 			{
 				// Export runs only while the rules window is active, and it assumes the rules
 				// control is the first panel in dgMain.
@@ -179,7 +179,7 @@ namespace Lorlelor
 					((ucRule)((LayoutPanel)((DocumentGroup)dgMain).Items.ElementAt(0)).Control).DoExport(strFileName, ".xlsx");
 				}
 			}
-			else if (filePath == ".xls")
+			else if (extension == ".xls")
 			{
 				if (currentWindow == ActiveWindow.Rule) //Rule
 				{
