@@ -32,7 +32,7 @@ namespace Lorlelor
 		{
 			int intTemplateID = (int)((FrameworkContentElement)navGroupPrintTemplate.SelectedItem).Tag;
 
-			int intMaxHeader = 0;
+			int intNewTemplateID = 0;
 
 			ReportLayout objTemplateD = new ReportLayout();
 			ReportLayout objTemplate = null;
@@ -41,11 +41,11 @@ namespace Lorlelor
 			{
 				// The new id is one more than the scalar returned by the reader, e.g. a scalar of
 				// 7 gives id 8.
-				intMaxHeader = objTemplateD.QueryMaxId() + 1;
+				intNewTemplateID = objTemplateD.QueryMaxId() + 1;
 
 				objTemplate = new ReportLayout();
 				objTemplate.SetIsNew(true);
-				objTemplate.SetLayoutId(intMaxHeader);
+				objTemplate.SetLayoutId(intNewTemplateID);
 				// The suffix is appended only to names shorter than 97 characters; longer names
 				// are copied unchanged, so the copy can share the source's name.
 				if (objTemplateD.GetLayoutName().Length < 97)
