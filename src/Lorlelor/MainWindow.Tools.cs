@@ -128,10 +128,10 @@ namespace Lorlelor
 
 		private void ResetRules(object sender, ItemClickEventArgs e)
 		{
-			RuleRepository migration = new RuleRepository();
+			RuleRepository rules = new RuleRepository();
 			// All rules are deleted before FillSetup runs, so the rules end up as only what
 			// FillSetup writes.
-			migration.DeleteAllRules();
+			rules.DeleteAllRules();
 
 			RuleGroup objSetup = new RuleGroup();
 			objSetup.FillSetup();
