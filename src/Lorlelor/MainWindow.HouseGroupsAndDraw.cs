@@ -116,8 +116,8 @@ namespace Lorlelor
                 if (f1.ShowDialog() != true) return;
                 if (this.mblnContinue == false)
                 {
-                    // ClearWinners returns the record count from InitializeSceneTables; any
-                    // non-zero count stops the draw.
+                    // ClearWinners returns the result of InitializeSceneTables; -1, a failed
+                    // drop, stops the draw.
                     if (this.ClearWinners() != 0)
                     {
                         System.Windows.MessageBox.Show("此次期別已開過儀，假如沿用貸號之前的開儀，須點選上方[刪凍結檔]。", App.Title, MessageBoxButton.OK, MessageBoxImage.Exclamation);
@@ -192,7 +192,7 @@ namespace Lorlelor
 
         /// <summary>
         /// Closes any winner view, reinitialises the scene tables and runs the pipeline cleanup.
-        /// Returns the record count from InitializeSceneTables.
+        /// Returns the result of InitializeSceneTables: 0 on success, -1 on a SQLite error.
         /// </summary>
         int ClearWinners()
         {
@@ -203,13 +203,13 @@ namespace Lorlelor
                 this.currentWindow = ActiveWindow.None;
             }
 
-            int db_record_count = InitializeSceneTables();
+            int result = InitializeSceneTables();
             PipelineRecord dc = new PipelineRecord();
             dc.RunCleanupCommand();
             // The winner navigation list is emptied to match the cleared data.
             this.navGroupWinner.Items.Clear();
 
-            return db_record_count;
+            return result;
         }
 
         private void ConfirmClearWinners(object sender, ItemClickEventArgs e)
