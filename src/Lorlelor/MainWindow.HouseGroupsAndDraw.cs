@@ -204,8 +204,8 @@ namespace Lorlelor
             }
 
             int result = InitializeSceneTables();
-            PipelineRecord dc = new PipelineRecord();
-            dc.RunCleanupCommand();
+            PipelineRecord pipeline = new PipelineRecord();
+            pipeline.RunCleanupCommand();
             // The winner navigation list is emptied to match the cleared data.
             this.navGroupWinner.Items.Clear();
 
