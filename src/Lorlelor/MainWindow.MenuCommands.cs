@@ -18,22 +18,22 @@ namespace Lorlelor
         /// </summary>
         private void OnDuplicateClick(object sender, DevExpress.Xpf.Bars.ItemClickEventArgs e)
         {
-            frmDuplicate s = new frmDuplicate();
-            s.Owner = this;
+            frmDuplicate frm = new frmDuplicate();
+            frm.Owner = this;
 
             // When the active window is neither Customer nor House, DoInit is never called and the
             // dialog opens uninitialised.
             if (currentWindow == ActiveWindow.Customer)
             {
-                s.DoInit(currentWindow, (int)((FrameworkContentElement)navGroupCustomer.SelectedItem).Tag);
+                frm.DoInit(currentWindow, (int)((FrameworkContentElement)navGroupCustomer.SelectedItem).Tag);
             }
 
             if (currentWindow == ActiveWindow.House)
             {
-                s.DoInit(currentWindow, (int)((FrameworkContentElement)navGroupHouse.SelectedItem).Tag);
+                frm.DoInit(currentWindow, (int)((FrameworkContentElement)navGroupHouse.SelectedItem).Tag);
             }
 
-            s.ShowDialog();
+            frm.ShowDialog();
 
         }
 
