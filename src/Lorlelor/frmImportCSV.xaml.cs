@@ -48,12 +48,12 @@ namespace Lorlelor
         private void LoadColumnSetting(int columnType)
         {
             this.gridData.Columns.Clear();
-            ColumnInfo houseColumnSetting = new ColumnInfo();
-            houseColumnSetting.OpenReaderByType(columnType);
-            while (houseColumnSetting.ReadNext())
+            ColumnInfo columnSetting = new ColumnInfo();
+            columnSetting.OpenReaderByType(columnType);
+            while (columnSetting.ReadNext())
             {
                 GridColumn gridColumn = new GridColumn();
-                gridColumn.Header = houseColumnSetting.ColumnName;
+                gridColumn.Header = columnSetting.ColumnName;
                 gridColumn.Width = 50.0;
                 // Field names are the string-table prefix plus a running index, for example
                 // prefix0, prefix1. They must match the names given to the preview table's columns
@@ -61,7 +61,7 @@ namespace Lorlelor
                 gridColumn.FieldName = Localization2.StringTable.GetString(678) + this.intColumnCount++;
                 this.gridData.Columns.Add(gridColumn);
             }
-            houseColumnSetting.CloseReader();
+            columnSetting.CloseReader();
         }
 
         private void cmdOpen_Click(object sender, RoutedEventArgs e)
