@@ -25,8 +25,8 @@ namespace Lorlelor
         /// </summary>
         private int intColumnCount = 0;
         /// <summary>
-        /// Set by the caller before the window loads. It is passed as the reader id, and
-        /// frmDuplicate uses 0 for customers and 1 for houses.
+        /// Set by the caller before the window loads. It is passed as the column type: 0 for
+        /// customers and 1 for houses.
         /// </summary>
         public int columnType = 0;
 
