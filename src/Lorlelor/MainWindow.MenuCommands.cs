@@ -528,7 +528,7 @@ namespace Lorlelor
 
                 Database.TableRecord WinnerTable = new Database.TableRecord();
                 WinnerTable.SetTableName(TableName);
-                // The last table counts as complete when its winner id reaches the scene's
+                // The last table counts as complete when its row count reaches the scene's
                 // TotalWinners.
                 if (WinnerTable.CountRows() >= TotalWinners)
                 {
