@@ -364,16 +364,16 @@ namespace Lorlelor
             // caption is "終了".
             NewProjectPage2 newProjectPage2 = (NewProjectPage2)this.PageFrame.Content;
             int columnNum = newProjectPage2.gridCustomer.Columns.Count;
-            string strCqlCommand = "";
+            string values = "";
             SQLiteCommand command = new SQLiteCommand(App.Connection);
             for (int idxNum = 0; idxNum < columnNum; idxNum++)
             {
                 // One row per column: (ID, order, type 0 = customer, name); the name is a parameter.
-                strCqlCommand = strCqlCommand + ", (" + idxNum.ToString() + ", " + idxNum.ToString() + ", 0, @ColumnName" + idxNum.ToString() + ")";
+                values = values + ", (" + idxNum.ToString() + ", " + idxNum.ToString() + ", 0, @ColumnName" + idxNum.ToString() + ")";
                 command.Parameters.AddWithValue("@ColumnName" + idxNum.ToString(), newProjectPage2.gridCustomer.Columns[idxNum].Header.ToString());
             }
             string sql = "INSERT INTO GridFormatHouse (ColumnID, ColumnOrder, ColumnType, ColumnName) VALUES "
-                + strCqlCommand.Substring(2) + ";";
+                + values.Substring(2) + ";";
 
             command.CommandText = sql;
             command.ExecuteNonQuery();
@@ -382,16 +382,16 @@ namespace Lorlelor
             if (lorlelorMode == 1)
             {
                 columnNum = newProjectPage2.gridHouse.Columns.Count;
-                strCqlCommand = "";
+                values = "";
                 command.Parameters.Clear();
                 for (int idxNum = 0; idxNum < columnNum; idxNum++)
                 {
                     // The same rows for the house columns, with type 1 = house.
-                    strCqlCommand = strCqlCommand + ", (" + idxNum.ToString() + ", " + idxNum.ToString() + ", 1, @ColumnName" + idxNum.ToString() + ")";
+                    values = values + ", (" + idxNum.ToString() + ", " + idxNum.ToString() + ", 1, @ColumnName" + idxNum.ToString() + ")";
                     command.Parameters.AddWithValue("@ColumnName" + idxNum.ToString(), newProjectPage2.gridHouse.Columns[idxNum].Header.ToString());
                 }
                 sql = "INSERT INTO GridFormatHouse (ColumnID, ColumnOrder, ColumnType, ColumnName) VALUES "
-                   + strCqlCommand.Substring(2) + ";";
+                   + values.Substring(2) + ";";
 
                 command.CommandText = sql;
                 command.ExecuteNonQuery();
