@@ -455,14 +455,14 @@ namespace Lorlelor
             // House columns are always written here, whatever lorlelorMode is.
             for (int idxNum = 0; idxNum < columnNum; idxNum++)
             {
-                ColumnInfo setDefaultCustomerColumn = new ColumnInfo();
-                setDefaultCustomerColumn.SetIsNew(true);
-                setDefaultCustomerColumn.ColumnID = columnID++;
-                setDefaultCustomerColumn.ColumnOrder = idxNum + 1;
-                setDefaultCustomerColumn.ColumnType = (int)CustomerHouseColumn.House;
+                ColumnInfo setDefaultHouseColumn = new ColumnInfo();
+                setDefaultHouseColumn.SetIsNew(true);
+                setDefaultHouseColumn.ColumnID = columnID++;
+                setDefaultHouseColumn.ColumnOrder = idxNum + 1;
+                setDefaultHouseColumn.ColumnType = (int)CustomerHouseColumn.House;
                 GridColumn gridColumn = newProjectPage2.gridHouse.Columns.ElementAtOrDefault(idxNum);
-                setDefaultCustomerColumn.ColumnName = ((object)gridColumn.Header).ToString();
-                setDefaultCustomerColumn.Save();
+                setDefaultHouseColumn.ColumnName = ((object)gridColumn.Header).ToString();
+                setDefaultHouseColumn.Save();
             }
         }
 
