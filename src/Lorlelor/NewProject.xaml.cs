@@ -442,9 +442,8 @@ namespace Lorlelor
                 setDefaultCustomerColumn.ColumnOrder = idxNum + 1;
                 setDefaultCustomerColumn.ColumnType = (int)CustomerHouseColumn.Customer;
                 GridColumn gridColumn = newProjectPage2.gridCustomer.Columns.ElementAtOrDefault(idxNum);
-                // The header is cast to object so that ToString works on any header content. A
-                // null header would throw here and abort the remaining defaults.
-                setDefaultCustomerColumn.ColumnName = ((object)gridColumn.Header).ToString();
+                // A null header would throw here and abort the remaining defaults.
+                setDefaultCustomerColumn.ColumnName = gridColumn.Header.ToString();
                 setDefaultCustomerColumn.Save();
             }
             // 棟表示フィールドに初期値をセットする
@@ -461,7 +460,7 @@ namespace Lorlelor
                 setDefaultHouseColumn.ColumnOrder = idxNum + 1;
                 setDefaultHouseColumn.ColumnType = (int)CustomerHouseColumn.House;
                 GridColumn gridColumn = newProjectPage2.gridHouse.Columns.ElementAtOrDefault(idxNum);
-                setDefaultHouseColumn.ColumnName = ((object)gridColumn.Header).ToString();
+                setDefaultHouseColumn.ColumnName = gridColumn.Header.ToString();
                 setDefaultHouseColumn.Save();
             }
         }
