@@ -493,7 +493,7 @@ namespace Lorlelor
                 DataBlock dataBlock = new DataBlock();
 
                 // Throws if nothing is selected in the list.
-                int intDataBlockID = (int)((NavBarItem)navGroupDataBlock.SelectedItem).Tag;
+                int intDataBlockID = (int)navGroupDataBlock.SelectedItem.Tag;
 
                 dataBlock.DeleteById(intDataBlockID);
 
@@ -524,7 +524,7 @@ namespace Lorlelor
         private void OnCopyDataBlockClick(object sender, ItemClickEventArgs e)
         {
             // Copies the selected block's settings and columns under a new id.
-            int intSource_DataBlockID = (int)((NavBarItem)navGroupDataBlock.SelectedItem).Tag;
+            int intSource_DataBlockID = (int)navGroupDataBlock.SelectedItem.Tag;
 
             int intDataBlockID = 0;
             DataBlock dataBlock = new DataBlock();

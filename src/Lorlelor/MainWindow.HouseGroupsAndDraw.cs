@@ -64,7 +64,7 @@ namespace Lorlelor
                 HouseGroupRepository houseGroupRepository = new HouseGroupRepository();
                 // The Tag holds the int group id set when the item was added; a selected item is
                 // required.
-                int GrpId = (int)((NavBarItem)this.navGroupHouse.SelectedItem).Tag;
+                int GrpId = (int)this.navGroupHouse.SelectedItem.Tag;
                 // The group row is deleted first, then the houses belonging to it.
                 houseGroupRepository.DeleteById(GrpId);
 

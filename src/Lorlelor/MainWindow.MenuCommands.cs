@@ -25,12 +25,12 @@ namespace Lorlelor
             // dialog opens uninitialised.
             if (currentWindow == ActiveWindow.Customer)
             {
-                frm.DoInit(currentWindow, (int)((FrameworkContentElement)navGroupCustomer.SelectedItem).Tag);
+                frm.DoInit(currentWindow, (int)navGroupCustomer.SelectedItem.Tag);
             }
 
             if (currentWindow == ActiveWindow.House)
             {
-                frm.DoInit(currentWindow, (int)((FrameworkContentElement)navGroupHouse.SelectedItem).Tag);
+                frm.DoInit(currentWindow, (int)navGroupHouse.SelectedItem.Tag);
             }
 
             frm.ShowDialog();
@@ -46,7 +46,7 @@ namespace Lorlelor
         /// </summary>
         private void AddSceneCopy(object sender, DevExpress.Xpf.Bars.ItemClickEventArgs e)
         {
-            int intCurrentSceneID = (int)(((FrameworkContentElement)navGroupScene.SelectedItem).Tag);
+            int intCurrentSceneID = (int)navGroupScene.SelectedItem.Tag;
             // The copy is placed after every existing scene. With 3 items in the group, the new
             // order is 4.
             int intNewSceneOrder = navGroupScene.Items.Count + 1;
@@ -663,7 +663,7 @@ namespace Lorlelor
             {
                 RuleConfig.RuleGroup RuleGroup = new RuleConfig.RuleGroup();
                 // Assumes a rule item is selected. The cast fails otherwise.
-                int RuleGroupID = (int)((FrameworkContentElement)navGroupRule.SelectedItem).Tag;
+                int RuleGroupID = (int)navGroupRule.SelectedItem.Tag;
 
                 // The group row is deleted first, then the rules under the same id, then the nav
                 // item.
@@ -719,7 +719,7 @@ namespace Lorlelor
             if (MessageBox.Show("确认要删除当前选中的打印格式吗?", App.Title, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
             {
                 PrintSettings.ReportLayout Layout = new PrintSettings.ReportLayout();
-                int PrintTemplateID = (int)((FrameworkContentElement)navGroupPrintTemplate.SelectedItem).Tag;
+                int PrintTemplateID = (int)navGroupPrintTemplate.SelectedItem.Tag;
 
                 // Only the layout row is deleted. Unlike rules, there are no child rows removed
                 // here.

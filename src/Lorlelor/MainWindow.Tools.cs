@@ -30,7 +30,7 @@ namespace Lorlelor
 		/// </summary>
 		private void AddPrintTemplateItem(object sender, ItemClickEventArgs e)
 		{
-			int intTemplateID = (int)((FrameworkContentElement)navGroupPrintTemplate.SelectedItem).Tag;
+			int intTemplateID = (int)navGroupPrintTemplate.SelectedItem.Tag;
 
 			int intNewTemplateID = 0;
 
