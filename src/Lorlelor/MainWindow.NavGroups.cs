@@ -8,7 +8,7 @@ namespace Lorlelor
         /// </summary>
         private void LoadDataBlockGroup()
         {
-            ((System.Collections.ObjectModel.Collection<object>)navGroupDataBlock.Items).Clear();
+            navGroupDataBlock.Items.Clear();
             DataBlockStore.DataBlock mclsParameterDataBlock = new DataBlockStore.DataBlock();
             mclsParameterDataBlock.OpenReader();
             // An empty store leaves the group with no items. The reader is closed after the loop.
@@ -16,9 +16,9 @@ namespace Lorlelor
             {
                 DevExpress.Xpf.NavBar.NavBarItem navItem = new DevExpress.Xpf.NavBar.NavBarItem();
                 navItem.Content = mclsParameterDataBlock.DataBlockName;
-                ((System.Windows.FrameworkContentElement)(navItem)).Tag = mclsParameterDataBlock.DataBlockID;
+                navItem.Tag = mclsParameterDataBlock.DataBlockID;
                 navItem.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(Localization2.StringTable.GetString(83036), System.UriKind.Relative));
-                ((System.Collections.ObjectModel.Collection<object>)navGroupDataBlock.Items).Add(navItem);
+                navGroupDataBlock.Items.Add(navItem);
             }
 
             mclsParameterDataBlock.CloseReader();
@@ -30,16 +30,16 @@ namespace Lorlelor
         /// </summary>
         private void LoadCustomerGroup()
         {
-            ((System.Collections.ObjectModel.Collection<object>)navGroupCustomer.Items).Clear();
+            navGroupCustomer.Items.Clear();
             CustomerData.CustomerGroup mclsParameterCustomerGroup = new CustomerData.CustomerGroup();
             mclsParameterCustomerGroup.OpenAllReader();
             while (mclsParameterCustomerGroup.ReadNext())
             {
                 DevExpress.Xpf.NavBar.NavBarItem navItem = new DevExpress.Xpf.NavBar.NavBarItem();
                 navItem.Content = mclsParameterCustomerGroup.CustomerGroupName;
-                ((System.Windows.FrameworkContentElement)(navItem)).Tag = mclsParameterCustomerGroup.CustomerGroupID;
+                navItem.Tag = mclsParameterCustomerGroup.CustomerGroupID;
                 navItem.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(Localization2.StringTable.GetString(82448), System.UriKind.Relative));
-                ((System.Collections.ObjectModel.Collection<object>)navGroupCustomer.Items).Add(navItem);
+                navGroupCustomer.Items.Add(navItem);
             }
 
             mclsParameterCustomerGroup.CloseReader();
@@ -50,16 +50,16 @@ namespace Lorlelor
         /// </summary>
         private void LoadHouseGroup()
         {
-            ((System.Collections.ObjectModel.Collection<object>)navGroupHouse.Items).Clear();
+            navGroupHouse.Items.Clear();
             HouseGroupData.HouseGroupRepository mclsParameterHouseGroup = new HouseGroupData.HouseGroupRepository();
             mclsParameterHouseGroup.LoadAll();
             while (mclsParameterHouseGroup.ReadNext())
             {
                 DevExpress.Xpf.NavBar.NavBarItem navItem = new DevExpress.Xpf.NavBar.NavBarItem();
                 navItem.Content = mclsParameterHouseGroup.HouseGroupName;
-                ((System.Windows.FrameworkContentElement)(navItem)).Tag = mclsParameterHouseGroup.HouseGroupID;
+                navItem.Tag = mclsParameterHouseGroup.HouseGroupID;
                 navItem.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(Localization2.StringTable.GetString(83114), System.UriKind.Relative));
-                ((System.Collections.ObjectModel.Collection<object>)navGroupHouse.Items).Add(navItem);
+                navGroupHouse.Items.Add(navItem);
             }
 
             mclsParameterHouseGroup.CloseReader();
@@ -70,16 +70,16 @@ namespace Lorlelor
         /// </summary>
         private void LoadRuleGroup()
         {
-            ((System.Collections.ObjectModel.Collection<object>)navGroupRule.Items).Clear();
+            navGroupRule.Items.Clear();
             RuleConfig.RuleGroup mclsParameterRuleGroup = new RuleConfig.RuleGroup();
             mclsParameterRuleGroup.OpenAllReader();
             while (mclsParameterRuleGroup.ReadNext())
             {
                 DevExpress.Xpf.NavBar.NavBarItem navItem = new DevExpress.Xpf.NavBar.NavBarItem();
                 navItem.Content = mclsParameterRuleGroup.RuleGroupName;
-                ((System.Windows.FrameworkContentElement)(navItem)).Tag = mclsParameterRuleGroup.RuleGroupID;
+                navItem.Tag = mclsParameterRuleGroup.RuleGroupID;
                 navItem.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(Localization2.StringTable.GetString(83192), System.UriKind.Relative));
-                ((System.Collections.ObjectModel.Collection<object>)navGroupRule.Items).Add(navItem);
+                navGroupRule.Items.Add(navItem);
             }
 
             mclsParameterRuleGroup.CloseReader();
@@ -91,16 +91,16 @@ namespace Lorlelor
         /// </summary>
         private void LoadPrintTemplateGroup()
         {
-            ((System.Collections.ObjectModel.Collection<object>)navGroupPrintTemplate.Items).Clear();
+            navGroupPrintTemplate.Items.Clear();
             PrintSettings.ReportLayout mclsParameterPrintTemplate = new PrintSettings.ReportLayout();
             mclsParameterPrintTemplate.OpenAllReader();
             while (mclsParameterPrintTemplate.ReadNext())
             {
                 DevExpress.Xpf.NavBar.NavBarItem navItem = new DevExpress.Xpf.NavBar.NavBarItem();
                 navItem.Content = mclsParameterPrintTemplate.GetLayoutName();
-                ((System.Windows.FrameworkContentElement)(navItem)).Tag = mclsParameterPrintTemplate.GetLayoutId();
+                navItem.Tag = mclsParameterPrintTemplate.GetLayoutId();
                 navItem.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(Localization2.StringTable.GetString(83268), System.UriKind.Relative));
-                ((System.Collections.ObjectModel.Collection<object>)navGroupPrintTemplate.Items).Add(navItem);
+                navGroupPrintTemplate.Items.Add(navItem);
             }
 
             mclsParameterPrintTemplate.CloseReader();
@@ -130,10 +130,10 @@ namespace Lorlelor
             mclsParameterScene.SceneID = newSceneID;
             // The order is the navigation count plus one, so the new scene goes last. The item is
             // added to the navigation only afterwards, so this count does not yet include it.
-            mclsParameterScene.SceneOrder = ((System.Collections.ObjectModel.Collection<object>)navGroupScene.Items).Count + 1;
+            mclsParameterScene.SceneOrder = navGroupScene.Items.Count + 1;
             mclsParameterScene.SceneName = Localization2.StringTable.GetString(83346);
             mclsParameterScene.BackColor = Localization2.StringTable.GetString(83358);
-            mclsParameterScene.SceneOrder = ((System.Collections.ObjectModel.Collection<object>)navGroupScene.Items).Count + 1;
+            mclsParameterScene.SceneOrder = navGroupScene.Items.Count + 1;
             mclsParameterScene.TotalWinners = 1;
             mclsParameterScene.DrawQuantity = 1;
             mclsParameterScene.DrawSoundID = 0;
@@ -149,7 +149,7 @@ namespace Lorlelor
             mclsParameterSceneText.SceneID = newSceneID;
             // The navigation item is still not added at this point, so this order equals the scene
             // record's order.
-            mclsParameterSceneText.SceneOrder = ((System.Collections.ObjectModel.Collection<object>)navGroupScene.Items).Count + 1;
+            mclsParameterSceneText.SceneOrder = navGroupScene.Items.Count + 1;
             mclsParameterSceneText.SceneName = Localization2.StringTable.GetString(83346);
             mclsParameterSceneText.BackMusicLoop = true;
             mclsParameterSceneText.BackColor = Localization2.StringTable.GetString(83358);
@@ -164,9 +164,9 @@ namespace Lorlelor
 
             DevExpress.Xpf.NavBar.NavBarItem navItem = new DevExpress.Xpf.NavBar.NavBarItem();
             navItem.Content = Localization2.StringTable.GetString(83346);
-            ((System.Windows.FrameworkContentElement)(navItem)).Tag = newSceneID;
+            navItem.Tag = newSceneID;
             navItem.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(Localization2.StringTable.GetString(82782), System.UriKind.Relative));
-            ((System.Collections.ObjectModel.Collection<object>)navGroupScene.Items).Add(navItem);
+            navGroupScene.Items.Add(navItem);
 
             LoadShowGroup();
         }
@@ -184,7 +184,7 @@ namespace Lorlelor
                 CustomerData.CustomerGroup mclsParameterCustomerGroup = new CustomerData.CustomerGroup();
                 // Assumes a customer group is selected; its Tag holds the group ID set in
                 // LoadCustomerGroup.
-                int customerGroupID = (int)((System.Windows.FrameworkContentElement)navGroupCustomer.SelectedItem).Tag;
+                int customerGroupID = (int)navGroupCustomer.SelectedItem.Tag;
                 mclsParameterCustomerGroup.DeleteById(customerGroupID);
 
                 // 删除大组自动增加的子组
@@ -193,8 +193,8 @@ namespace Lorlelor
                 mclsParameterCustomerType.DeleteCustomer(customerGroupID);
 
                 // 删除导航
-                ((System.Collections.ObjectModel.Collection<object>)navGroupCustomer.Items).Remove(navGroupCustomer.SelectedItem);
-                if (((System.Collections.ObjectModel.Collection<object>)navGroupCustomer.Items).Count > 0)
+                navGroupCustomer.Items.Remove(navGroupCustomer.SelectedItem);
+                if (navGroupCustomer.Items.Count > 0)
                 {
                     navGroupCustomer.SelectedItemIndex = 0;
                 }
@@ -214,7 +214,7 @@ namespace Lorlelor
             {
                 // 删除方案
                 Draws.DrawScene mclsParameterSceneDelete = new Draws.DrawScene();
-                int deleteSceneID = (int)((System.Windows.FrameworkContentElement)navGroupScene.SelectedItem).Tag;
+                int deleteSceneID = (int)navGroupScene.SelectedItem.Tag;
                 // Stored order is 1-based and matches the navigation position, so the deleted
                 // scene's order is its index plus one. It must be read before the item is removed,
                 // because removal shifts SelectedItemIndex.
@@ -223,8 +223,8 @@ namespace Lorlelor
                 mclsParameterSceneDelete.DeleteSceneRows(deleteSceneID);
 
                 // 删除导航
-                ((System.Collections.ObjectModel.Collection<object>)navGroupScene.Items).Remove(navGroupScene.SelectedItem);
-                if (((System.Collections.ObjectModel.Collection<object>)navGroupScene.Items).Count > 0)
+                navGroupScene.Items.Remove(navGroupScene.SelectedItem);
+                if (navGroupScene.Items.Count > 0)
                 {
                     // After removal the first remaining scene is selected. When the list is empty
                     // the window state is reset, because there is no scene left to show.
@@ -299,7 +299,7 @@ namespace Lorlelor
             if (oldIndex > 0)
             {
                 // 此操作会触发导航栏的SelectChange和方案界面重载
-                ((System.Collections.ObjectModel.ObservableCollection<object>)navGroupScene.Items).Move(oldIndex, oldIndex - 1);
+                navGroupScene.Items.Move(oldIndex, oldIndex - 1);
 
                 // 让导航栏回到刚才操作的位置
                 navGroupScene.SelectedItemIndex = oldIndex - 1;
@@ -358,10 +358,10 @@ namespace Lorlelor
 
             // Moving down is allowed only when a scene is selected and one exists below it, so
             // the last item cannot move.
-            if (oldIndex >= 0 && oldIndex + 1 < ((System.Collections.ObjectModel.Collection<object>)navGroupScene.Items).Count)
+            if (oldIndex >= 0 && oldIndex + 1 < navGroupScene.Items.Count)
             {
                 // 此操作会触发导航栏的SelectChange和方案界面重载
-                ((System.Collections.ObjectModel.ObservableCollection<object>)navGroupScene.Items).Move(oldIndex, oldIndex + 1);
+                navGroupScene.Items.Move(oldIndex, oldIndex + 1);
 
                 // 让导航栏回到刚才操作的位置
                 navGroupScene.SelectedItemIndex = oldIndex + 1;
@@ -426,7 +426,7 @@ namespace Lorlelor
 
             // 添加方案参数项
             DevExpress.Xpf.Docking.DocumentPanel layoutsceneOption = new DevExpress.Xpf.Docking.DocumentPanel();
-            ((System.Collections.ObjectModel.Collection<DevExpress.Xpf.Docking.BaseLayoutItem>)(dgMain.Items)).Add(layoutsceneOption);
+            dgMain.Items.Add(layoutsceneOption);
             layoutsceneOption.ShowCloseButton = false;
             layoutsceneOption.Caption = Localization2.StringTable.GetString(83494);
             layoutsceneOption.AllowFloat = false;
@@ -439,7 +439,7 @@ namespace Lorlelor
 
             // 添加流动参数项
             DevExpress.Xpf.Docking.DocumentPanel layoutsceneDataBlock = new DevExpress.Xpf.Docking.DocumentPanel();
-            ((System.Collections.ObjectModel.Collection<DevExpress.Xpf.Docking.BaseLayoutItem>)(dgMain.Items)).Add(layoutsceneDataBlock);
+            dgMain.Items.Add(layoutsceneDataBlock);
             layoutsceneDataBlock.ShowCloseButton = false;
             layoutsceneDataBlock.Caption = Localization2.StringTable.GetString(83624);
             layoutsceneDataBlock.AllowFloat = false;
@@ -452,7 +452,7 @@ namespace Lorlelor
 
             // 添加滚动布局参数项
             DevExpress.Xpf.Docking.DocumentPanel layoutscrollText = new DevExpress.Xpf.Docking.DocumentPanel();
-            ((System.Collections.ObjectModel.Collection<DevExpress.Xpf.Docking.BaseLayoutItem>)(dgMain.Items)).Add(layoutscrollText);
+            dgMain.Items.Add(layoutscrollText);
             layoutscrollText.ShowCloseButton = false;
             layoutscrollText.Caption = Localization2.StringTable.GetString(83760);
             layoutscrollText.AllowFloat = false;
@@ -465,7 +465,7 @@ namespace Lorlelor
 
             // 添加流动布局形状
             DevExpress.Xpf.Docking.DocumentPanel layoutsceneShape = new DevExpress.Xpf.Docking.DocumentPanel();
-            ((System.Collections.ObjectModel.Collection<DevExpress.Xpf.Docking.BaseLayoutItem>)(dgMain.Items)).Add(layoutsceneShape);
+            dgMain.Items.Add(layoutsceneShape);
             layoutsceneShape.ShowCloseButton = false;
             layoutsceneShape.Caption = Localization2.StringTable.GetString(83892);
             layoutsceneShape.AllowFloat = false;
@@ -478,7 +478,7 @@ namespace Lorlelor
 
             // 添加轮巡展示布局参数项
             DevExpress.Xpf.Docking.DocumentPanel layoutroundScene = new DevExpress.Xpf.Docking.DocumentPanel();
-            ((System.Collections.ObjectModel.Collection<DevExpress.Xpf.Docking.BaseLayoutItem>)(dgMain.Items)).Add(layoutroundScene);
+            dgMain.Items.Add(layoutroundScene);
             layoutroundScene.ShowCloseButton = false;
             layoutroundScene.Caption = Localization2.StringTable.GetString(84026);
             layoutroundScene.AllowFloat = false;
