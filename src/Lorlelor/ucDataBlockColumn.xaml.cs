@@ -149,17 +149,17 @@ namespace Lorlelor
         int GetColumnIndexFromID(int columnID)
         {
             int idx = 0;
-            var blockColumns = new ColumnModels.ColumnInfo();
-            blockColumns.OpenReaderByKey(columnID);
-            if (blockColumns.ReadNext())
+            var columnInfo = new ColumnModels.ColumnInfo();
+            columnInfo.OpenReaderByKey(columnID);
+            if (columnInfo.ReadNext())
             {
                 // ColumnOrder in the column catalogue is 1-based, so subtracting 1 gives the
                 // combo-box position of this column. This assumes the combo list holds the
                 // catalogue rows in ColumnOrder order. If the column is not found, this returns 0,
                 // which selects the first column.
-                idx = blockColumns.ColumnOrder - 1;
+                idx = columnInfo.ColumnOrder - 1;
             }
-            blockColumns.CloseReader();
+            columnInfo.CloseReader();
             return idx;
         }
 
