@@ -3,6 +3,7 @@ using System.Windows.Controls;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
 using ColumnModels;
+using DataBlockStore;
 
 namespace Lorlelor
 {
@@ -48,8 +49,8 @@ namespace Lorlelor
 
         public void DoGetColumn()
         {
-            LoadColumns(gridCustomer, 0);
-            LoadColumns(gridHouse, 1);
+            LoadColumns(gridCustomer, (int)CustomerHouseColumn.Customer);
+            LoadColumns(gridHouse, (int)CustomerHouseColumn.House);
             First_Customer(null, null);
             First_House(null, null);
         }
