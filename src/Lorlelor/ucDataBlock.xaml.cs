@@ -97,34 +97,34 @@ namespace Lorlelor
 
         public void DoGetDataBlock(int dataBlockID)
         {
-            var dtable = new DataBlock();
-            dtable.OpenReaderByBlockId(dataBlockID);
-            if (dtable.ReadRecord())
+            var block = new DataBlock();
+            block.OpenReaderByBlockId(dataBlockID);
+            if (block.ReadRecord())
             {
-                txtDataBlockName.Text = dtable.DataBlockName;
-                sptDataRows.Value = dtable.DataRows;
-                sptRowInterval.Value = dtable.RowInterval;
-                cmbColumnHeaderFontName.EditValue = dtable.ColumnHeaderFontName;
-                sptColumnHeaderFontSize.Value = (decimal)dtable.ColumnHeaderFontSize;
-                chkColumnHeaderFontBold.IsChecked = dtable.ColumnHeaderFontBold;
-                chkColumnHeaderFontItalic.IsChecked = dtable.ColumnHeaderFontItalic;
-                cmbColumnDataFontName.EditValue = dtable.ColumnDataFontName;
-                sptColumnDataFontSize.Value = (decimal)dtable.ColumnDataFontSize;
-                chkColumnDataFontBold.IsChecked = dtable.ColumnDataFontBold;
-                chkColumnDataFontItalic.IsChecked = dtable.ColumnDataFontItalic;
-                chkShowSerial.IsChecked = dtable.ShowSerial;
-                chkSerialCenterHorizontal.IsChecked = dtable.SerialCenterHorizontal;
-                sptStartSerial.Value = dtable.StartSerial;
-                cmbSerialFormat.SelectedIndex = dtable.SerialFormatIndex;
-                txtSerialHeader.Text = dtable.SerialHeader;
-                pupSerialHeaderColor.Color = (Color)ColorConverter.ConvertFromString(dtable.SerialHeaderColor);
-                pupSerialDataColor.Color = (Color)ColorConverter.ConvertFromString(dtable.SerialDataColor);
-                sptSerialColumnLeft.Value = (decimal)dtable.SerialColumnLeft;
-                pupPreviewBackColor.Color = (Color)ColorConverter.ConvertFromString(dtable.PreviewBackColor);
-                cmbPreviewCustomerGroup.SelectedIndex = GetItemIndex(cmbPreviewCustomerGroup, dtable.PreviewCustomerGroupID);
-                cmbPreviewHouseGroup.SelectedIndex = GetItemIndex(cmbPreviewHouseGroup, dtable.PreviewHouseGroupID);
+                txtDataBlockName.Text = block.DataBlockName;
+                sptDataRows.Value = block.DataRows;
+                sptRowInterval.Value = block.RowInterval;
+                cmbColumnHeaderFontName.EditValue = block.ColumnHeaderFontName;
+                sptColumnHeaderFontSize.Value = (decimal)block.ColumnHeaderFontSize;
+                chkColumnHeaderFontBold.IsChecked = block.ColumnHeaderFontBold;
+                chkColumnHeaderFontItalic.IsChecked = block.ColumnHeaderFontItalic;
+                cmbColumnDataFontName.EditValue = block.ColumnDataFontName;
+                sptColumnDataFontSize.Value = (decimal)block.ColumnDataFontSize;
+                chkColumnDataFontBold.IsChecked = block.ColumnDataFontBold;
+                chkColumnDataFontItalic.IsChecked = block.ColumnDataFontItalic;
+                chkShowSerial.IsChecked = block.ShowSerial;
+                chkSerialCenterHorizontal.IsChecked = block.SerialCenterHorizontal;
+                sptStartSerial.Value = block.StartSerial;
+                cmbSerialFormat.SelectedIndex = block.SerialFormatIndex;
+                txtSerialHeader.Text = block.SerialHeader;
+                pupSerialHeaderColor.Color = (Color)ColorConverter.ConvertFromString(block.SerialHeaderColor);
+                pupSerialDataColor.Color = (Color)ColorConverter.ConvertFromString(block.SerialDataColor);
+                sptSerialColumnLeft.Value = (decimal)block.SerialColumnLeft;
+                pupPreviewBackColor.Color = (Color)ColorConverter.ConvertFromString(block.PreviewBackColor);
+                cmbPreviewCustomerGroup.SelectedIndex = GetItemIndex(cmbPreviewCustomerGroup, block.PreviewCustomerGroupID);
+                cmbPreviewHouseGroup.SelectedIndex = GetItemIndex(cmbPreviewHouseGroup, block.PreviewHouseGroupID);
             }
-            dtable.CloseReader();
+            block.CloseReader();
         }
 
         /// <summary>
