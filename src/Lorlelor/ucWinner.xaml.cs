@@ -40,7 +40,7 @@ namespace Lorlelor
         public delegate void Process();
         int iColumn = 0;
         string CurTableName = "";
-        string CurHtmlTableName = "";
+        string CurHeaderTableName = "";
 
         bool bShowHeader = false;
         string HeaderText = "";
@@ -79,7 +79,7 @@ namespace Lorlelor
 
         public void DoGetWinnerHeaders(string strTableName)
         {
-            CurHtmlTableName = strTableName;
+            CurHeaderTableName = strTableName;
 
             gridData.Columns.Clear();
             iColumn = 0;
@@ -470,13 +470,13 @@ namespace Lorlelor
 
         /// <summary>
         /// Writes the visible column headers and widths back through ReportHeader under
-        /// CurHtmlTableName.
+        /// CurHeaderTableName.
         /// </summary>
         private void exportWinnerHTable()
         {
             DataTable dt = new DataTable();
 
-            dt.TableName = CurHtmlTableName;
+            dt.TableName = CurHeaderTableName;
 
             dt.Columns.Add("header", typeof(string));
             dt.Columns.Add("width", typeof(int));
@@ -494,7 +494,7 @@ namespace Lorlelor
 
             ColumnHeaders.ReportHeader header = new ColumnHeaders.ReportHeader();
             header.DeleteAll();
-            header.SetTableName(CurHtmlTableName);
+            header.SetTableName(CurHeaderTableName);
             header.SaveRows(dt);
         }
 
