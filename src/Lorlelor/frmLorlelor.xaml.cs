@@ -1202,13 +1202,13 @@ namespace Lorlelor
 			
 			    Database.TableRecord table = new Database.TableRecord();
 			    table.SetTableName(strTable);
-			    int intWinnerID = table.CountRows();
-			    if (intWinnerID > 0)
-			        InnerDrawStart = intWinnerID;
+			    int intWinnerCount = table.CountRows();
+			    if (intWinnerCount > 0)
+			        InnerDrawStart = intWinnerCount;
 			    else
 			        InnerDrawStart = 0;
 			
-			    if (intWinnerID >= scene.TotalWinners)
+			    if (intWinnerCount >= scene.TotalWinners)
 			        blnFinished = true;
 			    else
 			        blnFinished = false;
