@@ -119,7 +119,7 @@ namespace Lorlelor
         private ArrayList DrawFlagList = new ArrayList();
          
         int IndexNumber = 0;
-        int DrawIndex = 0;
+        int PrintTemplateID = 0;
 
         bool NewPageHeaderFooter = false;
         string HeaderText = "";
@@ -405,7 +405,7 @@ namespace Lorlelor
 			    strSceneName = scene.SceneName;
 			    CustomerGroupID = scene.CustomerGroupID;
 			    RuleGroupID = scene.RuleGroupID;
-			    DrawIndex = scene.GetPrintTemplateID();
+			    PrintTemplateID = scene.GetPrintTemplateID();
 			    SceneComplete = false;
 			
 			    if (!mblnContinue)
@@ -1775,7 +1775,7 @@ namespace Lorlelor
 			PrintableControlLink link1 = new PrintableControlLink(tvData, App.Title);
 			
 			PrintSettings.ReportLayout layout = new PrintSettings.ReportLayout();
-			layout.OpenReaderById(DrawIndex);
+			layout.OpenReaderById(PrintTemplateID);
 			if (layout.ReadNext())
 			{
 			    NewPageHeaderFooter = layout.ShowHeader;

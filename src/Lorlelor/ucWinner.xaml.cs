@@ -240,12 +240,12 @@ namespace Lorlelor
 
             // Stays 0 when no scene is found for mSceneOrder, and the layout settings are then
             // read with id 0.
-            int Index = 0;
+            int printTemplateID = 0;
             Draws.DrawScene scene = new Draws.DrawScene();
             scene.OpenSceneByOrder(mSceneOrder);
             if (scene.LoadScene())
             {
-                Index = scene.GetPrintTemplateID();
+                printTemplateID = scene.GetPrintTemplateID();
             }
             
             // The scene reader is closed on both paths, found or not.
@@ -253,7 +253,7 @@ namespace Lorlelor
             scene = null;
 
             PrintSettings.ReportLayout oSet = new PrintSettings.ReportLayout();
-            oSet.OpenReaderById(Index);
+            oSet.OpenReaderById(printTemplateID);
             // Without a settings row, the preview uses the library defaults: no page header or
             // footer template and default orientation. The header, footer and page-number fields
             // keep the values from the previous print.
