@@ -754,7 +754,7 @@ namespace Lorlelor
             Draws.DrawScene rule = new Draws.DrawScene();
             DataBlockStore.SceneDataBlock resultObj = new DataBlockStore.SceneDataBlock();
             Double LastTextHeight = 0.0;
-            double LastOffset = 0.0;
+            double LastRowHeight = 0.0;
             List<CustomerColumn> ListCustomerColumn = new List<CustomerColumn>();
             List<HouseColumn> ListHouseColumn = new List<HouseColumn>();
 
@@ -1019,13 +1019,13 @@ namespace Lorlelor
                                 // the value is wider than the header.
                                 _Offset = ((ListHouseColumn[ii].ColumnHeaderWidth - ftext1.Width) / 2);
                             }
-                            LastOffset = ftext1.Height;
+                            LastRowHeight = ftext1.Height;
                             // The row's y position is the header height plus (i + 1) intervals
                             // plus i row heights. For example, with header 30, interval 10 and row
                             // height 20, row 2 sits at 30 + 30 + 40 = 100. The row height is taken
                             // from the last measured text, so rows with mixed font sizes can
                             // drift.
-                            dc.DrawText(ftext1, new Point(ListHouseColumn[ii].Left + _Offset, LastTextHeight + (i + 1) * hCons.RowInterval + i * LastOffset));
+                            dc.DrawText(ftext1, new Point(ListHouseColumn[ii].Left + _Offset, LastTextHeight + (i + 1) * hCons.RowInterval + i * LastRowHeight));
                         }
 
                     }
@@ -1056,7 +1056,7 @@ namespace Lorlelor
             Draws.DrawScene rule = new Draws.DrawScene();
             DataBlockStore.SceneDataBlock resultObj = new DataBlockStore.SceneDataBlock();
             Double LastTextHeight = 0.0;
-            double LastOffset = 0.0;
+            double LastRowHeight = 0.0;
             List<CustomerColumn> ListCustomerColumn = new List<CustomerColumn>();
             List<HouseColumn> ListHouseColumn = new List<HouseColumn>();
 
@@ -1271,8 +1271,8 @@ namespace Lorlelor
                             {
                                 _Offset = ((ListHouseColumn[ii].ColumnHeaderWidth - ftext1.Width) / 2);
                             }
-                            LastOffset = ftext1.Height;
-                            dc.DrawText(ftext1, new Point(ListHouseColumn[ii].Left + _Offset, LastTextHeight + (i + 1) * hCons.RowInterval + i * LastOffset));
+                            LastRowHeight = ftext1.Height;
+                            dc.DrawText(ftext1, new Point(ListHouseColumn[ii].Left + _Offset, LastTextHeight + (i + 1) * hCons.RowInterval + i * LastRowHeight));
                         }
 
                     }
