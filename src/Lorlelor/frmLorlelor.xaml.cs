@@ -63,7 +63,7 @@ namespace Lorlelor
         private int HouseDrawIndex = 0;
         private int ShowIndex = 0;
 
-        private bool AbsenceMode = false;
+        private bool StopDrawing = false;
         private bool NewID = false;
 
         private DataTable dtWinners = new DataTable();
@@ -264,7 +264,7 @@ namespace Lorlelor
 			if (e.Key == System.Windows.Input.Key.Space && AllowDrawing)
 			{
 			    //space stop drawing 
-			    AbsenceMode = true;
+			    StopDrawing = true;
 			
 			    soundPlayer.Stop();
 			    if (drawMusic.Length > 0)
@@ -317,7 +317,7 @@ namespace Lorlelor
 			        MessageBox.Show("场景的页面设计中没有数据对象！", App.Title, MessageBoxButton.OK, MessageBoxImage.Warning);
 			        return;
 			    }
-			    AbsenceMode = false;
+			    StopDrawing = false;
 			    // Start rolling
 			    rollTimer.Start();
 			    AllowDrawing = true;
@@ -340,10 +340,10 @@ namespace Lorlelor
 		/// </summary>
 		private void rollTimer_Tick(object sender, EventArgs e)
         {
-			// The space key sets AbsenceMode. The next tick stops the timer, shows the real
+			// The space key sets StopDrawing. The next tick stops the timer, shows the real
 			// winners and then saves them at Background priority, so the stopped frame is rendered
 			// first.
-			if (!AbsenceMode)
+			if (!StopDrawing)
 			{
 			    ShowWinner();
 			}
