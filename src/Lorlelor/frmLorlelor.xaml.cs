@@ -351,7 +351,7 @@ namespace Lorlelor
 			{
 			    AllowDrawing = false;
 			    rollTimer.Stop();
-			    ShowAbsence();
+			    ShowDrawnWinners();
 			
 			    Process s = new Process(DoAbsence);
 			    this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Background, s);
@@ -1021,17 +1021,17 @@ namespace Lorlelor
         }
 
         /// <summary>
-        /// Method ShowAbsence
+        /// Method ShowDrawnWinners
         /// </summary>
-        private void ShowAbsence()
+        private void ShowDrawnWinners()
         {
 			// Revealed winners are shown from dtWinners starting at the first position of this
 			// round, not from the rolling pool; ShowIndex ends one past the last row drawn.
 			ShowIndex = InnerDrawStart;
 			
-			DrawingVisual visualAbsenceData = new DrawingVisual();
+			DrawingVisual visualWinnerData = new DrawingVisual();
 			DrawingGroup dg;
-			using (DrawingContext dc = visualAbsenceData.RenderOpen())
+			using (DrawingContext dc = visualWinnerData.RenderOpen())
 			{
 			    for (int j = 0; j < BlockList.Count; j++)
 			    {
@@ -1090,10 +1090,10 @@ namespace Lorlelor
 			
 			dg = new DrawingGroup();
 			dg.Children.Add(drawLinesVisual.Drawing);
-			if (visualAbsenceData.Drawing != null)
+			if (visualWinnerData.Drawing != null)
 			{
-			    visualAbsenceData.Drawing.Freeze();
-			    dg.Children.Add(visualAbsenceData.Drawing);
+			    visualWinnerData.Drawing.Freeze();
+			    dg.Children.Add(visualWinnerData.Drawing);
 			}
 			imgLorlelor.Source = new DrawingImage(dg);
         }
