@@ -353,15 +353,15 @@ namespace Lorlelor
 			    rollTimer.Stop();
 			    ShowDrawnWinners();
 			
-			    Process s = new Process(DoAbsence);
-			    this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Background, s);
+			    Process finishRound = new Process(DoFinishRound);
+			    this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Background, finishRound);
 			}
         }
 
         /// <summary>
-        /// Method DoAbsence
+        /// Method DoFinishRound
         /// </summary>
-        private void DoAbsence()
+        private void DoFinishRound()
         {
 			DoSaveWinners();
 			subDrawRoundWinner();
