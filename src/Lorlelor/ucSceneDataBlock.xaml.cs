@@ -369,12 +369,12 @@ namespace Lorlelor
 
 						if (!blnGetCustomer)
 						{
-							CustomerTable objTrans = new CustomerTable();
+							CustomerTable customers = new CustomerTable();
 							// Customer rows are fetched once, on the first block that reads, and
 							// sized as that block's DataRows times the number of placed blocks.
 							// Later blocks index into this same table by i*DataRows+j, so this
 							// assumes every block has the same row count as the first.
-							dtCustomer = objTrans.QueryRange(customerGroupID, objBlock.DataRows * BlockList.Count, true);
+							dtCustomer = customers.QueryRange(customerGroupID, objBlock.DataRows * BlockList.Count, true);
 							blnGetCustomer = true;
 						}
 						for (int j = 0; j < objBlock.DataRows; j++)
@@ -424,11 +424,11 @@ namespace Lorlelor
 						{
 							if (!blnGetHouse)
 							{
-								HouseDataAccess objTrans = new HouseDataAccess();
+								HouseDataAccess houses = new HouseDataAccess();
 								// House rows are fetched once, like customer rows, and only when
 								// house data is on. Block i's rows are read at the same record
 								// indexes, so house row n is drawn beside customer row n.
-								dtHouse = objTrans.FetchHouseTable(houseGroupID, objBlock.DataRows * BlockList.Count, false);
+								dtHouse = houses.FetchHouseTable(houseGroupID, objBlock.DataRows * BlockList.Count, false);
 								blnGetHouse = true;
 							}
 							for (int j = 0; j < objBlock.DataRows; j++)
