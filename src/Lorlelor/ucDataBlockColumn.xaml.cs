@@ -341,7 +341,7 @@ namespace Lorlelor
                 pupColumnDataColor.Color = (System.Windows.Media.Color)System.Windows.Media.ColorConverter.ConvertFromString(DataBlockColumnList[idx].ColumnDataColor);
                 txtReplaceString.Text = DataBlockColumnList[idx].ReplaceString;
                 sptReplaceFrom.Value = DataBlockColumnList[idx].ReplaceFrom;
-                sptColumnLeft.Value = (decimal)(double)DataBlockColumnList[idx].ColumnLeft;
+                sptColumnLeft.Value = (decimal)DataBlockColumnList[idx].ColumnLeft;
                 chkCenterHorizontal.IsChecked = DataBlockColumnList[idx].ColumnDataCenterHorizontal;
             }
         }
