@@ -1913,8 +1913,8 @@ namespace Lorlelor
 			    RemoveAction actPdfPassword = new RemoveAction();
 			    actPdfPassword.ElementName = "PdfPassword";
 			
-			    RemoveAction seMail = new RemoveAction();
-			    seMail.ElementName = "SendMail";
+			    RemoveAction actSendMail = new RemoveAction();
+			    actSendMail.ElementName = "SendMail";
 			
 			    RemoveAction actHtml = new RemoveAction();
 			    actHtml.ElementName = "ExportHtml";
@@ -1949,7 +1949,7 @@ namespace Lorlelor
 			    DocumentCommandProvider cmdProvider = new DocumentCommandProvider();
 			    cmdProvider.Actions.Add(actCombinePdfs);
 			    cmdProvider.Actions.Add(actPdfPassword);
-			    cmdProvider.Actions.Add(seMail);
+			    cmdProvider.Actions.Add(actSendMail);
 			    cmdProvider.Actions.Add(actHtml);
 			    cmdProvider.Actions.Add(actxls);
 			    cmdProvider.Actions.Add(actcsv);
