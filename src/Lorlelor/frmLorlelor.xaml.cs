@@ -118,7 +118,7 @@ namespace Lorlelor
         public bool mblnContinue = false;
         private ArrayList DrawFlagList = new ArrayList();
          
-        int IndexNumber = 0;
+        int RoundDrawCount = 0;
         int PrintTemplateID = 0;
 
         bool NewPageHeaderFooter = false;
@@ -479,8 +479,8 @@ namespace Lorlelor
 			}
 			
 			// Keeps the per-round draw count from exceeding the scene's total winners.
-			if (TotalWinners < IndexNumber)
-			    IndexNumber = TotalWinners;
+			if (TotalWinners < RoundDrawCount)
+			    RoundDrawCount = TotalWinners;
 			
 			// Get winners data
 			if (!mblnContinue)
@@ -525,8 +525,8 @@ namespace Lorlelor
 			
 			// Caps the per-round count at the winners still owed, e.g. 30 total, 24 drawn and 8
 			// slots per round gives 6.
-			if ((TotalWinners - InnerDrawStart) < IndexNumber)
-			    IndexNumber = (TotalWinners - InnerDrawStart);
+			if ((TotalWinners - InnerDrawStart) < RoundDrawCount)
+			    RoundDrawCount = (TotalWinners - InnerDrawStart);
 			
 			// Continue mode applies only to the first scene loaded; later calls to DoLoadScene
 			// start fresh.
@@ -589,7 +589,7 @@ namespace Lorlelor
 			        // Per-round draw count equals rows per block times the number of blocks, e.g.
 			        // 10 rows in 3 blocks draws 30 at a time. Only the first block's settings are
 			        // read and applied to every block.
-			        IndexNumber = DataRows * BlockList.Count;
+			        RoundDrawCount = DataRows * BlockList.Count;
 			    }
 			    else
 			        DataRows = 0;
@@ -739,9 +739,9 @@ namespace Lorlelor
 			            int intGroupSize = DataRows * BlockList.Count;
 			            string str = text.Content;
 			            str = App.DoReplaceTotalWinners(str, TotalWinners);
-			            str = App.DoReplaceDrawQuantity(str, IndexNumber);
+			            str = App.DoReplaceDrawQuantity(str, RoundDrawCount);
 			            str = App.DoReplaceDrawProcessFrom(str, InnerDrawStart + 1);
-			            str = App.DoReplaceDrawProcessTo(str, InnerDrawStart + IndexNumber);
+			            str = App.DoReplaceDrawProcessTo(str, InnerDrawStart + RoundDrawCount);
 			            str = App.DoReplaceDrawGroupNumber(str, (intGroupSize > 0 ? Convert.ToInt32(InnerDrawStart / intGroupSize) : 0) + 1);
 			            if (text.Direction == 1)
 			                str = DoStrLeftAndRight(str);
@@ -835,7 +835,7 @@ namespace Lorlelor
 			
 			            for (int i = 0; i < DataRows; i++)
 			            {
-			                if (j * DataRows + i >= IndexNumber)
+			                if (j * DataRows + i >= RoundDrawCount)
 			                    break;
 			
 			                ft = new FormattedText(App.DoParseSerial(InnerDrawStart + j * DataRows + i + StartSerial, SerialFormatIndex), ci, FlowDirection.LeftToRight, new Typeface(ColumnDataFontName), ColumnDataFontSize, SerialDataColor);
@@ -861,7 +861,7 @@ namespace Lorlelor
 			        {
 			            for (int i = 0; i < DataRows; i++)
 			            {
-			                if (j * DataRows + i >= IndexNumber || HouseDrawIndex > dtHouse.Rows.Count - 1)
+			                if (j * DataRows + i >= RoundDrawCount || HouseDrawIndex > dtHouse.Rows.Count - 1)
 			                    break;
 			
 			                DataRow _row = dtHouse.Rows[HouseDrawIndex];
@@ -949,7 +949,7 @@ namespace Lorlelor
 			        for (int i = 0; i < DataRows; i++)
 			        {
 			            //当前序号大于等于中奖人数的总和就不抽奖了
-			            if (j * DataRows + i >= IndexNumber)
+			            if (j * DataRows + i >= RoundDrawCount)
 			                break;
 			            
 			            // 抽完人数后回到开始
@@ -1347,7 +1347,7 @@ namespace Lorlelor
         private void DoSaveWinners()
         {
 			// A round of zero winners writes nothing.
-			if (IndexNumber == 0)
+			if (RoundDrawCount == 0)
 			    return;
 			
 			string strScene = App.Table_Scene + CurrentScene.ToString();
@@ -1385,7 +1385,7 @@ namespace Lorlelor
 			bool hasHouseRow = true;
 			// hasHouseRow starts true and turns false once house data is missing or runs out. It
 			// never turns back to true, so every later row in the round gets blank house columns.
-			for (int i = 0; i < IndexNumber; i++)
+			for (int i = 0; i < RoundDrawCount; i++)
 			{
 			    if (dtHouse == null)
 			        hasHouseRow = false;
@@ -1394,7 +1394,7 @@ namespace Lorlelor
 			    else
 			        hasHouseRow = false;
 			
-			    // Stops saving once the candidate list runs out, so fewer rows than IndexNumber
+			    // Stops saving once the candidate list runs out, so fewer rows than RoundDrawCount
 			    // may be written.
 			    if (InnerDrawStart + i >= dtWinners.Rows.Count)
 			        break;
@@ -1455,7 +1455,7 @@ namespace Lorlelor
 			
 			DataTable dtName = new DataTable();
 			dtName.Columns.Add("F", Type.GetType("System.String"));
-			for (int i = 0; i < IndexNumber; i++)
+			for (int i = 0; i < RoundDrawCount; i++)
 			{
 			    if (InnerDrawStart + i + 1 > dtWinners.Rows.Count)
 			        break;
@@ -1498,9 +1498,9 @@ namespace Lorlelor
 			}
 			
 			// Shrinks the next round to the remaining winners. At completion this makes
-			// IndexNumber 0, so DoSaveWinners does nothing on later calls.
-			if (TotalWinners - InnerDrawStart < IndexNumber)
-			    IndexNumber = TotalWinners - InnerDrawStart;
+			// RoundDrawCount 0, so DoSaveWinners does nothing on later calls.
+			if (TotalWinners - InnerDrawStart < RoundDrawCount)
+			    RoundDrawCount = TotalWinners - InnerDrawStart;
         }
 
         /// <summary>
@@ -2106,9 +2106,9 @@ namespace Lorlelor
 			HouseDrawIndex = HouseDrawIndex - dt.Rows.Count;
 			
 			if ((DataRows * BlockList.Count) >= dt.Rows.Count)
-			    IndexNumber = dt.Rows.Count;
+			    RoundDrawCount = dt.Rows.Count;
 			else
-			    IndexNumber = (DataRows * BlockList.Count);
+			    RoundDrawCount = (DataRows * BlockList.Count);
 			
 			Draws.DrawScene scene = new Draws.DrawScene();
 			scene.OpenSceneById(SceneID);
