@@ -154,12 +154,12 @@ namespace Lorlelor
 
         private void cmdAdd_Click(object sender, RoutedEventArgs e)
         {
-            // SpinEdit.Value is a decimal boxed as object. It must be unboxed to decimal before it
+            // SpinEdit.Value is a decimal. It must be cast explicitly when it
             // is converted to double.
             ShapeList.Add(new ShapeData { ShapeID = ShapeList.Count + 1, ShapeType = cmbType.SelectedIndex , ShapeTypeText = cmbType.Text,
-                Width = (double)(decimal)sptWidth.Value , Height = (double)(decimal)sptHeight.Value , Color = pupColor.Color.ToString() ,
-                BorderWidth = (double)(decimal)sptBorderWidth.Value , BorderColor = pupBorderColor.Color.ToString() ,
-                Left = (double)(decimal)sptLeft.Value , Top = (double)(decimal)sptTop.Value , Angle = 0 });
+                Width = (double)sptWidth.Value , Height = (double)sptHeight.Value , Color = pupColor.Color.ToString() ,
+                BorderWidth = (double)sptBorderWidth.Value , BorderColor = pupBorderColor.Color.ToString() ,
+                Left = (double)sptLeft.Value , Top = (double)sptTop.Value , Angle = 0 });
             // The grid is refreshed before the new row is focused so that its row handle exists.
             // Focusing it raises CurrentItemChanged, which loads the editors from the new shape.
             this.gridShape.RefreshData();
@@ -269,13 +269,13 @@ namespace Lorlelor
             // box items and the checks in DoDrawShape.
             ShapeList[current].ShapeType = cmbType.SelectedIndex;
             ShapeList[current].ShapeTypeText = cmbType.Text;
-            ShapeList[current].Width = (double)(decimal)sptWidth.Value;
-            ShapeList[current].Height = (double)(decimal)sptHeight.Value;
+            ShapeList[current].Width = (double)sptWidth.Value;
+            ShapeList[current].Height = (double)sptHeight.Value;
             ShapeList[current].Color = pupColor.Color.ToString();
-            ShapeList[current].BorderWidth = (double)(decimal)sptBorderWidth.Value;
+            ShapeList[current].BorderWidth = (double)sptBorderWidth.Value;
             ShapeList[current].BorderColor = pupBorderColor.Color.ToString();
-            ShapeList[current].Left = (double)(decimal)sptLeft.Value;
-            ShapeList[current].Top = (double)(decimal)sptTop.Value;
+            ShapeList[current].Left = (double)sptLeft.Value;
+            ShapeList[current].Top = (double)sptTop.Value;
             // Angle is always reset to 0 here. Nothing in this panel edits it.
             ShapeList[current].Angle = 0;
 

@@ -154,9 +154,9 @@ namespace Lorlelor
         private void cmdAdd_Click(object sender, RoutedEventArgs e)
         {
             TextList.Add(new TextData { TextID = TextList.Count + 1, Content = txtContent.Text, FontName = cmbFontName.Text,
-                FontSize = (double)(decimal)sptFontSize.Value, FontBold = (bool)chkFontBold.IsChecked, FontItalic = (bool)chkFontItalic.IsChecked,
-                Color = pupColor.Color.ToString(), Angle = (double)(decimal)sptAngle.Value,
-                Left = (double)(decimal)sptLeft.Value, Top = (double)(decimal)sptTop.Value,
+                FontSize = (double)sptFontSize.Value, FontBold = (bool)chkFontBold.IsChecked, FontItalic = (bool)chkFontItalic.IsChecked,
+                Color = pupColor.Color.ToString(), Angle = (double)sptAngle.Value,
+                Left = (double)sptLeft.Value, Top = (double)sptTop.Value,
                 Direction = cmbDirection.SelectedIndex, DirectionText = cmbDirection.Text });
             this.gridText.RefreshData();
             tvText.FocusedRowHandle = TextList.Count - 1;
@@ -260,13 +260,13 @@ namespace Lorlelor
             int current = tvText.FocusedRowHandle;
             TextList[current].Content = txtContent.Text;
             TextList[current].FontName = cmbFontName.Text;
-            TextList[current].FontSize = (double)(decimal)sptFontSize.Value;
+            TextList[current].FontSize = (double)sptFontSize.Value;
             TextList[current].FontBold = (bool)chkFontBold.IsChecked;
             TextList[current].FontItalic = (bool)chkFontItalic.IsChecked;
             TextList[current].Color = pupColor.Color.ToString();
-            TextList[current].Angle = (double)(decimal)sptAngle.Value;
-            TextList[current].Left = (double)(decimal)sptLeft.Value;
-            TextList[current].Top = (double)(decimal)sptTop.Value;
+            TextList[current].Angle = (double)sptAngle.Value;
+            TextList[current].Left = (double)sptLeft.Value;
+            TextList[current].Top = (double)sptTop.Value;
             // SelectedIndex 0 is horizontal and 1 is vertical, matching the combo box items.
             TextList[current].Direction = cmbDirection.SelectedIndex;
             TextList[current].DirectionText = cmbDirection.Text;
