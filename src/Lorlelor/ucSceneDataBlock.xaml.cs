@@ -295,17 +295,17 @@ namespace Lorlelor
 								{
 									serialText.SetFontStyle(FontStyles.Italic);
 								}
-								double check = 0;
+								double offset = 0;
 								if (objBlock.SerialCenterHorizontal)
 								{
 									// A positive offset centres the number under the serial
 									// header. With a header 60 wide and a number 40 wide, it
 									// shifts 10 to the right.
-									check = (serialWidth - serialText.Width) / (double)2;
+									offset = (serialWidth - serialText.Width) / (double)2;
 								}
 
 								totalDataHeight = serialText.Height;
-								dc.DrawText(serialText, new Point(BlockList[i].Left + objBlock.SerialColumnLeft + check, BlockList[i].Top + totalHeaderHeight + ((j + 1) * objBlock.RowInterval) + (j * totalDataHeight)));
+								dc.DrawText(serialText, new Point(BlockList[i].Left + objBlock.SerialColumnLeft + offset, BlockList[i].Top + totalHeaderHeight + ((j + 1) * objBlock.RowInterval) + (j * totalDataHeight)));
 							}
 						}
 
@@ -407,16 +407,16 @@ namespace Lorlelor
 								{
 									dataText.SetFontStyle(FontStyles.Italic);
 								}
-								double check = 0;
+								double offset = 0;
 								if (customerColumnList[k].ColumnDataCenterHorizontal)
 								{
 									// Centring lines data up under its own column header. A value
 									// wider than the header gives a negative offset, so it spills
 									// left past the column's start.
-									check = (customerColumnList[k].ColumnHeaderWidth - dataText.Width) / (double)2;
+									offset = (customerColumnList[k].ColumnHeaderWidth - dataText.Width) / (double)2;
 								}
 								totalDataHeight = dataText.Height;
-								dc.DrawText(dataText, new Point(BlockList[i].Left + customerColumnList[k].Left + check, BlockList[i].Top + totalHeaderHeight + ((j + 1) * objBlock.RowInterval) + (j * totalDataHeight)));
+								dc.DrawText(dataText, new Point(BlockList[i].Left + customerColumnList[k].Left + offset, BlockList[i].Top + totalHeaderHeight + ((j + 1) * objBlock.RowInterval) + (j * totalDataHeight)));
 							}
 						}
 
@@ -456,13 +456,13 @@ namespace Lorlelor
 										dataText.SetFontStyle(FontStyles.Italic);
 									}
 
-									double check = 0;
+									double offset = 0;
 									if (houseColumnList[k].ColumnDataCenterHorizontal)
 									{
-										check = (houseColumnList[k].ColumnHeaderWidth - dataText.Width) / (double)2;
+										offset = (houseColumnList[k].ColumnHeaderWidth - dataText.Width) / (double)2;
 									}
 									totalDataHeight = dataText.Height;
-									dc.DrawText(dataText, new Point(BlockList[i].Left + houseColumnList[k].Left + check, BlockList[i].Top + totalHeaderHeight + ((j + 1) * objBlock.RowInterval) + (j * totalDataHeight)));
+									dc.DrawText(dataText, new Point(BlockList[i].Left + houseColumnList[k].Left + offset, BlockList[i].Top + totalHeaderHeight + ((j + 1) * objBlock.RowInterval) + (j * totalDataHeight)));
 								}
 							}
 						}
