@@ -301,7 +301,7 @@ namespace Lorlelor
 									// A positive offset centres the number under the serial
 									// header. With a header 60 wide and a number 40 wide, it
 									// shifts 10 to the right.
-									offset = (serialWidth - serialText.Width) / (double)2;
+									offset = (serialWidth - serialText.Width) / 2;
 								}
 
 								totalDataHeight = serialText.Height;
@@ -413,7 +413,7 @@ namespace Lorlelor
 									// Centring lines data up under its own column header. A value
 									// wider than the header gives a negative offset, so it spills
 									// left past the column's start.
-									offset = (customerColumnList[k].ColumnHeaderWidth - dataText.Width) / (double)2;
+									offset = (customerColumnList[k].ColumnHeaderWidth - dataText.Width) / 2;
 								}
 								totalDataHeight = dataText.Height;
 								dc.DrawText(dataText, new Point(BlockList[i].Left + customerColumnList[k].Left + offset, BlockList[i].Top + totalHeaderHeight + ((j + 1) * objBlock.RowInterval) + (j * totalDataHeight)));
@@ -459,7 +459,7 @@ namespace Lorlelor
 									double offset = 0;
 									if (houseColumnList[k].ColumnDataCenterHorizontal)
 									{
-										offset = (houseColumnList[k].ColumnHeaderWidth - dataText.Width) / (double)2;
+										offset = (houseColumnList[k].ColumnHeaderWidth - dataText.Width) / 2;
 									}
 									totalDataHeight = dataText.Height;
 									dc.DrawText(dataText, new Point(BlockList[i].Left + houseColumnList[k].Left + offset, BlockList[i].Top + totalHeaderHeight + ((j + 1) * objBlock.RowInterval) + (j * totalDataHeight)));
