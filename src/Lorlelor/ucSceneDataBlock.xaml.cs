@@ -242,8 +242,8 @@ namespace Lorlelor
 			List<CustomerColumn> customerColumnList = new List<CustomerColumn>();
 			List<HouseColumn> houseColumnList = new List<HouseColumn>();
 
-			double totalHeaderHeight = 0;
-			double totalDataHeight = 0;
+			double headerHeight = 0;
+			double dataHeight = 0;
 
 			DataTable dtCustomer = null;
 			DataTable dtHouse = null;
@@ -271,7 +271,7 @@ namespace Lorlelor
 								serialText.SetFontStyle(FontStyles.Italic);
 							}
 							dc.DrawText(serialText, new Point(BlockList[i].Left + objBlock.SerialColumnLeft, BlockList[i].Top));
-							totalHeaderHeight = serialText.Height;
+							headerHeight = serialText.Height;
 							serialWidth = serialText.Width;
 
 							for (int j = 0; j < objBlock.DataRows; j++)
@@ -304,8 +304,8 @@ namespace Lorlelor
 									offset = (serialWidth - serialText.Width) / 2;
 								}
 
-								totalDataHeight = serialText.Height;
-								dc.DrawText(serialText, new Point(BlockList[i].Left + objBlock.SerialColumnLeft + offset, BlockList[i].Top + totalHeaderHeight + ((j + 1) * objBlock.RowInterval) + (j * totalDataHeight)));
+								dataHeight = serialText.Height;
+								dc.DrawText(serialText, new Point(BlockList[i].Left + objBlock.SerialColumnLeft + offset, BlockList[i].Top + headerHeight + ((j + 1) * objBlock.RowInterval) + (j * dataHeight)));
 							}
 						}
 
@@ -328,7 +328,7 @@ namespace Lorlelor
 							// The header height comes from the last column header drawn, not from
 							// the serial header. All data rows in a block share that single offset
 							// below Top.
-							totalHeaderHeight = columnText.Height;
+							headerHeight = columnText.Height;
 
 							if (objColumn.ColumnType == (int)CustomerHouseColumn.Customer)
 							{
@@ -415,8 +415,8 @@ namespace Lorlelor
 									// left past the column's start.
 									offset = (customerColumnList[k].ColumnHeaderWidth - dataText.Width) / 2;
 								}
-								totalDataHeight = dataText.Height;
-								dc.DrawText(dataText, new Point(BlockList[i].Left + customerColumnList[k].Left + offset, BlockList[i].Top + totalHeaderHeight + ((j + 1) * objBlock.RowInterval) + (j * totalDataHeight)));
+								dataHeight = dataText.Height;
+								dc.DrawText(dataText, new Point(BlockList[i].Left + customerColumnList[k].Left + offset, BlockList[i].Top + headerHeight + ((j + 1) * objBlock.RowInterval) + (j * dataHeight)));
 							}
 						}
 
@@ -461,8 +461,8 @@ namespace Lorlelor
 									{
 										offset = (houseColumnList[k].ColumnHeaderWidth - dataText.Width) / 2;
 									}
-									totalDataHeight = dataText.Height;
-									dc.DrawText(dataText, new Point(BlockList[i].Left + houseColumnList[k].Left + offset, BlockList[i].Top + totalHeaderHeight + ((j + 1) * objBlock.RowInterval) + (j * totalDataHeight)));
+									dataHeight = dataText.Height;
+									dc.DrawText(dataText, new Point(BlockList[i].Left + houseColumnList[k].Left + offset, BlockList[i].Top + headerHeight + ((j + 1) * objBlock.RowInterval) + (j * dataHeight)));
 								}
 							}
 						}
