@@ -205,13 +205,13 @@ namespace Lorlelor
                         formattedText.SetFontWeight(FontWeights.Bold);
                     if (chkColumnDataFontItalic.IsChecked.Value)
                         formattedText.SetFontStyle(FontStyles.Italic);
-                    double width = 0;
+                    double offset = 0;
                     if (chkSerialCenterHorizontal.IsChecked.Value)
                     {
-                        width = (headerWidth - formattedText.Width) / 2;
+                        offset = (headerWidth - formattedText.Width) / 2;
                     }
                     dataHeight = formattedText.Height;
-                    dc.DrawText(formattedText, new System.Windows.Point(serialLeft + width
+                    dc.DrawText(formattedText, new System.Windows.Point(serialLeft + offset
                         , headerHeight + (i + 1) * rowInterval + i * dataHeight));
                 }
             }

@@ -479,21 +479,21 @@ namespace Lorlelor
                             formattedText.SetFontWeight(FontWeights.Bold);
                         if (customerColumnList[j].DataFontItalic)
                             formattedText.SetFontStyle(FontStyles.Italic);
-                        double width = 0;
+                        double offset = 0;
                         if(customerColumnList[j].ColumnDataCenterHorizontal )
                         {
                             // Centring uses the header width, not a column width. Example: with a
                             // header 80 wide and text 50 wide, the offset is (80 - 50) / 2 = 15.
                             // If the text is wider than the header, the offset is negative and the
                             // text starts left of ColumnLeft.
-                            width = (customerColumnList[j].ColumnHeaderWidth - formattedText.Width) / 2;
+                            offset = (customerColumnList[j].ColumnHeaderWidth - formattedText.Width) / 2;
                         }
                         // Row i is placed at maxHeaderHeight + (i+1)*rowInterval +
                         // i*maxDataHeight, using the height of the last text measured. Example:
                         // with a header 20 high, an interval of 5 and data 18 high, row 0 is at 25
                         // and row 1 is at 20 + 10 + 18 = 48.
                         maxDataHeight = formattedText.Height;
-                        dc.DrawText(formattedText, new System.Windows.Point(customerColumnList[j].Left+width
+                        dc.DrawText(formattedText, new System.Windows.Point(customerColumnList[j].Left+offset
                             , maxHeaderHeight+(i+1)*rowInterval+i*maxDataHeight));
                     }
                 }
@@ -550,13 +550,13 @@ namespace Lorlelor
                                 formattedText.SetFontWeight(FontWeights.Bold);
                             if (houseColumnList[j].DataFontItalic)
                                 formattedText.SetFontStyle(FontStyles.Italic);
-                            double width = 0;
+                            double offset = 0;
                             if (houseColumnList[j].ColumnDataCenterHorizontal)
                             {
-                                width = (houseColumnList[j].ColumnHeaderWidth - formattedText.Width) / 2;
+                                offset = (houseColumnList[j].ColumnHeaderWidth - formattedText.Width) / 2;
                             }
                             maxDataHeight = formattedText.Height;
-                            dc.DrawText(formattedText, new System.Windows.Point(houseColumnList[j].Left+width
+                            dc.DrawText(formattedText, new System.Windows.Point(houseColumnList[j].Left+offset
                                 , maxHeaderHeight + (i + 1) * rowInterval + i * maxDataHeight));
                         }
                     }
