@@ -43,16 +43,16 @@ namespace Lorlelor
             cbo.Tag = 0;
             cmbBackMusic.Items.Add(cbo);
 
-            MusicRecord dbHelper = new MusicRecord();
-            dbHelper.OpenAllRecords();
-            while (dbHelper.LoadNextRecord() == true)
+            MusicRecord music = new MusicRecord();
+            music.OpenAllRecords();
+            while (music.LoadNextRecord() == true)
             {
                 cbo = new ComboBoxEditItem();
-                cbo.Content = dbHelper.MusicFileName;
-                cbo.Tag = dbHelper.MusicID;
+                cbo.Content = music.MusicFileName;
+                cbo.Tag = music.MusicID;
                 cmbBackMusic.Items.Add(cbo);
             }
-            dbHelper.CloseReader();
+            music.CloseReader();
         }
 
 
