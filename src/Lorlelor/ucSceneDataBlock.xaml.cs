@@ -81,10 +81,10 @@ namespace Lorlelor
 		public void DoSaveSceneDataBlock(int sceneID)
 		{
 
-			SceneDataBlock objSetting = new SceneDataBlock();
+			SceneDataBlock objSceneBlocks = new SceneDataBlock();
 			// Saving replaces the scene's rows outright: existing ones are deleted, then the list
 			// is inserted in order. An empty list leaves the scene with no blocks.
-			objSetting.DoDeleteBySceneID(sceneID);
+			objSceneBlocks.DoDeleteBySceneID(sceneID);
 
 			for (int i = 0; i < BlockList.Count; i++)
 			{
@@ -104,21 +104,21 @@ namespace Lorlelor
 			// The list is static and shared by every instance, so loading a scene replaces what
 			// any other panel shows.
 			BlockList.Clear();
-			SceneDataBlock objSetting = new SceneDataBlock();
-			objSetting.OpenBySceneId(sceneID);
-			while (objSetting.ReadNext())
+			SceneDataBlock objSceneBlocks = new SceneDataBlock();
+			objSceneBlocks.OpenBySceneId(sceneID);
+			while (objSceneBlocks.ReadNext())
 			{
 				// Serial is taken from the count before the add, which gives 1, 2, 3 in read
 				// order.
 				BlockList.Add(new SceneBlockData()
 				{
 					Serial = BlockList.Count + 1,
-					BlockID = objSetting.DataBlockID,
-					Left = objSetting.Left,
-					Top = objSetting.Top,
+					BlockID = objSceneBlocks.DataBlockID,
+					Left = objSceneBlocks.Left,
+					Top = objSceneBlocks.Top,
 				});
 			}
-			objSetting.CloseReader();
+			objSceneBlocks.CloseReader();
 
 			if (BlockList.Count > 0)
 			{
