@@ -161,7 +161,7 @@ namespace Lorlelor
 			});
 			// Adding to the end already yields the right serial. The renumbering matters after a
 			// delete, which would otherwise leave gaps.
-			DoRenmberingSerial();
+			DoRenumberingSerial();
 			gridDataBlock.RefreshData();
 			// Focusing the new last row also fills the Left and Top boxes through the current-item
 			// handler.
@@ -183,7 +183,7 @@ namespace Lorlelor
 				// The focused row handle is taken as the list index. The grid is unsorted and fed
 				// by this list, so the two match.
 				BlockList.RemoveAt(tvDataBlock.FocusedRowHandle);
-				DoRenmberingSerial();
+				DoRenumberingSerial();
 				gridDataBlock.RefreshData();
 				cmbDataBlock_EditValueChanged(null, null);
 			}
@@ -210,7 +210,7 @@ namespace Lorlelor
 			cmbDataBlock_EditValueChanged(null, null);
 		}
 
-		private void DoRenmberingSerial()
+		private void DoRenumberingSerial()
 		{
 			for (int i = 0; i < BlockList.Count; i++)
 			{
