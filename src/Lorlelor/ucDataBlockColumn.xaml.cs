@@ -399,7 +399,7 @@ namespace Lorlelor
         }
 
         public DrawingVisual DoDrawColumn(string columnHeaderFontName
-            , double columnHeadeFontSize, bool columnHeaderFontBold, bool columnHeaderFontItalic
+            , double columnHeaderFontSize, bool columnHeaderFontBold, bool columnHeaderFontItalic
             , string columnDataFontName, double columnDataFontSize, bool columnDataFontBold, bool columnDataFontItalic
             , int dataRows, int rowInterval, int customerGroupID, int houseGroupID)
         {
@@ -416,7 +416,7 @@ namespace Lorlelor
                         System.Globalization.CultureInfo.GetCultureInfo("en-us"),
                         FlowDirection.LeftToRight,
                         new Typeface(columnHeaderFontName),
-                        columnHeadeFontSize,
+                        columnHeaderFontSize,
                         new SolidColorBrush((System.Windows.Media.Color)ColorConverter.ConvertFromString(DataBlockColumnList[i].ColumnHeaderColor)));
                     if (columnHeaderFontBold)
                         formattedText.SetFontWeight(FontWeights.Bold);
